@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the texture sheet and the symbol table that sprites index into by their symbol field.
+/// </summary>
+public class Atlas : MonoBehaviour
+{
+    public Texture2D textureSheet;
+    public Symbol[] symbols;
+
+    public void Initialize()
+    {
+
+    }
+}

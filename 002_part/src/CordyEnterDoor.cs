@@ -1,0 +1,61 @@
+using UnityEngine;
+using System.Collections;
+
+
+/// <summary>
+/// Controls Cordy's state while entering a door.
+/// </summary>
+[RequireComponent(typeof(Cordy))]
+public class CordyEnterDoor : MonoBehaviour, ICordyController {
+	
+    
+	/// <summary>
+	/// Movement speed while walking into the door.
+	/// </summary>
+	public float speed;
+	
+	
+	Door mFocus;
+	IEnumerator mEnterDoorTask;
+	bool mHasLeft;
+	/// <summary>
+	/// Set when walking out of a door instead of into it.
+	/// </summary>
+	bool mIsReverse;
+	
+	
+	public void Focus(Door door) {
+		
+	}
+
+	/// <summary>
+	/// Only clears the focus if it matches the given door.
+	/// </summary>
+	public void Unfocus(Door door) {
+
+	}
+
+	public void TryEnterDoor(Dispatcher sender) {
+
+	}
+
+    // from ICordyController
+
+	public void InitializeController(Cordy cordy) {
+
+	}
+
+	public void EnterController(ICordyController previousController) {
+
+
+	}
+
+	public void FixedUpdateController() {
+
+
+	}
+	
+	public void LeaveController(ICordyController nextController) {
+		
+	}
+}

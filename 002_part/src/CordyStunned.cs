@@ -1,0 +1,49 @@
+using UnityEngine;
+
+/// <summary>
+/// Controller that holds the robot stunned for stunDuration, then hands control back to walking.
+/// </summary>
+public class CordyStunned : Dispatcher, ICordyController {
+
+	public float stunDuration;
+	public float stunInterval;
+	public int hitCount;
+
+	public event Callback onStunned = delegate {};
+
+	private Cordy mCordy;
+	private float mTick;
+
+	public void Stun(Dispatcher dispatcher) {
+		enabled = true;
+		onStunned(dispatcher);
+	}
+
+	public void InitializeController(Cordy cordy) {
+		mCordy = cordy;
+	}
+
+	public void EnterController(ICordyController previousController) {
+	}
+
+	/// <summary>
+	/// A hit while stunned resets the timer and lengthens stunDuration by stunInterval; the longer
+	/// duration is kept for later stuns.
+	/// </summary>
+	public void FixedUpdateController() {
+		mTick += Time.deltaTime;
+
+		if (mTick >= stunDuration) {
+			hitCount = 0;
+			mTick = 0f;
+			mCordy.SetController(mCordy.cordyWalk);
+		} else if (hitCount > 0) {
+			hitCount = 0;
+			mTick = 0f;
+			stunDuration += stunInterval;
+		}
+	}
+
+	public void LeaveController(ICordyController nextController) {
+	}
+}

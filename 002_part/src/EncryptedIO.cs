@@ -1,0 +1,154 @@
+using UnityEngine;
+using System.IO;
+using System.Collections;
+using System.Collections.Generic;
+using System.Security.Cryptography;
+
+/// <summary>
+/// Stores data encrypted with Rijndael under path+"-Data" and its key and IV under path+"-Keys".
+/// </summary>
+public class EncryptedIO<S> : IStorageIO<S> where S: IStorable
+{
+    private class Keys
+    {
+        public byte[] key;
+        public byte[] iv;
+    }
+
+    // Generate new key.
+    // generateNewKey == false     means to generate key only once per version of game.
+    // generateNewKey == true      means to generate new key before storage key.
+    public IEnumerator WriteCoroutine(string path, S data, bool generateNewKey = false)
+    {
+        if(data == null) {
+            Debug.LogError("EncryptedSave::WriteCoroutine> Data is null!!!!  Path=" + path);
+            yield break;
+        }
+
+        string pathKeys = path + "-Keys";
+        string pathData = path + "-Data";
+
+        Rijndael algo = Rijndael.Create();
+
+        Keys keys = new Keys();
+
+        // Keys are reused when they can be read; a failed read falls back to generating new keys.
+        if(!generateNewKey) {
+            byte[] data_keys = null;
+
+            // Read keys.
+            var yab = LocalStorage.Read(pathKeys);
+            if(yab != null) yield return yab; else Debug.LogError("");
+            // A null handle has already been logged, but this line still reads it and would throw.
+            if(yab.result == StorageHandle.Result.OK) {
+                data_keys = (byte[])yab.data;
+            } else {
+                generateNewKey = true;
+            }
+
+            if(!generateNewKey) {
+                keys = base.Deserialize<Keys>(data_keys);
+            }
+        }
+
+        // New keys are written before the data, so the stored data always matches the stored keys.
+        if(generateNewKey) {
+            algo.GenerateKey();
+            algo.GenerateIV();
+
+            keys.key = algo.Key;
+            keys.iv = algo.IV;
+
+            // Write out keys
+            byte[] bytesKeys = base.Serialize<Keys>(keys);
+
+            // Write bytes to local storage,
+            var xop = LocalStorage.Write(pathKeys, bytesKeys);
+            if(xop != null) yield return xop; else Debug.LogError("");
+        } else {
+            algo.Key = keys.key;
+            algo.IV = keys.iv;
+        }
+
+        // Serialize data to bytes.
+        byte[] bytesData = base.Serialize<S>(data);
+
+        // Encrypt bytes.
+        ICryptoTransform transform = null;
+        try {
+            transform = algo.CreateEncryptor();
+        } catch(CryptographicException e) {
+            Debug.LogError(e);
+        }
+        // Throws if CreateEncryptor failed above, since transform then stays null.
+        byte[] bytesDataEncrypted = transform.TransformFinalBlock(bytesData, 0, bytesData.Length);
+        
+        // Write bytes to local storage,
+        var wer = LocalStorage.Write(pathData, bytesDataEncrypted);
+        if(wer != null) yield return wer; else Debug.LogError("");
+
+        // Done.
+        mHandle._SetResult(StorageHandle.Result.OK);
+        yield break;
+    }
+
+    public IEnumerator ReadCoroutine(string path)
+    {
+        string pathKeys = path + "-Keys";
+        string pathData = path + "-Data";
+
+        // Read keys.
+        byte[] bytesKeys;
+        var xri = LocalStorage.Read(pathKeys);
+        if(xri != null) yield return xri; else Debug.LogError("");
+        // Any failed key read ends with ERROR before the data file is read.
+        if(xri.result == StorageHandle.Result.OK) {
+            bytesKeys = (byte[])xri.data;
+        } else {
+            // Either we have no keys, or they are out-of-date.
+            mHandle._SetResult(StorageHandle.Result.ERROR);
+            yield break;
+        }
+        Keys keys = base.Deserialize<Keys>(bytesKeys);
+        
+        // Read data.
+        byte[] bytesDataEncrypted;
+        var xrq = LocalStorage.Read(pathData);
+        if(xrq != null) yield return xrq; else Debug.LogError("");
+        if(xrq.result == StorageHandle.Result.OK) {
+            bytesDataEncrypted = (byte[])xrq.data;
+        } else {
+            // Either we have no data, or it was corrupted.
+            mHandle._SetResult(StorageHandle.Result.ERROR);
+            yield break;
+        }
+        
+        // bytes->
+        
+        Rijndael algo = Rijndael.Create();
+        
+        // Decrypt bytes.
+        algo.Key = keys.key;
+        algo.IV = keys.iv;
+        ICryptoTransform transform = algo.CreateDecryptor();
+        // Data written under other keys makes TransformFinalBlock throw a CryptographicException,
+        // which is not caught here.
+        byte[] bytesData = transform.TransformFinalBlock(bytesDataEncrypted, 0, bytesDataEncrypted.Length);
+        
+        // Deserialize bytes to data,
+        S data = base.Deserialize<S>(bytesData);
+        
+        // ->data
+
+        if(data == null) {
+            mHandle._SetResult(StorageHandle.Result.ERROR);
+            yield break;
+        }
+
+        // Done.
+        mHandle._SetResult(StorageHandle.Result.OK);
+        // On success the loaded object replaces mUserData, which is the caller's result.
+        mUserData = data;
+        yield break;
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class LightningFX : MonoBehaviour {
+	struct Anchor  {
+		/// <summary>
+		/// Empty body; calling it has no effect on the anchor.
+		/// </summary>
+		public void Update(float dt, float k)
+		{
+		}
+	}
+}

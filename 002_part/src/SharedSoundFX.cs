@@ -1,0 +1,35 @@
+using UnityEngine;
+using System.Collections.Generic;
+public class SharedSoundFX : MonoBehaviour {
+	public GameObject soundsPrefab;
+	public SharedSoundFX.PlayOrder playOrder;
+	SoundsData mSoundData;
+	/// <summary>
+	/// Static map keyed by prefab, so pools are shared across instances and scenes until cleared.
+	/// </summary>
+	private static Dictionary<GameObject, SharedSoundFX.SoundsData> soundDataMap = null;
+
+	private void Start() {
+        }
+
+	private void OnDestroy() {
+        }
+
+	/// <summary>
+	/// A pitch of 1 is normal playback speed.
+	/// </summary>
+	public void Play(float pitch = 1) {
+        }
+
+	private class SoundsData {
+		public List<AudioSource> sharedSounds;
+		public int sharedSoundPlayedCount;
+		public int sharedSoundsRefcount;
+	}
+
+public enum PlayOrder {
+		RoundRobin,
+		Seesaw,
+		Random
+	}
+}

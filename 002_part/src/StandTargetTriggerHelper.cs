@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class StandTargetTriggerHelper : MonoBehaviour
+{
+    [System.NonSerialized]
+    public MoveWithPlatforms mwp;
+    [System.NonSerialized]
+    public Transform floor;
+
+    // Force a check in case this character is changing positions
+    void Update()
+    {
+        // Skipped when the collider that entered had no MoveWithPlatforms.
+        if (mwp != null)
+        {
+            PlatformingUtilities.UpdateMWPsInParentChain(mwp);
+        }
+    }
+}

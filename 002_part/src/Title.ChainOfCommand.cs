@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public partial class Title : MonoBehaviour
+{
+    bool cancelHubCompleteNarration = false;
+
+    bool spindownCancel = false;
+    float lastSpinDownAmt;
+    float spindownCumuAngle;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// UpdateMgr waits for the time of a yielded instance before resuming the routine.
+/// </summary>
+public class WaitTimer
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class KeystrokeEvent : Dispatcher {
+	public KeyCode key;
+	/// <summary>
+	/// Raised by the dispatcher when key is pressed.
+	/// </summary>
+	public event Callback onKeyDown;
+}

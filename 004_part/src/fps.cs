@@ -1,0 +1,40 @@
+using System;
+using UnityEngine;
+[Serializable]
+public class FPS : MonoBehaviour
+{
+    public float updateInterval;
+    float accum = 0f;
+    int frames = 0;
+    float timeleft;
+    public virtual void Start()
+    {
+        timeleft = updateInterval;
+    }
+
+    public virtual void Update()
+    {
+        timeleft -= Time.deltaTime;
+        // Each frame adds its instantaneous rate scaled by timeScale, so the displayed value is
+        // the mean of per-frame rates over the interval.
+        accum += Time.timeScale / Time.deltaTime;
+        ++frames;
+        if (0 < timeleft)
+        {
+            return;
+        }
+
+        // frames is at least one here, having just been incremented.
+        float fps = accum / frames;
+        string format = $"{fps.ToString("F2")} FPS";
+        GetComponent<GUIText>().text = format;
+        // Resetting all three starts a fresh averaging window.
+        timeleft = updateInterval;
+        accum = 0f;
+        frames = 0;
+    }
+
+    public virtual void Main()
+    {
+    }
+}
