@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Atlas : MonoBehaviour
+public partial class Atlas : MonoBehaviour
 {
 	internal struct SymbolImpl
 	{

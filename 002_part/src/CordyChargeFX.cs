@@ -1,5 +1,4 @@
 using UnityEngine;
-using Anima2D;
 
 
 #pragma warning disable 0219

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Anima2D;
 
 /// <summary>
 /// Drives Cordy's animations, facial textures and walk effects from the active controller and

@@ -1,5 +1,3 @@
-using StateMachine;
-using UIExtensions;
 using UnityEngine;
 
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using StateMachine;
 
 /// <summary>
 /// Controller for pushing and pulling objects, with slope boost and idle drag.

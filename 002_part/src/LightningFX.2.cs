@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class LightningFX : MonoBehaviour {
+public partial class LightningFX : MonoBehaviour {
 	struct Anchor  {
 		/// <summary>
 		/// Empty body; calling it has no effect on the anchor.
