@@ -35,11 +35,17 @@ public class CharacterBody : PlaneBody
 	Sensor mNeigh;
 	int mLayerMask;
 
+	public bool isGrounded
+	{
+		get { return mGrounded; }
+	}
+
 	protected override void Awake()
 	{
 		// Default raycast layers minus this object's own layer, so casts never hit the character
 		// itself.
 		mLayerMask = Physics.DefaultRaycastLayers & ~(1 << gameObject.layer);
+		base.Awake();
 	}
 
 	public virtual void UpdateGrounded()

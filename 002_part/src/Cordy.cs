@@ -35,6 +35,21 @@ public class Cordy : CharacterBody {
 	
 	public bool hasGrabPowerup = false;
 
+	public float pushPower = 1f;
+	public Transform plugAttachPoint;
+	public GameModel gameModel = new GameModel();
+
+	[HideInInspector]
+	public Vector3 playerVelocity;
+	[HideInInspector]
+	public bool isInvincible;
+	[HideInInspector]
+	public bool isLifting;
+	[HideInInspector]
+	public PlaneBody pickup;
+	[HideInInspector]
+	public Vector3 lookRequest;
+
 	/// <summary>
 	/// Single static reference to the active instance; a second instance would replace it.
 	/// </summary>
@@ -88,6 +103,50 @@ public class Cordy : CharacterBody {
     /// </summary>
     private bool mIsStarted;
 
+	public static Cordy inst { get { return cInst; } }
+	public static Cordy instance { get { return cInst; } }
+	public static Cordy current { get { return cInst; } }
+	public static CordyInput input { get { return cInst.cordyInput; } }
+
+	public Rigidbody body { get; private set; }
+	public new CapsuleCollider collider { get { return mCollider; } }
+	public CordyStatus cordyStatus { get { return mStatus; } }
+	public CordyThrow cordyThrow { get { return mThrow; } }
+	public CordyInput cordyInput { get; private set; }
+	public CordySFX cordySFX { get; private set; }
+	public CordyStunned cordyStunned { get; private set; }
+	public CordyWalk cordyWalk { get; private set; }
+	public ICordyController controller { get { return mCurrentController; } }
+	public Rigidbody groundBelow { get { return mGroundBody; } }
+	public float mass { get { return body.mass; } }
+
+	/// <summary>
+	/// Gravity along the walking direction of the robot's plane.
+	/// </summary>
+	public float planeGravity {
+		get { return Vector3.ProjectOnPlane(Physics.gravity, planeNormal).x; }
+	}
+
+	public bool CheckFullCharge() {
+		return mStatus.chargeCount >= CordyStatus.kMaxCharge;
+	}
+
+	public void AccumulateVelocity(Vector3 velocity) {
+		body.velocity += velocity;
+	}
+
+	public void FaceMovementDirection(Vector3 direction) {
+		direction.y = 0f;
+		if (direction.sqrMagnitude > 0f) {
+			transform.forward = direction;
+		}
+	}
+
+	public void SetController(ICordyController next) {
+		RequestController(next, true);
+		HandleControllerChange();
+	}
+
 	public void RunToTheRight(Dispatcher sender) {
 
 	}
@@ -139,16 +198,16 @@ public class Cordy : CharacterBody {
     /// Shorthand for the generic overload without forcing.
     /// </summary>
     public void RequestController<T>() where T : MonoBehaviour, ICordyController {
-		
-
+		RequestController<T>(false);
 	}
 	
 	public void RequestController<T>(bool force) where T : MonoBehaviour, ICordyController {
-		
+		RequestController(GetComponent<T>(), force);
 	}
 
 	public void RequestController(ICordyController next, bool force) {
-
+		mLastRequestedController = next;
+		mNextControllers.Enqueue(new ControllerRequest { controller = next, force = force });
 	}
 
 	
@@ -157,12 +216,32 @@ public class Cordy : CharacterBody {
 	}
 	
 	protected override void Awake () {
-		
-
+		base.Awake();
+		cInst = this;
+		body = rigidbody;
+		mStatus = GetComponent<CordyStatus>();
+		mRig = GetComponentInChildren<CordyRig>();
+		mCollider = GetComponent<CapsuleCollider>();
+		mThrow = GetComponent<CordyThrow>();
+		cordyInput = GetComponent<CordyInput>();
+		cordySFX = GetComponent<CordySFX>();
+		cordyStunned = GetComponent<CordyStunned>();
+		cordyWalk = GetComponent<CordyWalk>();
+		mNextControllers = new Queue<ControllerRequest>();
+		// Only the current controller stays enabled.
+		foreach (var c in GetComponents<ICordyController>()) {
+			c.InitializeController(this);
+			c.AsBehaviour.enabled = false;
+		}
 	}
 	
 	void Start() {
-
+		SetController(cordyWalk);
+		mIsStarted = true;
+		BroadcastMessage("OnCordyStarted", this, SendMessageOptions.DontRequireReceiver);
+		if (Camera.main) {
+			Camera.main.SendMessage("OnCordyStarted", this, SendMessageOptions.DontRequireReceiver);
+		}
 	}
 	
 	void LateUpdate() {
@@ -170,8 +249,14 @@ public class Cordy : CharacterBody {
 	}
 
 	protected override void FixedUpdate() {
-		
-
+		HandleControllerChange();
+		UpdateGrounded();
+		playerVelocity = body.velocity;
+		if (mCurrentController != null) {
+			mCurrentController.FixedUpdateController();
+		}
+		body.velocity = playerVelocity;
+		base.FixedUpdate();
 	}
 	
 	void OnTriggerEnter(Collider c) {
@@ -198,7 +283,24 @@ public class Cordy : CharacterBody {
 	/// next controller.
 	/// </summary>
 	void HandleControllerChange() {
-		
+		while (mNextControllers.Count > 0) {
+			var request = mNextControllers.Dequeue();
+			var prev = mCurrentController;
+			var next = request.controller;
+			if (next == prev || (!request.force && ((prev != null && !prev.CanLeaveController(next)) || !next.CanEnterController(prev)))) {
+				continue;
+			}
+			if (prev != null) {
+				prev.LeaveController(next);
+				prev.AsBehaviour.enabled = false;
+			}
+			mCurrentController = next;
+			next.AsBehaviour.enabled = true;
+			next.EnterController(prev);
+			if (onControllerDidChange != null) {
+				onControllerDidChange(prev, next);
+			}
+		}
 	}
 
 }

@@ -22,6 +22,9 @@ public class CordyEnterDoor : MonoBehaviour, ICordyController {
 	/// Set when walking out of a door instead of into it.
 	/// </summary>
 	bool mIsReverse;
+
+	[HideInInspector]
+	public GameObject enteredDoor;
 	
 	
 	public void Focus(Door door) {
@@ -39,7 +42,15 @@ public class CordyEnterDoor : MonoBehaviour, ICordyController {
 
 	}
 
+	public void DoLevelChange() {
+		TryEnterDoor(null);
+	}
+
     // from ICordyController
+
+	public MonoBehaviour AsBehaviour => this;
+	public bool CanEnterController(ICordyController previousController) => true;
+	public bool CanLeaveController(ICordyController nextController) => true;
 
 	public void InitializeController(Cordy cordy) {
 

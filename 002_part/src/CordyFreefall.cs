@@ -21,6 +21,9 @@ public class CordyFreefall : MonoBehaviour, ICordyController, IBreaker {
 	/// </summary>
 	public float maxFloatTime;
 
+	[HideInInspector]
+	public float speed;
+
 
 	Cordy mCordy;
 
@@ -44,6 +47,10 @@ public class CordyFreefall : MonoBehaviour, ICordyController, IBreaker {
 		}
 	}
 
+
+	public MonoBehaviour AsBehaviour => this;
+	public bool CanEnterController(ICordyController previousController) => true;
+	public bool CanLeaveController(ICordyController nextController) => true;
 
 	public void InitializeController(Cordy cordy) {
 		

@@ -42,6 +42,10 @@ public class CordyFreezed : MonoBehaviour, ICordyController, IFreezable {
 
 	// from ICordyController
 
+	public MonoBehaviour AsBehaviour => this;
+	public bool CanEnterController(ICordyController previousController) => true;
+	public bool CanLeaveController(ICordyController nextController) => mFreezeCount == 0;
+
 	public void InitializeController(Cordy cordy) {
 	}
 	

@@ -56,6 +56,10 @@ public class CordyGather : MonoBehaviour, ICordyController {
 
     // from ICordyController
 
+	public MonoBehaviour AsBehaviour => this;
+	public bool CanEnterController(ICordyController previousController) => true;
+	public bool CanLeaveController(ICordyController nextController) => status == Status.Idle;
+
 	public void InitializeController(Cordy cordy) {
 
 	}

@@ -51,6 +51,14 @@ public class CordyHang : MonoBehaviour, ICordyController {
 
 	}
 
+	public MonoBehaviour AsBehaviour => this;
+	public bool CanEnterController(ICordyController previousController) => true;
+	public bool CanLeaveController(ICordyController nextController) => true;
+
+	public void CandidateForHang(HangTrigger trigger) {
+		mTrigger = trigger;
+	}
+
 	public void InitializeController(Cordy cordy) {
 		
 

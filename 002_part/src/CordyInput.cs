@@ -28,13 +28,22 @@ public class CordyInput : MonoBehaviour {
 	/// </summary>
 	private float prevVerticalAxis;
 
+	public bool enabledInput = true;
+	[HideInInspector]
+	public float moveDirection;
+	[HideInInspector]
+	public bool left, right;
+
+	public bool isUserInputDisabled {
+		get { return !enabledInput; }
+	}
 
 	public void EnableInput(Dispatcher sender) {
-
+		enabledInput = true;
 	}
 
 	public void DisableInput(Dispatcher sender) {
-
+		enabledInput = false;
 	}
 
 	private void OnCordyStarted(Cordy c) {
@@ -42,11 +51,35 @@ public class CordyInput : MonoBehaviour {
 	}
 
 	private void Update() {
+		float dir = Input.GetAxis("Horizontal");
+		if (Input.GetKey(KeyCode.LeftArrow) || Input.GetKey(KeyCode.A)) dir -= 1f;
+		if (Input.GetKey(KeyCode.RightArrow) || Input.GetKey(KeyCode.D)) dir += 1f;
 
+		// A touch that begins in the move area steers toward its side of the screen until it lifts.
+		foreach (var touch in Input.touches) {
+			if (mCurrentTouch == null && touch.phase == TouchPhase.Began && touch.position.y < Screen.height * moveTouchAreaPercent * 0.01f) {
+				mCurrentTouch = new TouchRef(touch);
+			}
+			if (mCurrentTouch != null && touch.fingerId == mCurrentTouch.fingerId) {
+				mCurrentTouch.position = touch.position;
+				if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
+					OnTouchEnd(mCurrentTouch);
+				}
+			}
+		}
+		if (mCurrentTouch != null) {
+			dir += (mCurrentTouch.position.x < Screen.width * 0.5f) ? -1f : 1f;
+		}
+
+		moveDirection = enabledInput ? Mathf.Clamp(dir, -1f, 1f) : 0f;
+		left = moveDirection < 0f;
+		right = moveDirection > 0f;
 	}
 
 	private void OnTouchEnd(TouchRef touch) {
-
+		if (touch == mCurrentTouch) {
+			mCurrentTouch = null;
+		}
 	}
 
 }

@@ -52,6 +52,9 @@ public class CordyJump : MonoBehaviour, ICordyController, IBreaker {
 
 	public event Action onJump;
 
+	/// Stand targets the robot can jump to, kept by StandTargetTrigger.
+	public static readonly System.Collections.Generic.List<MonoBehaviour> targets = new System.Collections.Generic.List<MonoBehaviour>();
+
 	void IBreaker.OnBreak () {
 	}
 
@@ -66,6 +69,10 @@ public class CordyJump : MonoBehaviour, ICordyController, IBreaker {
 	public void SuperJump(bool doCheck, float superFactor=1f, bool forceAlreadyApplied=false) {
 
 	}
+
+	public MonoBehaviour AsBehaviour => this;
+	public bool CanEnterController(ICordyController previousController) => true;
+	public bool CanLeaveController(ICordyController nextController) => true;
 
 	public void InitializeController(Cordy cordy) {
 		

@@ -51,6 +51,10 @@ public class CordyPull : MonoBehaviour, ICordyController, IPuller {
 
 	}
 
+	public MonoBehaviour AsBehaviour => this;
+	public bool CanEnterController(ICordyController previousController) => true;
+	public bool CanLeaveController(ICordyController nextController) => true;
+
 	public void InitializeController(Cordy cordy) {
 		
 

@@ -19,6 +19,10 @@ public class CordyStunned : Dispatcher, ICordyController {
 		onStunned(dispatcher);
 	}
 
+	public MonoBehaviour AsBehaviour => this;
+	public bool CanEnterController(ICordyController previousController) => true;
+	public bool CanLeaveController(ICordyController nextController) => true;
+
 	public void InitializeController(Cordy cordy) {
 		mCordy = cordy;
 	}

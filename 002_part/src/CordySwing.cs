@@ -1,5 +1,4 @@
 using UnityEngine;
-using Play;
 
 /// <summary>
 /// Controller that pulls the robot toward an outlet and keeps the swing going until it slows down.
@@ -65,6 +64,10 @@ public class CordySwing : MonoBehaviour, ICordyController, IBreaker {
 			mCordy.cordyWalk.naturalMaxSpeed);
 	}
 
+	public MonoBehaviour AsBehaviour => this;
+	public bool CanEnterController(ICordyController previousController) => mTarget != null;
+	public bool CanLeaveController(ICordyController nextController) => true;
+
 	public void InitializeController(Cordy cordy) {
 		mCordy = cordy;
 		mCordyThrow = mCordy.GetComponent<CordyThrow>();
@@ -120,6 +123,12 @@ public class CordySwing : MonoBehaviour, ICordyController, IBreaker {
 		pullTime += Time.deltaTime;
 		// Capped so the blend factor above stays within 0 to 1.
 		pullTime = Mathf.Min(pullTime, maxPullTime);
+	}
+
+	/// Keeps a point from passing the plug along the pull.
+	private Vector3 Clip(Vector3 position) {
+		Vector3 plugPos = mTarget.transform.position;
+		return (Vector3.Dot(plugPos - position, plugPos - mCordy.transform.position) < 0f) ? plugPos : position;
 	}
 
 	private void AirControl() {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Play;
 using System;
 
 public partial class CordyThrow : MonoBehaviour {

@@ -83,6 +83,10 @@ public class CordyWalk : MonoBehaviour, ICordyController, IBreaker {
 		mCordy.cordyStunned.Stun(null);
 	}
 
+	public MonoBehaviour AsBehaviour => this;
+	public bool CanEnterController(ICordyController previousController) => true;
+	public bool CanLeaveController(ICordyController nextController) => true;
+
 	public void InitializeController(Cordy cordy) {
 		mCordy = cordy;
 		mCordyInput = cordy.cordyInput;
@@ -166,14 +170,14 @@ public class CordyWalk : MonoBehaviour, ICordyController, IBreaker {
 			return;
 		}
 
-		float nmSpeed = currSpeed;
+		float nmSpeed = naturalMaxSpeed;
 		if (pickupHeld) {
 			// While a pickup is held, the reference speed is capped at 40% of natural top speed,
 			// and currSpeed becomes 0, so the final clamp holds the robot still.
 			nmSpeed = Mathf.Min(naturalMaxSpeed * 0.4f, currSpeed);
 			currSpeed = 0.0f;
 		}
-		currSpeed = Mathf.Min(maxPushBoostSpeed, currSpeed);
+		currSpeed = pickupHeld ? 0f : maxPushBoostSpeed;
 
 		if (mCordy.isGrounded) {
 			Vector3 dir = mCordy.groundBelow?.GetComponentInParent<PlaneBody>()?.planeNormal ?? Vector3.up;
@@ -255,6 +259,7 @@ public class CordyWalk : MonoBehaviour, ICordyController, IBreaker {
 			} else if (mCordy.playerVelocity.x > 0.0001f) {
 				mCordy.playerVelocity.x += fac * Time.deltaTime * mCordy.pushPower;
 			} else {
+				mCordy.playerVelocity.x += fac * Time.deltaTime * mCordy.pushPower;
 				mDecelerating = false;
 			}
 
