@@ -30,6 +30,17 @@ namespace UnityEngine
             Kill();
         }
 
+        public Rigidbody rigidbody => GetComponent<Rigidbody>();
+        public Collider collider => GetComponent<Collider>();
+        public Renderer renderer => GetComponent<Renderer>();
+        public Camera camera => GetComponent<Camera>();
+        public Light light => GetComponent<Light>();
+        public Animation animation => GetComponent<Animation>();
+        public AudioSource audio => GetComponent<AudioSource>();
+        public ParticleEmitter particleEmitter => GetComponent<ParticleEmitter>();
+        public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
+        public GUIText guiText => GetComponent<GUIText>();
+
         public T GetComponent<T>() => mGameObject.GetComponent<T>();
         public Component GetComponent(Type type) => mGameObject.GetComponent(type);
         public Component GetComponent(string type) => mGameObject.GetComponent(type);

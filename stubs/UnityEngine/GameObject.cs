@@ -90,6 +90,17 @@ namespace UnityEngine
             return c;
         }
 
+        public Rigidbody rigidbody => GetComponent<Rigidbody>();
+        public Collider collider => GetComponent<Collider>();
+        public Renderer renderer => GetComponent<Renderer>();
+        public Camera camera => GetComponent<Camera>();
+        public Light light => GetComponent<Light>();
+        public Animation animation => GetComponent<Animation>();
+        public AudioSource audio => GetComponent<AudioSource>();
+        public ParticleEmitter particleEmitter => GetComponent<ParticleEmitter>();
+        public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
+        public GUIText guiText => GetComponent<GUIText>();
+
         public T GetComponent<T>()
         {
             foreach (var c in mComponents) if (c is T t) return t;

@@ -40,9 +40,7 @@ namespace UnityEngine
         public static Matrix4x4 identity { get { var m = new Matrix4x4(); m.m00 = m.m11 = m.m22 = m.m33 = 1f; return m; } }
 
         public Vector4 GetColumn(int c) { return new Vector4(this[0, c], this[1, c], this[2, c], this[3, c]); }
-        public Vector4 GetRow(int r) { return new Vector4(this[r, 0], this[r, 1], this[r, 2], this[r, 3]); }
         public void SetColumn(int c, Vector4 v) { this[0, c] = v.x; this[1, c] = v.y; this[2, c] = v.z; this[3, c] = v.w; }
-        public void SetRow(int r, Vector4 v) { this[r, 0] = v.x; this[r, 1] = v.y; this[r, 2] = v.z; this[r, 3] = v.w; }
 
         public static Matrix4x4 Scale(Vector3 s)
         {
@@ -56,7 +54,6 @@ namespace UnityEngine
             m.SetColumn(3, new Vector4(pos.x, pos.y, pos.z, 1f));
             return m;
         }
-        public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
 
         public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
         {
@@ -93,15 +90,10 @@ namespace UnityEngine
             return new Vector3(m00 * p.x + m01 * p.y + m02 * p.z, m10 * p.x + m11 * p.y + m12 * p.z, m20 * p.x + m21 * p.y + m22 * p.z);
         }
 
-        public Matrix4x4 transpose
-        {
-            get { var m = new Matrix4x4(); for (int i = 0; i < 4; i++) for (int j = 0; j < 4; j++) m[i, j] = this[j, i]; return m; }
-        }
-        public float determinant { get { float d; Invert(this, out d); return d; } }
-        public Matrix4x4 inverse { get { float d; return Invert(this, out d); } }
+        public Matrix4x4 inverse { get { return Invert(this); } }
         public static Matrix4x4 Inverse(Matrix4x4 m) { return m.inverse; }
         // Cofactor expansion in double precision; a singular matrix gives zero (as Unity does).
-        static Matrix4x4 Invert(Matrix4x4 src, out float det)
+        static Matrix4x4 Invert(Matrix4x4 src)
         {
             var a = new double[16];
             for (int i = 0; i < 16; i++) a[i] = src[i / 4, i % 4]; // row-major copy
@@ -123,7 +115,6 @@ namespace UnityEngine
             inv[11] = -a[0] * a[5] * a[11] + a[0] * a[7] * a[9] + a[4] * a[1] * a[11] - a[4] * a[3] * a[9] - a[8] * a[1] * a[7] + a[8] * a[3] * a[5];
             inv[15] = a[0] * a[5] * a[10] - a[0] * a[6] * a[9] - a[4] * a[1] * a[10] + a[4] * a[2] * a[9] + a[8] * a[1] * a[6] - a[8] * a[2] * a[5];
             double d = a[0] * inv[0] + a[1] * inv[4] + a[2] * inv[8] + a[3] * inv[12];
-            det = (float)d;
             var m = new Matrix4x4();
             if (d == 0) return m;
             for (int i = 0; i < 16; i++) m[i / 4, i % 4] = (float)(inv[i] / d);

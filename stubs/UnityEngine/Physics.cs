@@ -27,8 +27,8 @@ namespace UnityEngine
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
         public const int AllLayers = ~0;
-        public static readonly Vector3 kDefaultGravity = new Vector3(0f, -9.81f, 0f);
-        public static Vector3 gravity = kDefaultGravity;
+        static readonly Vector3 kDefaultGravity = new Vector3(0f, -9.81f, 0f);
+        public static Vector3 gravity { get; set; } = kDefaultGravity;
 
         // Pairs passed to IgnoreCollision (the stand-in only records them).
         static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();

@@ -16,7 +16,6 @@ namespace UnityEngine
         public void SetNormalAndPosition(Vector3 inNormal, Vector3 inPoint) { this = new Plane(inNormal, inPoint); }
         public float GetDistanceToPoint(Vector3 p) { return Vector3.Dot(mNormal, p) + mDistance; }
         public bool GetSide(Vector3 p) { return GetDistanceToPoint(p) > 0f; }
-        public bool SameSide(Vector3 a, Vector3 b) { return GetSide(a) == GetSide(b); }
         public Vector3 ClosestPointOnPlane(Vector3 p) { return p - mNormal * GetDistanceToPoint(p); }
         public override string ToString() { return "(normal:" + mNormal + ", distance:" + mDistance.ToString("F1", System.Globalization.CultureInfo.InvariantCulture) + ")"; }
     }

@@ -34,6 +34,9 @@ namespace UnityEngine
             Application.Reset();
             Debug.isDebugBuild = true;
             Log.Clear();
+            Physics.ResetState();
+            Random.InitState(0);
+            GUI.clicked.Clear();
         }
 
         internal static void Write(string line)

@@ -55,23 +55,12 @@ namespace UnityEngine
         {
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
         }
-        public static Vector3 MoveTowards(Vector3 cur, Vector3 target, float maxDelta)
-        {
-            Vector3 d = target - cur;
-            float m = d.magnitude;
-            return (m <= maxDelta || m == 0f) ? target : cur + d / m * maxDelta;
-        }
-        public static Vector3 ClampMagnitude(Vector3 v, float max)
-        {
-            return v.sqrMagnitude > max * max ? v.normalized * max : v;
-        }
         public static Vector3 Project(Vector3 v, Vector3 onNormal)
         {
             float d = Dot(onNormal, onNormal);
             return d < Mathf.Epsilon ? zero : onNormal * (Dot(v, onNormal) / d);
         }
         public static Vector3 ProjectOnPlane(Vector3 v, Vector3 planeNormal) { return v - Project(v, planeNormal); }
-        public static Vector3 Reflect(Vector3 dir, Vector3 normal) { return -2f * Dot(normal, dir) * normal + dir; }
         // Angle in degrees between two vectors, 0..180.
         public static float Angle(Vector3 from, Vector3 to)
         {
