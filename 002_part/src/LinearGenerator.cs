@@ -28,6 +28,11 @@ public class LinearGenerator : Dispatcher, IDynamicActor
 
     float mRatio = 0.0f;
 
+    /// <summary>
+    /// The ramp's value in [0,1], for a Signal's source.
+    /// </summary>
+    public float GetValue() { return mRatio; }
+
     #region Events
 
     public event Dispatcher.Callback onPlayStart;
@@ -43,6 +48,8 @@ public class LinearGenerator : Dispatcher, IDynamicActor
         for(int i=0; i < durations.Length; ++i)
             yield return kPrefix + i;
     }
+
+    IEnumerable<string> IDynamicActor.ListDynamicActions() { return GetActions(); }
 
     /// <summary>
     /// A "SetDurationTo" action with an index outside durations leaves duration unchanged; a suffix

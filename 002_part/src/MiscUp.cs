@@ -32,7 +32,7 @@ public enum ControlsMode {
 	Uninitialized,
 }
 
-public delegate void FreezeDelegate(bool flag, FreezeTrigger trigger);
+public delegate bool FreezeDelegate(FreezeTrigger trigger);
 
 public interface IAnimationState {
 	void Initialize(UnityEngine.Animation animation);
@@ -105,6 +105,8 @@ public interface IPressable
 	void Press();
 	bool ShouldDisableOnPress();
 }
+
+public interface IPuller {}
 
 public interface IPullable
 {
@@ -193,6 +195,7 @@ public enum SoundsMode {
 public enum TimeCategory {
     Real,
     Game,
+    WALL,
 }
 
 public delegate void UpdateCallbackFunction();

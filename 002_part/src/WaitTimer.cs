@@ -5,4 +5,7 @@ using UnityEngine;
 /// </summary>
 public class WaitTimer
 {
+    public float time;
+
+    public WaitTimer(float time) { this.time = time; }
 }

@@ -6,4 +6,8 @@ public class KeystrokeEvent : Dispatcher {
 	/// Raised by the dispatcher when key is pressed.
 	/// </summary>
 	public event Callback onKeyDown;
+
+	void Update() {
+		if (Input.GetKeyDown(key)) Fire(onKeyDown, this);
+	}
 }

@@ -1,0 +1,5 @@
+// Build-wide switches.
+public static class CompileOptions
+{
+    public static bool touchEmulationWithMouse = false;
+}
