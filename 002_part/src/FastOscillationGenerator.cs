@@ -40,6 +40,11 @@ public class FastOscillationGenerator : MonoBehaviour
 
 #endregion
 
+    /// <summary>
+    /// The wave's current value in [0,1], for a Signal's source.
+    /// </summary>
+    public float GetValue() { return mValue; }
+
     void Start()
     {
         mTimePerStep = 1.0f / (float)resolution;
@@ -49,7 +54,7 @@ public class FastOscillationGenerator : MonoBehaviour
     {
         mTimePerStepInv = 1.0f / mTimePerStep;
 
-        mTimer += Time.deltaTime * oscillationsPerSecond;
+        mTimer += Time.deltaTime;
         // Whole steps taken since the last frame; e.g. resolution 256 and 0.01 s of phase gives
         // floor(0.01*256) = 2 steps.
         int numSteps = Mathf.FloorToInt(mTimer * mTimePerStepInv);
@@ -58,11 +63,9 @@ public class FastOscillationGenerator : MonoBehaviour
         // phase is lost between frames.
         mTimer -= (float)numSteps * mTimePerStep;
         mDelta.angle = mTimePerStep * 2.0f * Mathf.PI * oscillationsPerSecond;
-        mCurrent.angle = mTimer * 2.0f * Mathf.PI * oscillationsPerSecond;
-
         // HACK: Since we never wrap around, we need to make sure we start at 1.0f.
-        if(Mathf.Abs(mCurrent.sin) < 0.001f)
-            return;
+        if(mCurrent.re == 0.0f && mCurrent.im == 0.0f)
+            mCurrent.angle = 0.0f;
 
         // The do-while runs at least once, so the phasor advances one step even in a frame where
         // numSteps is 0.

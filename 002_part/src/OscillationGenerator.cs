@@ -22,6 +22,11 @@ public class OscillationGenerator : MonoBehaviour
 
 #endregion
 
+    /// <summary>
+    /// The wave's current value in [0,1], for a Signal's source.
+    /// </summary>
+    public float GetValue() { return mValue; }
+
     void Update()
     {
         // Advance the angle by the amount of time that has passed, multiplied by

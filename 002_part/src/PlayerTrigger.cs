@@ -51,10 +51,6 @@ public class PlayerTrigger : TagTrigger
     {
         mNext = cHead;
         cHead = this;
-
-        // On an empty stack onPlayerEnter fires here as well as in OnTagEnter.
-        if (mNext == null)
-            Fire(onPlayerEnter, this);
     }
     void Pop()
     {

@@ -37,6 +37,15 @@ public class UpdateMgr : MonoBehaviour
 
     private static UpdateMgr sInst = null;
 
+    public static UpdateMgr inst { get { return sInst; } }
+
+    public CoroutineHandle StartSequence(GameObject target, IEnumerator function, SequenceType type = SequenceType.Normal)
+    {
+        CoroutineHandle coroutineHandle = null;
+        StartSequence(ref coroutineHandle, target, function, type);
+        return coroutineHandle;
+    }
+
     public void StartSequence(ref CoroutineHandle coroutineHandle, GameObject target, IEnumerator function, SequenceType type = SequenceType.Normal, bool syncStart = false)
     {
         if (coroutineHandle != null)

@@ -111,6 +111,12 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value)
         {
             var m = PlayerLoop.FindMethod(GetType(), methodName, value != null ? 1 : 0);
+            if (m == null && value == null)
+            {
+                m = PlayerLoop.FindMethod(GetType(), methodName, 1);
+                if (m != null && !m.GetParameters()[0].IsOptional) m = null;
+                else if (m != null) value = m.GetParameters()[0].DefaultValue;
+            }
             if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!", this);
