@@ -19,6 +19,12 @@ public class ArrowSign : MonoBehaviour, IDynamicActor
     public float extraSpin;
     public float delay;
 
+    public IEnumerable<string> ListDynamicActions()
+    {
+        for (int i = 0; i < targetRotations.Length; ++i)
+            yield return PREFIX + i;
+    }
+
     public void DoAction(Dispatcher sender, string action)
     {
         var regex = new Regex(PREFIX + @"(\d+)");

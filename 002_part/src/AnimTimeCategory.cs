@@ -1,0 +1,26 @@
+// Animation time categories whose per-frame time RealTime publishes; _End counts them.
+public enum AnimTimeCategory
+{
+    _Lv0BeforeIntro,
+    _Lv0Intro,
+    _Lv0AfterIntroBeforeCompleted,
+    _Lv0CompleteMotion,
+    _GoneToOtherLevel,
+    _AfterCompleteMotionUntilCutinStarted,
+    _AxisDown,
+    _AxisDownCondition,
+    _AxisDownLevelMotion,
+    _CutInSaveWhenAxisDownFailed,
+    _SaveCommonMotion,
+    _KneelDown,
+    _AutumnAxe,
+    _AttractorAppear,
+    _AtmosphereSet,
+    _InputForConversation,
+    _Iris,
+    _CutInNormal,
+    _CutInSprite,
+    _MotionCut,
+    _Necklace,
+    _End,
+}
