@@ -13,7 +13,7 @@ public class GameDataTest : MonoBehaviour
 
         public void Print()
         {
-            Debug.Log(this.ToXML());
+            Debug.Log(StringUtil.BytesToString(this.ToXML()));
         }
     }
 
@@ -28,7 +28,7 @@ public class GameDataTest : MonoBehaviour
         
         public void Print()
         {
-            Debug.Log(this.ToXML());
+            Debug.Log(StringUtil.BytesToString(this.ToXML()));
         }
     }
 
@@ -48,7 +48,7 @@ public class GameDataTest : MonoBehaviour
 
         public void Print()
         {
-            Debug.Log(this.ToXML());
+            Debug.Log(StringUtil.BytesToString(this.ToXML()));
 
             sub.Print();
 

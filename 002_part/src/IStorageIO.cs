@@ -17,4 +17,24 @@ public class IStorageIO<S> where S: IStorable
         mHandle = handle;
         mUserData = userdata;
     }
+
+    public object UserData
+    {
+        get { return mUserData; }
+    }
+
+    protected byte[] Serialize<T>(T data)
+    {
+        return StorableXML.Write(data, typeof(T));
+    }
+
+    protected T Deserialize<T>(byte[] bytes)
+    {
+        try {
+            return (T)StorableXML.Read(bytes, typeof(T));
+        } catch(System.Exception e) {
+            Debug.LogError("IStorageIO::Deserialize> " + e.Message);
+            return default(T);
+        }
+    }
 }

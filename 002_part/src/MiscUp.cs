@@ -119,10 +119,6 @@ public interface IPullable
 	bool IsGrounded { get; }
 }
 
-public interface IStorable {
-	void InitializeData(object userData, int arrayIndex);
-}
-
 public interface IThrowable {
 	PlaneBody AsPlaneBody();
 	GameObject GetColliderGroup();

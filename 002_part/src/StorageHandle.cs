@@ -16,6 +16,13 @@ public class StorageHandle : IEnumerator
     private Result mResult = Result.UNKNOWN;
     private IEnumerator mIOProcess;
 
+    public object data;
+
+    public Result result
+    {
+        get { return mResult; }
+    }
+
     public object Current
     {
         get { return mIOProcess != null ? mIOProcess.Current : null; }

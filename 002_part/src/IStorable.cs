@@ -1,0 +1,4 @@
+public interface IStorable {
+	void InitializeData(object userData, int arrayIndex);
+	void Print();
+}
