@@ -32,7 +32,7 @@ public enum ControlsMode {
 	Uninitialized,
 }
 
-public delegate void FreezeDelegate(bool flag, FreezeTrigger trigger);
+public delegate bool FreezeDelegate(FreezeTrigger trigger);
 
 public interface IAnimationState {
 	void Initialize(UnityEngine.Animation animation);
@@ -106,6 +106,8 @@ public interface IPressable
 	bool ShouldDisableOnPress();
 }
 
+public interface IPuller {}
+
 public interface IPullable
 {
 	void EnablePull(bool flag, IPuller puller);
@@ -117,10 +119,6 @@ public interface IPullable
 	float GetPullDistance();
 	
 	bool IsGrounded { get; }
-}
-
-public interface IStorable {
-	void InitializeData(object userData, int arrayIndex);
 }
 
 public interface IThrowable {
@@ -193,6 +191,7 @@ public enum SoundsMode {
 public enum TimeCategory {
     Real,
     Game,
+    WALL,
 }
 
 public delegate void UpdateCallbackFunction();
