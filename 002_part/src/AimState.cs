@@ -62,6 +62,34 @@ public class AimState : MonoBehaviour, IAnimationState {
 
 	}
 
+	string IAnimationState.GetName() {
+		return overrideName;
+	}
+
+	IAnimationState IAnimationState.UpdateState(TimeCategory timeType) {
+		return this;
+	}
+
+	float IAnimationState.GetBlendTime(IAnimationState previousState) {
+		return blendTime;
+	}
+
+	bool IAnimationState.IsPlaying() {
+		return mEnabledCount > 0;
+	}
+
+	float IAnimationState.GetNormalizedTime() {
+		return mTime;
+	}
+
+	IAnimationState IAnimationState.GetNextState() {
+		return null;
+	}
+
+	float IAnimationState.GetCurrentWeight() {
+		return mWeight;
+	}
+
 
 	/// <summary>
 	/// Applies the current degrees value to the base and next clip selection.

@@ -84,4 +84,37 @@ public class ClipState : DynamicDispatcher, IAnimationState {
     public void SetLayer(int layer) {
     
     }
+
+	public override IEnumerable<string> ListDynamicEvents() {
+		foreach (var e in eventData) yield return e.eventName;
+	}
+
+	public string GetName() {
+		return string.IsNullOrEmpty(overwriteName) ? clip.name : overwriteName;
+	}
+
+	public IAnimationState UpdateState(TimeCategory timeType) {
+		return this;
+	}
+
+	public float GetBlendTime(IAnimationState previousState) {
+		var b = previousState == null ? null : Array.Find(blendData, d => d.from == previousState.GetName());
+		return b != null ? b.duration : defaultBlendTime;
+	}
+
+	public bool IsPlaying() {
+		return mEnableCount > 0;
+	}
+
+	public float GetNormalizedTime() {
+		return mTime;
+	}
+
+	public IAnimationState GetNextState() {
+		return string.IsNullOrEmpty(nextAnimation) ? null : Array.Find(GetComponentInParent<AnimationPlayer>().GetComponentsInChildren<IAnimationState>(), s => s.GetName() == nextAnimation);
+	}
+
+	public float GetCurrentWeight() {
+		return mAnimationState != null ? mAnimationState.weight : 0f;
+	}
 }

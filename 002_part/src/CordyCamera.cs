@@ -14,6 +14,8 @@ using System;
 /// </summary>
 public class CordyCamera : MonoBehaviour {
 	
+	public enum TargetOptions { Cordy }
+	
 	[Serializable]
 	public class Bound {
 		public bool limit;
@@ -50,6 +52,13 @@ public class CordyCamera : MonoBehaviour {
 		public Bound limitZ = null;
 		
 		public bool allowTilt = true;
+		public Vector3 positionOffset, rotationOffset, lookMax;
+		public float fieldOfView;
+		public CameraMode mode;
+		
+		public static Attribs Create(float blendDuration, Vector3 positionOffset, Vector3 rotationOffset, float fieldOfView, CameraMode mode) {
+			return new Attribs { blendDuration = blendDuration, positionOffset = positionOffset, rotationOffset = rotationOffset, fieldOfView = fieldOfView, mode = mode };
+		}
 		
 		public void GetPredictionVelocity(out Vector3 velocity) {
 			velocity = Vector3.zero;
@@ -117,14 +126,60 @@ public class CordyCamera : MonoBehaviour {
 	/// <summary>
 	/// Pushed attribute sets; popping restores the previous camera configuration.
 	/// </summary>
-	List<Attribs> mAttribStack;
+	List<Attribs> mAttribStack = new List<Attribs>();
 	CameraState mState;
+	Attribs mOverrideAttribs;
+	
+	public event Action<Rig> Notify_OnEasedRotor;
+
+	public void PushProperties(Attribs a) {
+		mAttribStack.Add(attribs);
+		SetAttrib(a);
+	}
+
+	public void PopProperties() {
+		PopAttribs(null);
+	}
+
+	public void SetProperties(Attribs a) {
+		SetAttrib(a);
+	}
+
+	public void SetTarget(Component target, TargetOptions options, bool snap) {
+		attribs.target = target.transform;
+		if (snap) ResetEasing();
+	}
+
+	/// <summary>
+	/// Value of the first named attribute field found on the current attributes, or null.
+	/// </summary>
+	public object GetNear(params string[] names) {
+		foreach (var n in names) {
+			var f = typeof(Attribs).GetField(n, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase);
+			if (f != null) return f.GetValue(attribs);
+		}
+		return null;
+	}
+
+	public void SetOverrideAttribs(Attribs a) {
+		mOverrideAttribs = a;
+	}
+
+	public void ClearOverrideAttribs() {
+		mOverrideAttribs = null;
+	}
+
+	public void Frame(float weight, Transform[] targets, float heightWeight) {
+
+	}
 
 	public void PushAttribs(Dispatcher sender) {
 
 	}
 
 	public void PopAttribs(Dispatcher sender) {
+		SetAttrib(mAttribStack[mAttribStack.Count - 1]);
+		mAttribStack.RemoveAt(mAttribStack.Count - 1);
 
 	}
 
@@ -136,6 +191,7 @@ public class CordyCamera : MonoBehaviour {
 	}
 
 	public void SetAttrib(Attribs a) {
+		attribs = a;
 
 	}
 

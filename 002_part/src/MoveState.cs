@@ -73,4 +73,33 @@ public class MoveState : MonoBehaviour, IAnimationState {
 	public void SetLayer(int layer) {
 
 	}
+
+	public string GetName() {
+		return stateName;
+	}
+
+	public IAnimationState UpdateState(TimeCategory timeType) {
+		return this;
+	}
+
+	public float GetBlendTime(IAnimationState previousState) {
+		var b = previousState == null ? null : Array.Find(blendData, d => d.from == previousState.GetName());
+		return b != null ? b.duration : defaultBlendtime;
+	}
+
+	public bool IsPlaying() {
+		return mEnabled;
+	}
+
+	public float GetNormalizedTime() {
+		return mNormalizedTime;
+	}
+
+	public IAnimationState GetNextState() {
+		return null;
+	}
+
+	public float GetCurrentWeight() {
+		return mWeight;
+	}
 }

@@ -44,4 +44,32 @@ class TransitionState : IAnimationState {
 
 	}
 
+	public string GetName() {
+		return mTo.GetName();
+	}
+
+	public IAnimationState UpdateState(TimeCategory timeType) {
+		return mCurrent < mDuration ? this : mTo;
+	}
+
+	public float GetBlendTime(IAnimationState previousState) {
+		return mDuration;
+	}
+
+	public bool IsPlaying() {
+		return mTo.IsPlaying();
+	}
+
+	public float GetNormalizedTime() {
+		return mTo.GetNormalizedTime();
+	}
+
+	public IAnimationState GetNextState() {
+		return mTo;
+	}
+
+	public float GetCurrentWeight() {
+		return mWeight;
+	}
+
 }

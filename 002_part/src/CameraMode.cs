@@ -1,0 +1,2 @@
+// Projection of a camera attribute set.
+public enum CameraMode { Perspective }
