@@ -17,6 +17,10 @@ public class Cordy : CharacterBody {
         public float groundCheck;
     }
 
+	public enum State {
+		Walk
+	}
+
 	public enum InputDirection {
         None,
         Left,
@@ -36,6 +40,8 @@ public class Cordy : CharacterBody {
 	public bool hasGrabPowerup = false;
 
 	public float pushPower = 1f;
+	public float normalRadius = 0.5f;
+	public float alternateRadius = 0.5f;
 	public Transform plugAttachPoint;
 	public GameModel gameModel = new GameModel();
 
@@ -117,6 +123,7 @@ public class Cordy : CharacterBody {
 	public CordyStunned cordyStunned { get; private set; }
 	public CordyWalk cordyWalk { get; private set; }
 	public ICordyController controller { get { return mCurrentController; } }
+	public CordyStateMachine stateMachine { get; private set; }
 	public Rigidbody groundBelow { get { return mGroundBody; } }
 	public float mass { get { return body.mass; } }
 
@@ -140,6 +147,10 @@ public class Cordy : CharacterBody {
 		if (direction.sqrMagnitude > 0f) {
 			transform.forward = direction;
 		}
+	}
+
+	public void SetRadius(CordyGameObject.CordyRadiusType type) {
+		mCollider.radius = type == CordyGameObject.CordyRadiusType.Normal ? normalRadius : alternateRadius;
 	}
 
 	public void SetController(ICordyController next) {
@@ -228,6 +239,7 @@ public class Cordy : CharacterBody {
 		cordyStunned = GetComponent<CordyStunned>();
 		cordyWalk = GetComponent<CordyWalk>();
 		mNextControllers = new Queue<ControllerRequest>();
+		stateMachine = new CordyStateMachine(this);
 		// Only the current controller stays enabled.
 		foreach (var c in GetComponents<ICordyController>()) {
 			c.InitializeController(this);

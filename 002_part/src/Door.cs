@@ -146,6 +146,14 @@ public class Door : Dispatcher
 		sfxManager.instance.PlaySharedSfxAt(DTC.instance.beepSfx, this.transform.position);
 	}
 
+	/// <summary>
+	/// The robot, which this door takes to its destination.
+	/// </summary>
+	public Cordy AsDestination()
+	{
+		return Cordy.instance;
+	}
+
 	public void PutCordyAtDoor(CordyPositionFromDoor cordyPos)
 	{
 		// Position Cordy just outside of the door in the requested direction.

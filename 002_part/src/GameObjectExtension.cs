@@ -15,4 +15,9 @@ public static class GameObjectExtension
         }
         return null;
     }
+
+    public static Transform ExtractChildWithName(this GameObject go, string name)
+    {
+        return go.transform.ExtractChildWithName(name);
+    }
 }

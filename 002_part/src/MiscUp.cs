@@ -119,6 +119,9 @@ public interface IPullable
 	float GetPullDistance();
 	
 	bool IsGrounded { get; }
+
+	void StartPulling(IPuller puller);
+	void StopPulling(IPuller puller);
 }
 
 public interface IThrowable {
@@ -128,6 +131,7 @@ public interface IThrowable {
 	void BeginPull(Plug plug);
 	void BeganPull();
 	bool BeginLift();
+	void Throw(Vector3 direction);
 }
 
 public interface ITouchable

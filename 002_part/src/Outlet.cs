@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections;
 
 public partial class Outlet : Dispatcher, ITouchable {
 
@@ -54,6 +55,10 @@ public partial class Outlet : Dispatcher, ITouchable {
 		priorityBoost = this.priorityBoost;
 	}
 
+	public MonoBehaviour GetMonoBehavior() {
+		return this;
+	}
+
 	public void ChargeThisBabyUp(Dispatcher sender) {
 		if (mPlaneBody) {
 			// Turns the body by -90 degrees to show the plugged-in state.
@@ -92,6 +97,16 @@ public partial class Outlet : Dispatcher, ITouchable {
 
 	public void SetChargedNoSideEffects() {
 		mCharged = true;
+	}
+
+	/// <summary>
+	/// Holds the charged body where it was plugged for one frame, so a throw starts there.
+	/// </summary>
+	IEnumerator SaveRigidbodyPositionForThrow() {
+		var body = mParentDynamicRigidbody ? mParentDynamicRigidbody : mThrowable.AsPlaneBody().rigidbody;
+		var position = body.position;
+		yield return null;
+		body.position = position;
 	}
 
 	void OnDestroy() {

@@ -9,4 +9,25 @@ public static class TransformExtension {
 			child.localPosition = Vector3.zero;
 		}
 	}
+
+	/// The first descendant named name, searched depth first, or null.
+	public static Transform ExtractChildWithName(this Transform t, string name) {
+		foreach (Transform child in t) {
+			var found = child.name == name ? child : child.ExtractChildWithName(name);
+			if (found) {
+				return found;
+			}
+		}
+		return null;
+	}
+
+	/// The direct child named name, or null.
+	public static Transform GetChildByName(this Transform t, string name) {
+		foreach (Transform child in t) {
+			if (child.name == name) {
+				return child;
+			}
+		}
+		return null;
+	}
 }

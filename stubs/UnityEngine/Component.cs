@@ -47,6 +47,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() => mGameObject.GetComponents<T>();
         public Component[] GetComponents(Type type) => mGameObject.GetComponents(type);
         public T GetComponentInChildren<T>() => mGameObject.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive) => mGameObject.GetComponentInChildren<T>(includeInactive);
         public Component GetComponentInChildren(Type type) => mGameObject.GetComponentInChildren(type);
         public T GetComponentInParent<T>() => mGameObject.GetComponentInParent<T>();
         public T[] GetComponentsInChildren<T>() => mGameObject.GetComponentsInChildren<T>(false);

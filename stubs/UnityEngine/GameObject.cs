@@ -128,6 +128,12 @@ namespace UnityEngine
             foreach (var c in mComponents) if (type.IsInstanceOfType(c)) l.Add(c);
             return l.ToArray();
         }
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            if (!includeInactive) return GetComponentInChildren<T>();
+            var all = GetComponentsInChildren<T>(true);
+            return all.Length > 0 ? all[0] : default(T);
+        }
         public T GetComponentInChildren<T>()
         {
             if (!activeInHierarchy) return default(T);

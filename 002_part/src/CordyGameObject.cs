@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// The robot's object settings.
+public class CordyGameObject : MonoBehaviour
+{
+	public enum CordyRadiusType { Normal, Alternate }
+}

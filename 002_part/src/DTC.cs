@@ -1,0 +1,14 @@
+using UnityEngine;
+
+// Names of the game's shared sound effects.
+public class DTC : MonoBehaviour
+{
+	public static DTC instance;
+
+	public string beepSfx;
+
+	void Awake()
+	{
+		instance = this;
+	}
+}

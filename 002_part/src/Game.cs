@@ -1,0 +1,5 @@
+// Game-wide state.
+public class Game
+{
+	public static bool paused;
+}
