@@ -109,6 +109,7 @@ public partial class AnimLayer : FlashElement
     public void DeactivateOverrides()
     {
         UpdateMgr.inst.StopSequence(mActiveOverride);
+        timeOverride.HasValue = false;
     }
 
     /// <summary>
@@ -293,7 +294,7 @@ public partial class AnimLayer : FlashElement
         // Activate available animations.
         if (track.commands != null)
         {
-            AnimCommand[] commands = track.commands.GetValues(localTime);
+            AnimCommand[] commands = track.commands.GetValues(mPrevTime, time);
             for (int i = 0; commands != null && i < commands.Length; ++i)
             {
                 AnimCommand command = commands[i];

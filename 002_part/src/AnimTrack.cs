@@ -20,4 +20,11 @@ public class AnimTrack {
 	public AnimationCurve g;
 	public AnimationCurve b;
 	public AnimationCurve alpha;
+	public AnimNode[] nodes = new AnimNode[0];
+	public AnimPattern[] patterns = new AnimPattern[0];
+	public AnimCommand[] commands;
+	/// <summary>
+	/// Playback rate of this track relative to its anim.
+	/// </summary>
+	public float rate = 1f;
 }

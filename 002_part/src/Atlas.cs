@@ -12,4 +12,19 @@ public partial class Atlas : MonoBehaviour
     {
 
     }
+
+    /// <summary>
+    /// The sprite under this atlas whose symbol has the given name, or null.
+    /// </summary>
+    public Sprite sprite(string symbolName)
+    {
+        foreach (Sprite s in GetComponentsInChildren<Sprite>(true))
+        {
+            if (s.symbol < symbols.Length && symbols[s.symbol].name == symbolName)
+            {
+                return s;
+            }
+        }
+        return null;
+    }
 }

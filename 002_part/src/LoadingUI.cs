@@ -52,7 +52,7 @@ public class LoadingUI : MonoBehaviour
                 gameObject.GetComponent<DebugUI>().ShowBuildInfo = false;
             }
 			
-			if(GetComponent<SpriteRenderer>().color.a > 0f)
+			if(GetComponent<SpriteRenderer>().color.a > 0.01f)
             	GetComponent<SpriteRenderer>().color = Color.Lerp(GetComponent<SpriteRenderer>().color,Color.clear,Time.unscaledDeltaTime*9f);
 			else
 				gameObject.SetActiveRecursively(false);

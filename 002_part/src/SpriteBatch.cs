@@ -23,6 +23,8 @@ public class SpriteBatch : MonoBehaviour
     private Dictionary<string, TextField> mFieldDict;
     private Anim mAnim;
     private Material mMaterial;
+    private List<Sprite> mPending = new List<Sprite>();
+    private Matrix4x4 mMatrix = Matrix4x4.identity;
 
     /// <summary>
     /// Throws KeyNotFoundException for an unknown name, and NullReferenceException after
@@ -183,7 +185,7 @@ public class SpriteBatch : MonoBehaviour
 
     private void InitializeMeshComponents()
     {
-
+        mTextFields = GetComponentsInChildren<TextField>(true);
     }
 
     private void InitializeMesh()
@@ -193,7 +195,58 @@ public class SpriteBatch : MonoBehaviour
 
     private void InitializeAnim()
     {
+        mAtlas = GetComponent<Atlas>();
+        mAnim = GetComponent<Anim>();
+        if (mAnim != null)
+        {
+            mAnim.Initialize(this);
+        }
+    }
 
+    /// <summary>
+    /// Reset, Add and Build rebuild the batch from a given list of sprites instead of its children.
+    /// </summary>
+    public void Reset()
+    {
+        mPending.Clear();
+    }
+
+    public void Add(Sprite sprite)
+    {
+        mPending.Add(sprite);
+    }
+
+    /// <summary>
+    /// Replaces the index-th sprite of the list (or appends it) and rebuilds.
+    /// </summary>
+    public void Set(int index, Sprite sprite)
+    {
+        if (index < mPending.Count) mPending[index] = sprite;
+        else mPending.Add(sprite);
+        Build();
+    }
+
+    /// <summary>
+    /// A sprite with its own texture puts it on the batch's material.
+    /// </summary>
+    public void Build()
+    {
+        mSprites = mPending.ToArray();
+        foreach (Sprite sprite in mSprites)
+        {
+            if (sprite.texture != null) mMaterial.SetTexture("_MainTex", sprite.texture);
+            sprite.visible = true;
+        }
+    }
+
+    public void MatrixTummyTucker(Matrix4x4 matrix)
+    {
+        mMatrix = matrix;
+    }
+
+    public void Translate(Vector3 offset)
+    {
+        mMatrix = Matrix4x4.TRS(offset, Quaternion.identity, Vector3.one) * mMatrix;
     }
 
     public void UpdateMesh()

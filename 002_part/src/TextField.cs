@@ -184,8 +184,7 @@ public class TextField : FlashElement
             mLines = lines;
         }
 
-        // When it can be optimized. (just uv changed)
-        else
+        // Vertices and UVs are laid out on every draw.
         {
             switch (alignment)
             {
@@ -199,6 +198,7 @@ public class TextField : FlashElement
                     _RecalculateMeshRight(lines);
                     break;
             }
+            mMesh.triangles = mTris;
         }      
     }
 
@@ -336,8 +336,47 @@ public class TextField : FlashElement
         mMesh.uv = uv;
     }
 
+    /// <summary>
+    /// Like _RecalculateMeshLeft, but each line ends at x = 0.
+    /// </summary>
     private void _RecalculateMeshRight(string[] lines)
     {
-        
+        int index = 0;
+        Vector3[] vertices = new Vector3[4 * mTextLength];
+        Vector2[] uv = new Vector2[4 * mTextLength];
+
+        float y0 = -font.ascent * lines.Length + font.ascent;
+        foreach (string line in lines)
+        {
+            float x0 = -(fixedWidth ? line.Length : line.MeasureWidth(font));
+            for (int j = 0; j < line.Length; ++j)
+            {
+                Glyph glyph = font.glyphs.GetValue<Glyph>(line[j]);
+
+                float w = fixedWidth ? font.fontSize : glyph.actualWidth;
+                float x1 = x0 + w;
+
+                vertices[4 * index] = new Vector3(x0, font.ascent + y0) * mFontScale;
+                vertices[4 * index + 1] = new Vector3(x1, font.ascent + y0) * mFontScale;
+                vertices[4 * index + 2] = new Vector3(x0, y0) * mFontScale;
+                vertices[4 * index + 3] = new Vector3(x1, y0) * mFontScale;
+
+                float deltaX = (w - font.fontSize) * 0.5f / font.fontSize;
+
+                uv[4 * index] = new Vector2(glyph.u0 - deltaX, glyph.v0);
+                uv[4 * index + 1] = new Vector2(glyph.u1 + deltaX, glyph.v0);
+                uv[4 * index + 2] = new Vector2(glyph.u0 - deltaX, glyph.v1);
+                uv[4 * index + 3] = new Vector2(glyph.u1 + deltaX, glyph.v1);
+
+                x0 = x1;
+                index++;
+            }
+
+            y0 += font.ascent * 2;
+        }
+
+        mMesh.Clear();
+        mMesh.vertices = vertices;
+        mMesh.uv = uv;
     }
 }

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// A finger being tracked across frames.
+public class TouchRef
+{
+    public Vector2 position;
+}
