@@ -43,6 +43,14 @@ public class TextField : FlashElement
     private string[] mLines;
     private int[] mTris;
 
+    /// <summary>
+    /// The character slot sprites of a sprite-drawn field, in child order.
+    /// </summary>
+    public Sprite[] chars
+    {
+        get { return GetComponentsInChildren<Sprite>(true); }
+    }
+
     public override void EnableRendering(bool enable)
     {
 
