@@ -55,5 +55,9 @@ public partial class ShaderLod : MonoBehaviour {
 		public LodDistFarToNear() {
         }
 
+		public int Compare(object x, object y) {
+			return ((ShaderLodLevel)y).minDist.CompareTo(((ShaderLodLevel)x).minDist);
+		}
+
 	}
 }

@@ -79,7 +79,7 @@ public class GenCubes : MonoBehaviour
 
 		// Select cube texture
 		int texIndex = duplicateTexture? 0 : cubeCount%3;
-		cube.AddComponent<MeshRenderer>().sharedMaterial.mainTexture = textures[texIndex];
+		cube.AddComponent<MeshRenderer>().material.mainTexture = textures[texIndex];
 		texCount[texIndex]++;
 	}
 }

@@ -9,7 +9,7 @@ public class JackFX : MonoBehaviour {
 	public float period = 4f;
 	public int segmentCount = 10;
 
-	private Parametric spline;
+	private SweptSpline spline;
 	private Transform root, cam;
 	private float u = 0;
 	private Quaternion targetRotation;
@@ -27,7 +27,7 @@ public class JackFX : MonoBehaviour {
 			colors[i] = new Color(Random.value, Random.value, Random.value);
 		}
 
-		spline = new Parametric(points, colors, radius);
+		spline = new SweptSpline(points, colors, radius);
 
 		spline.CreateSweptMesh(resolutionAlong, resolutionAround, radius);
 		spline.gameObject.transform.parent = transform;

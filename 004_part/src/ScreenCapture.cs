@@ -29,9 +29,7 @@ public class ScreenCapture : MonoBehaviour
             // The date and time stamps become nested subfolders, so each key press creates a new
             // directory.
             string[] values = new[] { ((System.DateTime.Now).ToString("MMddyyyy")), ((System.DateTime.Now).ToString("HmmssffffffK")) };
-            // No separator is inserted between dataPath and folder, so folder must begin with a
-            // slash to land inside the data directory.
-            realFolder = Application.dataPath + folder + str + string.Join(str, values);
+            realFolder = Application.dataPath + str + folder + str + string.Join(str, values);
             UnityEngine.Debug.Log("Created folder " + realFolder);
             Directory.CreateDirectory(realFolder);
             // An empty folder still creates the stamped directory above but saves the screenshot

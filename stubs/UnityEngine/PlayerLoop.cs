@@ -37,6 +37,8 @@ namespace UnityEngine
             Physics.ResetState();
             Random.InitState(0);
             GUI.clicked.Clear();
+            AudioListener.volume = 1f;
+            AudioListener.pause = false;
         }
 
         internal static void Write(string line)
@@ -75,6 +77,7 @@ namespace UnityEngine
                 if (!c.mDone && c.mFrame != Time.frameCount && c.mWaitFor == null && Time.sTime + 1e-5 >= c.mResumeAt) c.Advance();
             sCoroutines.RemoveAll(c => c.mDone);
             Run("LateUpdate");
+            Run("OnGUI");
             Object.FlushDestroyed(false);
         }
 
