@@ -8,6 +8,23 @@ public class SharedSoundFX : MonoBehaviour {
 	/// Static map keyed by prefab, so pools are shared across instances and scenes until cleared.
 	/// </summary>
 	private static Dictionary<GameObject, SharedSoundFX.SoundsData> soundDataMap = null;
+	public static SharedSoundFX global;
+	public AudioSource calmBlaze;
+
+	/// <summary>
+	/// The pooled source that the last Play used.
+	/// </summary>
+	public AudioSource Player {
+		get {
+			if (mSoundData == null || mSoundData.sharedSounds.Count == 0) return null;
+			int n = mSoundData.sharedSounds.Count;
+			return mSoundData.sharedSounds[(mSoundData.sharedSoundPlayedCount + n - 1) % n];
+		}
+	}
+
+	private void Awake() {
+		global = this;
+	}
 
 	private void Start() {
         }
