@@ -120,4 +120,61 @@ public class DebugFxTests
         Assert.NotNull(copy.GetComponent<AudioListener>());
         Assert.Null(level.GetComponent<AudioListener>());
     }
+
+    static MeshRenderer Renderer(Transform root, string name, bool enabled, Shader shader)
+    {
+        var go = new GameObject(name);
+        go.transform.parent = root;
+        go.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.one } };
+        var r = go.AddComponent<MeshRenderer>();
+        r.sharedMaterial = new Material(shader);
+        r.enabled = enabled;
+        return r;
+    }
+
+    static string Run(MeshRenderer r, int frames)
+    {
+        string s = "";
+        for (int i = 0; i < frames; i++) { Host.Step(1); s += r.enabled ? "1" : "0"; }
+        return s;
+    }
+
+    [Fact]
+    public void ManualRenderDrawsTheFirstEnabledRendererEveryOtherFrameUntilStopped()
+    {
+        Host.Reset();
+        var root = new GameObject("Root").transform;
+        var off = Renderer(root, "Off", false, Shader.Find("Diffuse"));
+        var on = Renderer(root, "On", true, Shader.Find("Diffuse"));
+        var manual = new ManualRender();
+        manual.Start(root);
+        Assert.Equal(default(Bounds), on.GetComponent<MeshFilter>().sharedMesh.bounds);
+        Assert.Equal("010101", Run(on, 6));
+        manual.Stop();
+        // One more frame off, then left on for good.
+        Assert.Equal("0111", Run(on, 4));
+        Assert.False(off.enabled);
+    }
+
+    [Fact]
+    public void ManualRenderKeepsDrawingWhilePausedRetriesAFailedDrawAndEndsWhenDisabled()
+    {
+        Host.Reset();
+        var root = new GameObject("Root").transform;
+        var off = Renderer(root, "Off", false, Shader.Find("Diffuse"));
+        var on = Renderer(root, "On", true, Shader.Find("Diffuse"));
+        var manual = new ManualRender();
+        manual.Start(root);
+        Host.Step(1);
+        manual.Pause(true);
+        Assert.True(off.enabled);
+        Assert.Equal("1111", Run(on, 4));
+        manual.Pause(false);
+        Assert.Equal("0101", Run(on, 4));
+        on.sharedMaterial = new Material((Shader)null);
+        Assert.Equal("0111", Run(on, 4));
+        manual.Disable(true);
+        on.enabled = false;
+        Assert.Equal("000", Run(on, 3));
+    }
 }
