@@ -124,6 +124,7 @@ public class Cordy : CharacterBody {
 	public CordyWalk cordyWalk { get; private set; }
 	public ICordyController controller { get { return mCurrentController; } }
 	public CordyStateMachine stateMachine { get; private set; }
+	public Anim anim { get; private set; }
 	public Rigidbody groundBelow { get { return mGroundBody; } }
 	public float mass { get { return body.mass; } }
 
@@ -232,6 +233,7 @@ public class Cordy : CharacterBody {
 		body = rigidbody;
 		mStatus = GetComponent<CordyStatus>();
 		mRig = GetComponentInChildren<CordyRig>();
+		anim = GetComponentInChildren<Anim>();
 		mCollider = GetComponent<CapsuleCollider>();
 		mThrow = GetComponent<CordyThrow>();
 		cordyInput = GetComponent<CordyInput>();
