@@ -76,7 +76,7 @@ public static class StorableXML
             for(int i = 0; i < items.Count; i++) array.SetValue(ReadValue((XmlElement)items[i], type.GetElementType()), i);
             return array;
         }
-        return ReadFields(element, Activator.CreateInstance(type, true));
+        return ReadFields(element, System.Activator.CreateInstance(type, true));
     }
 
     private static object ReadFields(XmlElement element, object data)
