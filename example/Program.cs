@@ -8,7 +8,7 @@ public static class Program
 {
     public class Level
     {
-        public GameObject robot;
+        public Cordy robot;
         public CordyStatus status;
         public GUIText fpsText;
     }
@@ -16,9 +16,24 @@ public static class Program
     public static Level Build()
     {
         var level = new Level();
-        level.robot = new GameObject("Cordy");
-        level.robot.tag = "Player";
-        level.status = level.robot.AddComponent<CordyStatus>();
+        var go = new GameObject("Cordy");
+        go.tag = "Cordy";
+        go.SetActive(false);
+        go.transform.forward = Vector3.right;
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<CapsuleCollider>();
+        level.status = go.AddComponent<CordyStatus>();
+        go.AddComponent<CordyInput>().moveTouchAreaPercent = 30f;
+        var walk = go.AddComponent<CordyWalk>();
+        walk.forceXAccelerate = 20f; walk.forceXDecelerateSlow = 5f; walk.forceXDecelerateFast = 10f;
+        walk.forceXDecelerateTurning = 40f; walk.naturalMaxSpeed = 5f; walk.maxPushBoostSpeed = 8f;
+        walk.unhinderedDrag = 0.1f; walk.liftingDrag = 2f; walk.inputDisabledIdleDrag = 5f;
+        go.AddComponent<CordyStunned>().stunDuration = 0.5f;
+        go.AddComponent<CordySwing>();
+        go.AddComponent<CordyThrow>().plugSpeed = 100f;
+        level.robot = go.AddComponent<Cordy>();
+        level.robot.plugAttachPoint = new GameObject("PlugAttach").transform;
+        go.SetActive(true);
 
         var hud = new GameObject("FPS");
         level.fpsText = hud.AddComponent<GUIText>();
@@ -28,14 +43,26 @@ public static class Program
         return level;
     }
 
+    static void Report(Level level, string what)
+    {
+        Console.WriteLine($"t={Time.time:F2}s {what}: speed {level.robot.playerVelocity.x:F2}, controller {level.robot.controller?.GetType().Name}, " +
+            $"charge {level.status.chargeCount}, gears {level.status.gearCount}, play time {level.status.playSeconds:F2}s, {level.fpsText.text}");
+    }
+
     public static void Main()
     {
-        Host.echoToConsole = true;
         var level = Build();
-        for (int second = 1; second <= 3; second++)
-        {
-            Host.Step(60);
-            Console.WriteLine($"t={Time.time:F2}s play time {level.status.playSeconds:F2}s, {level.fpsText.text}");
-        }
+        Host.Step(30);
+        Report(level, "standing");
+        Input.SetKey(KeyCode.RightArrow, true);
+        Host.Step(60);
+        Report(level, "holding right");
+        Input.SetKey(KeyCode.RightArrow, false);
+        Host.Step(60);
+        Report(level, "coasting");
+        level.status.Charge(3);
+        level.status.EarnGears(5);
+        Host.Step(1);
+        Report(level, "charged");
     }
 }

@@ -1,6 +1,7 @@
 // Engine stand-in (not Unity): GameObject (components, active state, tags, find, messages).
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -66,6 +67,24 @@ namespace UnityEngine
                 if (t.mGameObject.mActiveSelf && t.mParent == mTransform) t.mGameObject.PropagateActive(nowActive);
         }
 
+        // As Unity's serializer does for a new script: serialized strings, arrays, lists and [Serializable] class fields are never null.
+        static void FillSerializedDefaults(object o, int depth)
+        {
+            for (var t = o.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) || f.GetValue(o) != null) continue;
+                    var ft = f.FieldType;
+                    object v = null;
+                    if (ft == typeof(string)) v = "";
+                    else if (ft.IsArray && ft.GetArrayRank() == 1) v = Array.CreateInstance(ft.GetElementType(), 0);
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(ft);
+                    else if (depth < 7 && ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                        FillSerializedDefaults(v = Activator.CreateInstance(ft), depth + 1);
+                    if (v != null) f.SetValue(o, v);
+                }
+        }
+
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
@@ -74,6 +93,7 @@ namespace UnityEngine
                 foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                     if (req != null && !req.IsAbstract && req.FullName != "UnityEngine.Collider" && GetComponent(req) == null) AddComponent(req);
             var c = (Component)Activator.CreateInstance(type, true);
+            if (c is MonoBehaviour) FillSerializedDefaults(c, 0);
             c.mGameObject = this;
             mComponents.Add(c);
             if (c is Transform t) mTransform = t;
