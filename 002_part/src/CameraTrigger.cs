@@ -14,6 +14,9 @@ public class CameraTrigger : MonoBehaviour
     void Start()
     {
         mCamera = Cameras.main;
+        var trigger = GetComponent<PlayerTrigger>();
+        trigger.onPlayerEnter += OnPlayerEnter;
+        trigger.onPlayerExit += OnPlayerExit;
     }
 
     #region Event handlers
