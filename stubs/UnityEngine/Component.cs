@@ -47,6 +47,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() => mGameObject.GetComponents<T>();
         public Component[] GetComponents(Type type) => mGameObject.GetComponents(type);
         public T GetComponentInChildren<T>() => mGameObject.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive) => mGameObject.GetComponentInChildren<T>(includeInactive);
         public Component GetComponentInChildren(Type type) => mGameObject.GetComponentInChildren(type);
         public T GetComponentInParent<T>() => mGameObject.GetComponentInParent<T>();
         public T[] GetComponentsInChildren<T>() => mGameObject.GetComponentsInChildren<T>(false);
@@ -111,6 +112,12 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value)
         {
             var m = PlayerLoop.FindMethod(GetType(), methodName, value != null ? 1 : 0);
+            if (m == null && value == null)
+            {
+                m = PlayerLoop.FindMethod(GetType(), methodName, 1);
+                if (m != null && !m.GetParameters()[0].IsOptional) m = null;
+                else if (m != null) value = m.GetParameters()[0].DefaultValue;
+            }
             if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!", this);

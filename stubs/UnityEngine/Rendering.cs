@@ -1,4 +1,4 @@
-// Engine stand-in (not Unity): rendering data (Shader, Material, textures, Mesh, renderers, Camera, Light); nothing is drawn.
+// Engine stand-in (not Unity): rendering data (Shader, Material, textures, Mesh, renderers, Camera, Light, Graphics); nothing is drawn.
 using System;
 using System.Collections.Generic;
 
@@ -69,7 +69,18 @@ namespace UnityEngine
         public Vector2 GetTextureOffset(string name) { var s = GetVector(name + "_ST"); return new Vector2(s.z, s.w); }
         public void SetTextureScale(string name, Vector2 v) { var s = GetTextureOffset(name); SetVector(name + "_ST", new Vector4(v.x, v.y, s.x, s.y)); }
         public Vector2 GetTextureScale(string name) => mProps.vectors.TryGetValue(name + "_ST", out var v) ? new Vector2(v.x, v.y) : Vector2.one;
+        // No renderer: a pass can be set when the material has a supported shader.
+        public bool SetPass(int pass) => shader != null && shader.isSupported && pass >= 0;
         public bool HasProperty(string name) => mProps.colors.ContainsKey(name) || mProps.vectors.ContainsKey(name) || mProps.floats.ContainsKey(name) || mProps.textures.ContainsKey(name);
+    }
+
+    public sealed class MaterialPropertyBlock { }
+
+    // No renderer: immediate draws do nothing.
+    public static class Graphics
+    {
+        public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix) { }
+        public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix, int materialIndex) { }
     }
 
     public class Texture : Object
