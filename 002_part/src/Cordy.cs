@@ -125,6 +125,7 @@ public class Cordy : CharacterBody {
 	public ICordyController controller { get { return mCurrentController; } }
 	public CordyStateMachine stateMachine { get; private set; }
 	public Anim anim { get; private set; }
+	public new CordyCamera camera { get { return Cameras.main; } }
 	public Rigidbody groundBelow { get { return mGroundBody; } }
 	public float mass { get { return body.mass; } }
 
