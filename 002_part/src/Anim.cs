@@ -56,6 +56,14 @@ public class Anim : MonoBehaviour, IDisposable, IAnimCommandReceiver {
 		get { return (AnimLayer[])mLayers.Clone(); }
 	}
 
+	/// <summary>
+	/// Where the marker layer of that name sits at the start of the track.
+	/// </summary>
+	public Vector3 GetMarker(int track, string marker) {
+		AnimNode[] nodes = GetLayer(marker).tracks[track].nodes;
+		return nodes.Length > 0 ? nodes[0].position : Vector3.zero;
+	}
+
 	public AnimLayer GetLayer(string name) {
 		return mLayerDict[name];
 	}
@@ -221,5 +229,30 @@ public class Anim : MonoBehaviour, IDisposable, IAnimCommandReceiver {
 		foreach (AnimLayer layer in mLayers) {
 			if (layer.mRoot != null && layer.gameObject.activeInHierarchy) layer.UpdateLayer();
 		}
+	}
+
+	/// <summary>
+	/// Tweens the position of the object cached under cacheID from one value to another over duration,
+	/// after delay; then runs the callbacks in order.
+	/// </summary>
+	public CoroutineHandle RetweenPosition(Vector3 from, float duration, Vector3 to, float delay, int cacheID, Action<SequenceAnimation> onDone, Action<SequenceAnimation> then, string easing = null) {
+		return Retween(false, from, duration, to, delay, cacheID, Iterators.MethodAdd(onDone, then), easing);
+	}
+
+	public CoroutineHandle RetweenScale(Vector3 from, float duration, Vector3 to, float delay, int cacheID, Action<SequenceAnimation> onDone, Action<SequenceAnimation> then, string easing = null) {
+		return Retween(true, from, duration, to, delay, cacheID, Iterators.MethodAdd(onDone, then), easing);
+	}
+
+	public CoroutineHandle RetweenScale(Vector3 from, float duration, Vector3 to, float delay, int cacheID, Action<SequenceAnimation> onDone, string easing = null) {
+		return Retween(true, from, duration, to, delay, cacheID, onDone, easing);
+	}
+
+	public CoroutineHandle RetweenScale(Vector3 from, float duration, Vector3 to, float delay, int cacheID, string easing = null) {
+		return Retween(true, from, duration, to, delay, cacheID, null, easing);
+	}
+
+	CoroutineHandle Retween(bool scale, Vector3 from, float duration, Vector3 to, float delay, int cacheID, Action<SequenceAnimation> onDone, string easing) {
+		var tween = new SequenceAnimation { target = CacheExtension.Get(cacheID), scale = scale, from = from, to = to, duration = duration, delay = delay, onDone = onDone, easing = easing };
+		return UpdateMgr.inst.StartSequence(tween.target.gameObject, tween.Run());
 	}
 }

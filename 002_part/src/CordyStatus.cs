@@ -16,6 +16,33 @@ public class CordyStatus : MonoBehaviour {
 	public event Action<int> onDischarge = delegate {};
 	public event Action<int> onEarnedGears = delegate {};
 
+	bool mDischargeQueued;
+	bool mGearCountIncreaseQueued;
+
+	/// <summary>
+	/// The player robot's status, or null while there is none.
+	/// </summary>
+	public static CordyStatus GetMyCordyStatus() {
+		return Cordy.instance != null ? Cordy.instance.GetComponent<CordyStatus>() : null;
+	}
+
+	/// <summary>
+	/// A discharge not yet shown by the HUD.
+	/// </summary>
+	public bool DischargeQueued { get { return mDischargeQueued; } }
+
+	public void ConsumeQueuedDischarge() {
+		mDischargeQueued = false;
+	}
+
+	public bool IsGearCountIncreaseQueued() {
+		return mGearCountIncreaseQueued;
+	}
+
+	public void ConsumeQueuedGearCountIncrease() {
+		mGearCountIncreaseQueued = false;
+	}
+
 	void Update() {
 		playSeconds += Time.deltaTime;
 	}
@@ -35,11 +62,13 @@ public class CordyStatus : MonoBehaviour {
 		int supposedTotal = chargeCount - units;
 		chargeCount = Mathf.Clamp(supposedTotal, 0, kMaxCharge);
 		int nominalCharge = supposedTotal - chargeCount;
+		mDischargeQueued = true;
 		onDischarge(nominalCharge);
 	}
 
 	public void EarnGears(int count) {
 		gearCount += count;
+		mGearCountIncreaseQueued = true;
 		onEarnedGears(count);
 	}
 }

@@ -27,6 +27,11 @@ public class LevelData
     public string invUnlock = "NONE"; // Inventory dependency
 
 	public bool isPremium = false;
+	public bool purchasable = false;
+	/// <summary>
+	/// Set by the store when the player owns this level.
+	/// </summary>
+	[System.NonSerialized] public bool isPurchased;
 
     public int hubMusicIndex = 0;
 	

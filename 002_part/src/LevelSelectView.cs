@@ -63,6 +63,7 @@ class LevelSelectView
         map_star_complete_lvN = new Sprite[numLevels];
         map_star_empty_lvN = new Sprite[numLevels];
         map_planet_lvNLitUp = new Sprite[numLevels];
+        slots = new LevelSlotView[numLevels];
         // Ids run from StartLeaf to StartLeaf + 26; each is stored at id - StartLeaf, so StartLeaf
         // + 3 lands at index 3.
         for(int i = mapLevelID.StartLeaf; i < (numLevels+mapLevelID.StartLeaf); ++i)
@@ -80,6 +81,7 @@ class LevelSelectView
 
             map_planet_lvNLitUp[i - mapLevelID.StartLeaf] = ui.Get("LevelPlanet" + i);
             map_planet_lvNLitUp[i - mapLevelID.StartLeaf].Toggle(false);
+            slots[i - mapLevelID.StartLeaf] = new LevelSlotView(ui, i.ToString());
 
             // Title keys are named per case, not derived from the id; some ids fill two labels,
             // and each label has a shadow copy with the same text.

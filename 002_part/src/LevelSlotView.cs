@@ -1,10 +1,6 @@
 using UnityEngine;
 
-/// <summary>
-/// Value type: a copy made by assignment or by reading from an array into a local has its own
-/// interactible and levelData, so changes to the copy do not reach the stored slot.
-/// </summary>
-internal struct LevelSlotView
+internal class LevelSlotView
 {
 	private Sprite map_levelDoor;
 	private Sprite map_Locked;
@@ -20,6 +16,7 @@ internal struct LevelSlotView
 	public bool interactible;
 	private bool purchased;
 	public AnimLayer doorLayer;
+	public Sprite planetSprite;
 
 	/// <summary>
 	/// Star sprites are looked up by fixed names, so every slot shares the same three star names;
@@ -37,7 +34,8 @@ internal struct LevelSlotView
 		map_star2 = ui.sprite("#star2");
 		map_star3 = ui.sprite("#star3");
 		
-		uiButton = null;
+		planetSprite = ui.Get("LevelPlanet" + strIndex);
+		uiButton = new UIButtonInfo(planetSprite, 0f, 0f);
 		levelData = null;
 		interactible = false;
 		doorLayer = null;
@@ -93,6 +91,15 @@ internal struct LevelSlotView
 		uiButton.clicked = false;
 		interactible = false;
 		levelData = null;
+	}
+
+	/// <summary>
+	/// Stars from the level's saved record (see ResultUI); the head marks the level last played.
+	/// </summary>
+	public void RefreshHub()
+	{
+		int stars = levelData == null ? 0 : PlayerPrefs.GetInt(levelData.levelName + ResultUI.kStarsKey, 0);
+		RefreshVisibility(stars >= 1, stars >= 2, stars >= 3, levelData != null && PlayerPrefs.GetString(ResultUI.kLastLevelKey, "") == levelData.levelName);
 	}
 
 	public void Update(){}

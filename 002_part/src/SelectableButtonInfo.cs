@@ -11,4 +11,13 @@ public class SelectableButtonInfo {
 	public Delegates.Action onClicked;
 	
 	public bool selected = false;
+
+	public Sprite button;
+	public Sprite[] sprites;
+	public Rect touchBox;
+	public bool disabledHitBox;
+	public int assignedTag;
+	public string tag;
+	public Delegates.Action<GameObject> onButtonPress;
+	internal UIButtonInfo buttonInfo;
 }

@@ -54,6 +54,11 @@ public class Sprite : FlashElement
 
     public Anim anim { get { return GetComponentInParent<Anim>(); } }
 
+    /// <summary>
+    /// The track its anim plays now.
+    /// </summary>
+    public int track { get { return anim.currentTrackIndex; } }
+
     public bool toggle
     {
         get { return visible; }

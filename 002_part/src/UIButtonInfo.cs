@@ -8,6 +8,17 @@ internal class UIButtonInfo
 	public float xExtra;
 	public float yExtra;
 
+	public AnimLayer button;
+	public Sprite[] sprites;
+	public Rect touchBox;
+	public int assignedTag;
+	public System.Func<UiSfx> networkSound;
+	public System.Func<UiSfx> buttonSfx;
+
+	public UIButtonInfo()
+	{
+	}
+
 	/// <summary>
 	/// Only layer is set here; nonLayer stays null.
 	/// </summary>
