@@ -199,6 +199,7 @@ public partial class Crabot : CharacterBody, IThrowable, IGravitySocketPullee
 		mOutlet = GetComponent<Outlet>();
 		mOutlet.onPlugged += ReverseDirection;
 		mFX = GetComponent<CrabotFX>();
+		BroadcastMessage("OnCrabotStarted", this, SendMessageOptions.DontRequireReceiver);
 		// Static bots pull the robot to them, can always be stunned, and get high friction while
 		// stunned.
 		if (isStatic)
@@ -282,6 +283,7 @@ public partial class Crabot : CharacterBody, IThrowable, IGravitySocketPullee
 
 	protected override void FixedUpdate()
 	{
+		UpdateGrounded();
 		if (!isStatic)
 		{
 			base.FixedUpdate();

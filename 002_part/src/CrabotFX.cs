@@ -32,6 +32,11 @@ public class CrabotFX : CharacterFX
         mBot.onStunned += OnStunned;
         mBot.onFlipped += OnFlipped;
         mBot.onUnflipped += OnUnflipped;
+        mRig = GetComponent<Rig>();
+        stunSfx = GetComponentInChildren<SharedSoundFX>();
+        mMoveState = GetComponentInChildren<MoveState>();
+        mFalling = Motion.Create(mRig.name, "falling");
+        mLanding = Motion.Create(mRig.name, "landing");
     }
 
 	private void OnStunned(Dispatcher sender)

@@ -60,6 +60,39 @@ public class Rig : MonoBehaviour {
 	public void EaseRotor() {
         }
 
+	/// <summary>
+	/// Plays the state on the rig's Animation now, on the state's layer; one already playing runs on.
+	/// </summary>
+	public void PutSync(IAnimationState state) {
+		var anim = GetComponent<Animation>();
+		state.Initialize(anim);
+		PutSync(anim[state.GetName()]);
+	}
+
+	public void PutSync(AnimationState state) {
+		if (state != null && !state.enabled) {
+			GetComponent<Animation>().Play(state.name);
+		}
+	}
+
+	/// <summary>
+	/// The rig's clip state of this rig's motion, running at the speed of the base clip playing now.
+	/// </summary>
+	public AnimationState SyncSpeedWithSpit(Play.Motion motion) {
+		if (motion.rig != name) {
+			return null;
+		}
+		var anim = GetComponent<Animation>();
+		motion.Initialize(anim);
+		var state = motion.clipState;
+		foreach (AnimationState playing in anim) {
+			if (state != null && playing.enabled && playing.layer == state.layer) {
+				state.speed = playing.speed;
+			}
+		}
+		return state;
+	}
+
 	protected virtual void Awake() {
 	}
     }

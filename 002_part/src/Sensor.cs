@@ -9,6 +9,10 @@ public class Sensor : MonoBehaviour
     /// </summary>
     public bool collectContents = false;
 
+    public float radius;
+    public bool isRay;
+    public Vector3 castDirection;
+
     private Collider mCollider;
     private System.Collections.Generic.HashSet<Collider> mContents;
     private int mTriggerCount = 0;

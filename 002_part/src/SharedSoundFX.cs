@@ -27,6 +27,13 @@ public class SharedSoundFX : MonoBehaviour {
 	}
 
 	private void Start() {
+		if (soundDataMap == null) soundDataMap = new Dictionary<GameObject, SharedSoundFX.SoundsData>();
+		if (!soundDataMap.TryGetValue(soundsPrefab, out mSoundData)) {
+			var sounds = (GameObject)Instantiate(soundsPrefab);
+			mSoundData = new SoundsData { sharedSounds = new List<AudioSource>(sounds.GetComponentsInChildren<AudioSource>(true)) };
+			soundDataMap[soundsPrefab] = mSoundData;
+		}
+		mSoundData.sharedSoundsRefcount++;
         }
 
 	private void OnDestroy() {
@@ -36,6 +43,12 @@ public class SharedSoundFX : MonoBehaviour {
 	/// A pitch of 1 is normal playback speed.
 	/// </summary>
 	public void Play(float pitch = 1) {
+		if (mSoundData == null || mSoundData.sharedSounds.Count == 0) return;
+		// Takes the pool's sources in turn.
+		var source = mSoundData.sharedSounds[mSoundData.sharedSoundPlayedCount++ % mSoundData.sharedSounds.Count];
+		source.enabled = true;
+		source.pitch = pitch;
+		source.Play();
         }
 
 	private class SoundsData {

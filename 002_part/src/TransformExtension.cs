@@ -30,4 +30,9 @@ public static class TransformExtension {
 		}
 		return null;
 	}
+
+	/// The normal of the surface the transform lays out: its up axis.
+	public static Vector3 NormalOfSurface(this Transform t) {
+		return t.up;
+	}
 }
