@@ -12,5 +12,10 @@ public class AndroidSystemCallHandler : MonoBehaviour
 	private void Update()
 	{
 	}
+
+	public void DoAndroidVibratePressImpact()
+	{
+		Handheld.Vibrate();
+	}
 }
 #endif

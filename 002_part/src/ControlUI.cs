@@ -373,6 +373,7 @@ public partial class ControlUI : MonoBehaviour
 
     void Update()
     {
+        ReadTouches();
         // Runs first so canceled touches are settled before this frame's button pass.
         HandleCanceledInput();
 

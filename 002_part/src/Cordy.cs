@@ -24,8 +24,24 @@ public class Cordy : CharacterBody {
 	public enum InputDirection {
         None,
         Left,
-        Right
+        Right,
+        NoOpinion = None,
+        Zero = None
     }
+
+	/// <summary>
+	/// Doing: the player drives the robot.
+	/// </summary>
+	public enum Mode { Doing }
+	public enum Autopilot { None }
+
+	/// <summary>
+	/// Where a scripted sequence steers the robot, and about what.
+	/// </summary>
+	public class Motion {
+		public Autopilot about;
+		public Vector3 targetPosition;
+	}
 
 	public InertParams inert;
 
@@ -55,6 +71,10 @@ public class Cordy : CharacterBody {
 	public PlaneBody pickup;
 	[HideInInspector]
 	public Vector3 lookRequest;
+	[HideInInspector]
+	public Mode mMode;
+	[HideInInspector]
+	public Motion motion = new Motion();
 
 	/// <summary>
 	/// Single static reference to the active instance; a second instance would replace it.
@@ -108,6 +128,7 @@ public class Cordy : CharacterBody {
     /// Set once Start has run, so listeners can tell whether startup already happened.
     /// </summary>
     private bool mIsStarted;
+    private bool mCachedCouplings;
 
 	public static Cordy inst { get { return cInst; } }
 	public static Cordy instance { get { return cInst; } }
@@ -122,6 +143,7 @@ public class Cordy : CharacterBody {
 	public CordySFX cordySFX { get; private set; }
 	public CordyStunned cordyStunned { get; private set; }
 	public CordyWalk cordyWalk { get; private set; }
+	public CordyFX cordyFX { get; private set; }
 	public ICordyController controller { get { return mCurrentController; } }
 	public CordyStateMachine stateMachine { get; private set; }
 	public Anim anim { get; private set; }
@@ -138,6 +160,27 @@ public class Cordy : CharacterBody {
 
 	public bool CheckFullCharge() {
 		return mStatus.chargeCount >= CordyStatus.kMaxCharge;
+	}
+
+	/// <summary>
+	/// Coupled: the cord holds the robot to an outlet.
+	/// </summary>
+	public bool YeahTwoHasCouplings() {
+		return mCurrentController is CordySwing;
+	}
+
+	public bool CordyIsUnhanging() {
+		return !(mCurrentController is CordyHang);
+	}
+
+	/// <summary>
+	/// Re-reads the cached coupling state; true when it changed since the last call.
+	/// </summary>
+	public bool UpdateCache(CachedAffectorUpdateType type) {
+		bool couplings = YeahTwoHasCouplings();
+		bool changed = couplings != mCachedCouplings;
+		mCachedCouplings = couplings;
+		return changed;
 	}
 
 	public void AccumulateVelocity(Vector3 velocity) {
@@ -241,6 +284,7 @@ public class Cordy : CharacterBody {
 		cordySFX = GetComponent<CordySFX>();
 		cordyStunned = GetComponent<CordyStunned>();
 		cordyWalk = GetComponent<CordyWalk>();
+		cordyFX = GetComponentInChildren<CordyFX>();
 		mNextControllers = new Queue<ControllerRequest>();
 		stateMachine = new CordyStateMachine(this);
 		// Only the current controller stays enabled.

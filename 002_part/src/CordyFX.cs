@@ -29,6 +29,13 @@ public class CordyFX : CharacterFX {
 
 	[System.NonSerialized]
 	public bool disableWalkFX;
+	/// <summary>
+	/// Set by a scripted sequence that steers the rig itself through rigBank (degrees).
+	/// </summary>
+	[System.NonSerialized]
+	public bool block;
+	[System.NonSerialized]
+	public float rigBank;
 
 
 

@@ -38,6 +38,61 @@ public class CordyInput : MonoBehaviour {
 		get { return !enabledInput; }
 	}
 
+	private bool mCachedCanInput = true;
+
+	public bool CanInput() {
+		return enabledInput;
+	}
+
+	/// <summary>
+	/// Re-reads the cached input permission; true when it changed since the last call.
+	/// </summary>
+	public bool UpdateCache(CachedAffectorUpdateType type) {
+		bool canInput = CanInput();
+		bool changed = canInput != mCachedCanInput;
+		mCachedCanInput = canInput;
+		return changed;
+	}
+
+	/// <summary>
+	/// Drops the held move touch and the current direction.
+	/// </summary>
+	public void DoZeroDirectionAccel() {
+		mCurrentTouch = null;
+		moveDirection = 0f;
+		left = right = false;
+	}
+
+	/// <summary>
+	/// The input of the running platform; touch and keys share this one.
+	/// </summary>
+	public CordyInput PlatformInput() {
+		return this;
+	}
+
+	public CordyInput Instance() {
+		return this;
+	}
+
+	public bool DoPull() {
+		return left || right;
+	}
+
+	public bool IsLeft() {
+		return left;
+	}
+
+	public bool DoJump() {
+		return Input.GetKey(KeyCode.Space) || Input.GetButton("Jump");
+	}
+
+	public bool PressedStart() {
+		foreach (var touch in Input.touches) {
+			if (touch.phase == TouchPhase.Began) return true;
+		}
+		return Input.GetKeyDown(KeyCode.Return);
+	}
+
 	public void EnableInput(Dispatcher sender) {
 		enabledInput = true;
 	}
@@ -47,7 +102,10 @@ public class CordyInput : MonoBehaviour {
 	}
 
 	private void OnCordyStarted(Cordy c) {
-
+		mCordy = c;
+		if (GameObjectManager.Instance != null) {
+			GameObjectManager.Instance.cordyBehaviorEngagementEventsManager.mCordyBehaviorEngagementEvents.Add(this);
+		}
 	}
 
 	private void Update() {

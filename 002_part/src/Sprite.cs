@@ -89,7 +89,7 @@ public class Sprite : FlashElement
 
     /// <summary>
     /// Steps the named track of this sprite's layer, one step a frame, onto frame.renderer (or this
-    /// sprite): visibility and alpha, and the transform unless spriteOnly. A nonzero loop repeats it.
+    /// sprite): visibility and alpha, and the transform unless spriteOnly, then loop more times.
     /// </summary>
     public IEnumerator Play(AnimFrame frame)
     {
@@ -98,7 +98,7 @@ public class Sprite : FlashElement
         if (track == null) yield break;
         Sprite target = frame.renderer != null ? frame.renderer : this;
         if (target != this) target.Display(this);
-        do
+        for (int pass = 0; pass <= frame.loop; ++pass)
         {
             for (float t = 0f; t <= track.length; t += Time.deltaTime)
             {
@@ -115,6 +115,6 @@ public class Sprite : FlashElement
                 }
                 yield return null;
             }
-        } while (frame.loop != 0);
+        }
     }
 }

@@ -81,6 +81,18 @@ public partial class Title : MonoBehaviour
     CordyInput input;
     CordyCamera cordyCamera;
 
+    [System.Serializable]
+    public class PlatformInfo { public Platform.Kind platform; }
+    public PlatformInfo platformInfo;
+
+    void Start()
+    {
+        input = Cordy.instance.cordyInput;
+        cordyCamera = Cordy.instance.camera;
+        stopTrigger.onSignaled += delegate { hitStopTrigger = true; };
+        fullStopTrigger.onSignaled += delegate { hitFullStopTrigger = true; };
+    }
+
     void Update()
     {
         // Watches for Start only after a stop trigger is hit or a press is pending, and only until

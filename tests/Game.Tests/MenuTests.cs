@@ -185,4 +185,104 @@ public class MenuTests
         arrows.OnPause();
         Assert.False(arrows.enabled);
     }
+
+    static AnimNode[] Nodes(int n) => Enumerable.Range(1, n).Select(i => new AnimNode { sprite = i }).ToArray();
+
+    static Cordy Robot()
+    {
+        var go = new GameObject("Cordy");
+        go.SetActive(false);
+        go.AddComponent<CordyStatus>();
+        var cordy = go.AddComponent<Cordy>();
+        go.SetActive(true);
+        return cordy;
+    }
+
+    // The HUD prefab: digit glyphs, the gear text's five slots, the charge icons and the parts that toggle.
+    static HUD NewHUD(bool showTime = true)
+    {
+        var prefab = NewAnim("hud", null, "-");
+        var digits = Layer(prefab.transform, "Digits", Nodes(11));
+        int symbol = 0;
+        foreach (char c in "0123456789 ") Spr(digits.transform, "hud:n_" + c).symbol = ++symbol;
+        var gears = Child<TextField>(Layer(prefab.transform, "GearNumbers").transform, "Gears");
+        for (int i = 0; i < 5; i++) Spr(gears.transform, "n_?");
+        foreach (var n in new[] { "GearIcon", "TimeElement", "MapButton", "JumpIcon" })
+        {
+            var layer = Layer(prefab.transform, n, Nodes(2));
+            Spr(layer.transform, n + "1"); Spr(layer.transform, n + "2");
+        }
+        var charges = Child<AnimLayer>(prefab.transform, "Charges");
+        charges.tracks = new[] { "HUD_Charge", "HUD_Discharge", "HUD_Full_1_Read", "HUD_Full_2_Full_1_Read" }
+            .Select(n => new AnimTrack { name = n, length = 0.1f, nodes = Nodes(13) }).ToArray();
+        for (int i = 0; i <= 6; i++) Spr(charges.transform, "Charge" + i);
+        for (int i = 0; i < 6; i++) Spr(charges.transform, "Empty" + i);
+        prefab.gameObject.AddComponent<SpriteBatch>();
+
+        var go = new GameObject("hudUI");
+        go.SetActive(false);
+        var hud = go.AddComponent<HUD>();
+        hud.hudPrefab = prefab;
+        hud.showTime = showTime;
+        go.SetActive(true);
+        return hud;
+    }
+
+    static Anim Shown(Anim prefab) => UnityEngine.Object.FindObjectsOfType<Anim>().First(a => a != prefab && a.name.StartsWith(prefab.name));
+
+    [Fact]
+    public void HudShowsGearsChargeAndHides()
+    {
+        Host.Reset();
+        new GameObject("achievements").AddComponent<AchievementManager>();
+        var status = Robot().GetComponent<CordyStatus>();
+        var hud = NewHUD(showTime: false);
+        var ui = Shown(hud.hudPrefab);
+        var slots = ui.GetComponentsInChildren<TextField>().Single().chars;
+        Assert.False(ui.GetLayer("TimeElement").visible);
+        Assert.True(ui.GetLayer("GearIcon").visible && ui.GetLayer("JumpIcon").visible && ui.GetLayer("MapButton").visible);
+
+        // Above 2400 gears the count is divided by 9 before the threshold: 2700 unlocks nothing.
+        status.gearCount = 2700;
+        Host.Step(1);
+        Assert.Equal(new[] { "hud:n_0", "hud:n_0", "hud:n_7", "hud:n_2", "hud:n_ " }, slots.Select(c => c.name));
+        Assert.Equal(0, PlayerPrefs.GetInt("Beef"));
+
+        // Only changed digits are redrawn: the tens slot keeps a marked symbol.
+        slots[1].symbol = 99;
+        status.gearCount = 1305;
+        Host.Step(1);
+        Assert.Equal(new[] { "hud:n_5", "hud:n_0", "hud:n_3", "hud:n_1", "hud:n_ " }, slots.Select(c => c.name));
+        Assert.Equal(99, slots[1].symbol);
+        Assert.Equal(4, slots[2].symbol);
+        Assert.Equal(1, PlayerPrefs.GetInt("Beef"));
+
+        // Full charge shows the full icon; a discharge then runs the (finite) loop to its end.
+        var icon = ui.GetLayer("JumpIcon").GetSpriteRenderer();
+        status.chargeCount = 6;
+        Host.Step(2);
+        Assert.Equal("Charge6", icon.name);
+        status.Discharge(1);
+        status.Charge(1);
+        Host.Step(1);
+        Assert.False(status.DischargeQueued);
+        status.Discharge(1);
+        Host.Step(1);
+        Assert.False(status.DischargeQueued);
+        Assert.Equal("Charge6", icon.name);
+
+        // Editing the loadout or filtering layers fades the HUD out.
+        Host.Step(30);
+        Assert.Equal(1f, ui.GetLayer("GearIcon").alpha);
+        Game.Instance.EditingLoadout = true;
+        Host.Step(60);
+        Assert.Equal(0f, ui.GetLayer("GearIcon").alpha);
+        Game.Instance.EditingLoadout = false;
+        Host.Step(60);
+        Assert.Equal(1f, ui.GetLayer("GearIcon").alpha);
+        Game.VisibleLayers = Game.Layers.World;
+        Host.Step(60);
+        Game.VisibleLayers = Game.Layers.Everything;
+        Assert.Equal(0f, ui.GetLayer("GearIcon").alpha);
+    }
 }

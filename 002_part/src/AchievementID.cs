@@ -1,0 +1,5 @@
+// Achievements; each name is also its PlayerPrefs key.
+public enum AchievementID
+{
+	Beef,
+}
