@@ -30,6 +30,31 @@ public class Ball : PlaneBody, IThrowable, IBreaker, IGravitySocketPullee
         }
     }
 
+    bool IGravitySocketPullee.IsPullable()
+    {
+        return mIsPullable;
+    }
+
+    PlaneBody IThrowable.AsPlaneBody()
+    {
+        return this;
+    }
+
+    GameObject IThrowable.GetColliderGroup()
+    {
+        return gameObject;
+    }
+
+    bool IThrowable.CanPull()
+    {
+        return mIsPullable && !mIsThrown;
+    }
+
+    bool IThrowable.BeginLift()
+    {
+        return mIsHeld;
+    }
+
     void IThrowable.BeginPull(Plug plug)
     {
         // A kinematic ball, or one already thrown, cannot be pulled.
@@ -61,11 +86,10 @@ public class Ball : PlaneBody, IThrowable, IBreaker, IGravitySocketPullee
         // Throws stay horizontal, and FixedUpdate keeps velocity y at zero.
         force.y = 0.0f;
         rigidbody.velocity = force;
-        mThrower = GetComponent<ThrowHelper>();
         if (mThrower == null)
         {
 
-            mThrower = gameObject.AddComponent<ThrowHelper>();
+            mThrower = new ThrowHelper(this);
             mThrower.collideTags = new String[] { "attractor", "spot_door", "scene_step" };
         }
         mCollider.enabled = true;

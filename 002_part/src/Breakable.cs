@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// A prop that moves Idle → Break → Broken and back to Idle through Rewind.
 /// </summary>
-public class Breakable : MonoBehaviour {
+public class Breakable : MonoBehaviour, IBreaker {
 
     [Serializable]
     public class BrokenPiece {
@@ -62,8 +62,31 @@ public class Breakable : MonoBehaviour {
         mExplosionRadius = explosionRadius; 
     }
 
+    /// <summary>
+    /// A breaker (the robot) breaks the prop with the robot's power.
+    /// </summary>
+    public void OnBreak() {
+        Break(cordyBreakPower, transform.position, mExplosionRadius);
+    }
+
+    /// <summary>
+    /// The manager's tick: a breaking prop breaks its pieces with its explosion.
+    /// </summary>
+    public void BreakPieces() {
+        if (mState != State.Break) {
+            return;
+        }
+        foreach (var piece in mPieces) {
+            piece.Break(piece.transform.position, piece.transform.rotation, mExplosionPower, transform.position, mExplosionRadius);
+        }
+        mState = State.Broken;
+    }
+
     public void Rewind() {
         mState = State.Idle;
+        foreach (var piece in mPieces) {
+            piece.Rewind();
+        }
     }
     
     private void FixedUpdate() {
@@ -74,5 +97,9 @@ public class Breakable : MonoBehaviour {
 
     private void Start() {
         mBreakableManager = BreakableManager.inst;
+        mPieces = GetComponentsInChildren<BreakablePiece>();
+        foreach (var piece in mPieces) {
+            piece.Initialize();
+        }
     }
 }

@@ -2,4 +2,5 @@
 public static class CompileOptions
 {
     public static bool touchEmulationWithMouse = false;
+    public static bool groundedBlockGetPushedByCordy = false;
 }

@@ -4,4 +4,6 @@ using UnityEngine;
 public class CordyGameObject : MonoBehaviour
 {
 	public enum CordyRadiusType { Normal, Alternate }
+
+	public Plane activePhysicsPlane { get { return Cordy.inst.plane; } }
 }

@@ -2,4 +2,5 @@
 public class Game
 {
 	public static bool paused;
+	public static void Break(UnityEngine.Component c) { UnityEngine.Object.Destroy(c.gameObject); }
 }

@@ -38,8 +38,7 @@ public class GravitySocket : Trigger<GravitySocketHook>
 	// Update is called once per frame
 	void Update()
 	{
-		// Gated by mTriggerable; mIsEnabled is not read here.
-		if(!mTriggerable) { return; } // we're done here
+		if(!mIsEnabled) { return; } // we're done here
 
 		// Track the gravity object furthest in front of Cordy
 		if(mPullees.Count > 0)
@@ -68,7 +67,7 @@ public class GravitySocket : Trigger<GravitySocketHook>
 
 				//We snap
 				if(closestHook != mCurrent &&  
-				   ((allowFreezeOffPlane) || (transform.parent.GetComponent<HierarchicalBehaviour>().planeNormal == transform.root.GetComponent<CordyGameObject>().activePhysicsPlane.normal)))
+				   ((allowFreezeOffPlane) || (transform.parent.GetComponent<PlaneBody>().planeNormal == transform.root.GetComponent<CordyGameObject>().activePhysicsPlane.normal)))
                 {
                     mCurrent = closestHook;
                     if (onSnapped != null) onSnapped(this);
@@ -83,9 +82,6 @@ public class GravitySocket : Trigger<GravitySocketHook>
 				}
 			}
 		}
-		
-		// Clear out accumulated sockets
-		mPullees.Clear();
 	}
 	
 	/// <summary>

@@ -9,4 +9,14 @@ public class GravitySocketHook : MonoBehaviour
 		// Resolved once in Awake.
 		mPullee = gameObject.GetInterface<IGravitySocketPullee>();
 	}
+
+	public void AccumulateForce(Vector3 force)
+	{
+		if(mPullee.IsPullable()) { mPullee.AddForce(force); }
+	}
+
+	public void DoFreeze()
+	{
+		mPullee.Freeze(transform.position, true);
+	}
 }

@@ -92,6 +92,8 @@ public interface IGatherable {
 public interface IGravitySocketPullee
 {
 	bool IsPullable();
+	void AddForce(Vector3 force);
+	void Freeze(Vector3 position, bool disablePlaneConstraints);
 }
 
 public interface IPlaneToggle

@@ -64,6 +64,10 @@ public class Plug : MonoBehaviour {
 		mPlugSpin.localRotation = Quaternion.identity;
 	}
 
+	public void NotifyUnplug() {
+		OnRetract();
+	}
+
 	public void Awake() {
 		// Children are found by name: Root, Head, Tail, Spin, Ground, Air and Cord must exist, or
 		// the lookups below fail.

@@ -12,6 +12,7 @@ public class ThrowHelper : IDisposable {
 	private float mAmount;
 	private float mColliderHeightExtension;
 	private CharacterController mController;
+	public string[] collideTags;
 
 	public ThrowHelper(IThrowable throwable) {
 		mThrowable = throwable;

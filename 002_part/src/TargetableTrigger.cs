@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// Marks a collider whose character the robot can target as a place to jump to.
+public class TargetableTrigger : MonoBehaviour {
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+// The intact model of a Breakable.
+public class Whole : MonoBehaviour {
+}
