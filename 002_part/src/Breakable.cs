@@ -101,5 +101,8 @@ public class Breakable : MonoBehaviour, IBreaker {
         foreach (var piece in mPieces) {
             piece.Initialize();
         }
+        foreach (var sensor in GetComponentsInChildren<BreakableSensor>()) {
+            sensor.Initialize(this);
+        }
     }
 }

@@ -58,7 +58,7 @@ public class GravitySocket : Trigger<GravitySocketHook>
 			{
 				// Dividing by weight raises the force off-axis. With a 30-degree cone, weight is
 				// above 0.866, so the factor is at most about 1.155.
-				closestHook.AccumulateForce((weightVector.normalized*power) / weight);
+				closestHook.AccumulateForce((-weightVector.normalized*power) / weight);
 				
 				if(isFreezing)
 				{
