@@ -98,7 +98,7 @@ public class Ball : PlaneBody, IThrowable, IBreaker, IGravitySocketPullee
 
     void IBreaker.OnBreak()
     {
-
+        Destroy(gameObject);
     }
 
     private void Start()
