@@ -61,6 +61,24 @@ public partial class Analytics : MonoBehaviour
 
     // Public interfaces.
 
+    public static Analytics inst { get { return mInst; } }
+
+    /// <summary>
+    /// Sends one tracker event named eventName, its data as "key=value" pairs in the label.
+    /// </summary>
+    public static void CustomEvent(string eventName, Dictionary<string, object> data)
+    {
+        if (Environment.platformType == Environment.PlatformType.WEB)
+        {
+            var pairs = new List<string>();
+            foreach (var pair in data)
+            {
+                pairs.Add(pair.Key + "=" + pair.Value);
+            }
+            GA_TrackEvent("custom", eventName, string.Join(",", pairs.ToArray()), 0);
+        }
+    }
+
     public void Dispatch()
     {
         // The native tracker is only called on the WEB platform type.
@@ -86,6 +104,7 @@ public partial class Analytics : MonoBehaviour
 
     public void LevelStarted()
     {
+        mLevelFPS.Init();
         Analytics.CustomEvent("LevelStarted", new Dictionary<string, object>
         {
             { "Value", 1 },
@@ -93,8 +112,7 @@ public partial class Analytics : MonoBehaviour
     }
 
     /// <summary>
-    /// mLevelFPS is never initialised, so its minimum starts at 0 and this reported minimum stays
-    /// 0.
+    /// Reports the FPS measured since LevelStarted.
     /// </summary>
     public void LevelFinished(bool isFirstTime)
     {
@@ -215,6 +233,8 @@ public partial class Analytics : MonoBehaviour
 
         // Global FPS stats.
         mGlobalFPS.Init();
+        mLevelFPS.Init();
+        fpsTimeLeft = FPS_INTERVAL;
 
         // Track cordy.
         mCordy = FindObjectOfType<Cordy>();

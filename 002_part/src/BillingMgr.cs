@@ -178,6 +178,15 @@ public class BillingMgr : MonoBehaviour
     private bool mIsRestoring;
     private int mRestoreCount;
 
+    public static BillingMgr SharedInstance { get { return sInst; } }
+
+    public event Action<Result> RequestReceived;
+
+    void Awake()
+    {
+        sInst = this;
+    }
+
     private static void DebugLog(string msg)
     {
         // Logging is on only when a "rawlog" text asset exists in Resources; it is loaded again on
@@ -206,6 +215,18 @@ public class BillingMgr : MonoBehaviour
         mResults = new List<Result>();
         // A shared placeholder result with no type and a silent code.
         mNone = new Result(ResultType.NONE, null, "RESULT_SILENT");
+        IAP_Initialize();
+    }
+
+    // Hands this frame's results to the listeners.
+    void LateUpdate()
+    {
+        var results = mResults;
+        mResults = new List<Result>();
+        foreach (var result in results)
+        {
+            if (RequestReceived != null) RequestReceived(result);
+        }
     }
 
     private void HandlePurchaseResponse(string productID, string responseCode)

@@ -43,8 +43,14 @@ public class LevelDatabase : MonoBehaviour
 		HDOptions.Init();
 	}
 
+	public static bool IsLiteMode()
+	{
+		return QualitySettingsManager.qualitySettings.renderMode == RenderMode.Lite;
+	}
+
 	void Awake()
 	{
+		BuildConfig.I = Debug.isDebugBuild ? debugBuildOptions : releaseBuildOptions;
 		const string updateResourcesMarker = "updateResourcesMarker";
 		// One-time step guarded by a stored marker, so it runs only on the first launch.
 		int updateVersion = PlayerPrefs.GetInt(updateResourcesMarker, 0);

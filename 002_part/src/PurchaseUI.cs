@@ -60,4 +60,22 @@ public partial class PurchaseUI : MonoBehaviour
 	{
 		StartCoroutine(_HandleItemReceived(result));
 	}
+
+	/// <summary>
+	/// A purchase state change tells the listing what the player now owns; any other result ends
+	/// the purchase wait.
+	/// </summary>
+	private System.Collections.IEnumerator _HandleItemReceived(BillingMgr.Result result)
+	{
+		if (result.mType == BillingMgr.ResultType.PURCHASE_STATE_CHANGED)
+		{
+			var owned = result.mCode == BillingMgr.ResultCode.PURCHASED;
+			ListingMgr.inst.SetStoreState(result.mRecord, owned ? ListingMgr.State.Purchased : ListingMgr.State.NotPurchased);
+		}
+		else
+		{
+			mFinishPurchase = true;
+		}
+		yield break;
+	}
 }
