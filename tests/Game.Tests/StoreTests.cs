@@ -27,6 +27,39 @@ public class StoreTests
 		return c;
 	}
 
+	static BuildConfig Cfg(string flag) { return new BuildConfig { flags = new[] { flag } }; }
+
+	[Fact]
+	public void LevelDatabaseBuildsTableMarksPrefsSnapshotsFlagsAndAnswersLiteMode()
+	{
+		PlayerPrefs.SetInt("BonusLevel3HD4", 3);
+		var db = Make<LevelDatabase>(d =>
+		{
+			d.data = new[] { new LevelData { levelName = "a" }, new LevelData { levelName = "b", levelDisplayName = "B" } };
+			d.debugBuildOptions = Cfg("dbg"); d.releaseBuildOptions = Cfg("rel"); d.liteOptions = Cfg("lite"); d.HDOptions = Cfg("hd");
+			d.androidMarket = d.verizonMarket = d.nookMarket = d.amazonMarket = new SKUData { options = Cfg("sku") };
+		});
+		Assert.Equal("B", db["b"].levelDisplayName);
+		Assert.Equal(new[] { 0, 1, 1 }, new[] { PlayerPrefs.GetInt("BonusLevel3HD4", -1), PlayerPrefs.GetInt("HD4StarFixBugIssue"), PlayerPrefs.GetInt("updateResourcesMarker") });
+		db.ClearBuildConfigChanged();
+		db.liteOptions.flags[0] = "AllAreFree";
+		Assert.Equal(new[] { "lite" }, db.liteOptions.preFlags);
+		QualitySettingsManager.qualitySettings.renderMode = RenderMode.HD;
+		Assert.False(LevelDatabase.IsLiteMode());
+		QualitySettingsManager.qualitySettings.renderMode = RenderMode.Lite;
+		Assert.True(LevelDatabase.IsLiteMode());
+	}
+
+	[Fact]
+	public void LevelDatabaseMarkersRunOnceAndARepeatedNameFails()
+	{
+		Make<LevelDatabase>(d => d.data = new LevelData[0]);
+		PlayerPrefs.SetInt("BonusLevel1HD4", 2);
+		Make<LevelDatabase>(d => d.data = new[] { new LevelData { levelName = "a" }, new LevelData { levelName = "a" } });
+		Assert.Equal(2, PlayerPrefs.GetInt("BonusLevel1HD4"));
+		Assert.Contains(Host.Log, l => l.Contains("ArgumentException"));
+	}
+
 	[Fact]
 	public void RateMeReportsTheLaunch()
 	{
