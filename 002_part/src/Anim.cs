@@ -153,6 +153,13 @@ public class Anim : MonoBehaviour, IDisposable, IAnimCommandReceiver {
 		yield break;
 	}
 
+	/// <summary>
+	/// Plays the named track on the layer at layerIndex.
+	/// </summary>
+	public void SwitchState(string state, int layerIndex) {
+		mLayers[layerIndex].Play(state);
+	}
+
 	public void EnableRendering(bool enable) {
 		mRenderEnabled = enable;
 		foreach (AnimLayer layer in mLayers) layer.EnableRendering(enable);

@@ -92,6 +92,8 @@ public interface IGatherable {
 public interface IGravitySocketPullee
 {
 	bool IsPullable();
+	void AddForce(Vector3 force);
+	void Freeze(Vector3 position, bool disablePlaneConstraints);
 }
 
 public interface IPlaneToggle
@@ -119,6 +121,9 @@ public interface IPullable
 	float GetPullDistance();
 	
 	bool IsGrounded { get; }
+
+	void StartPulling(IPuller puller);
+	void StopPulling(IPuller puller);
 }
 
 public interface IThrowable {
@@ -128,6 +133,7 @@ public interface IThrowable {
 	void BeginPull(Plug plug);
 	void BeganPull();
 	bool BeginLift();
+	void Throw(Vector3 direction);
 }
 
 public interface ITouchable

@@ -357,4 +357,41 @@ public class EventsTests
         Assert.Equal(2, InterfaceHelper.FindDisabledMonoInterfaces<IDynamicActor>().Count());
         Assert.Equal(new[] { on }, InterfaceHelper.FindInterfaces<IDynamicActor>().ToArray());
     }
+
+    static System.Collections.IEnumerator Steps(List<string> log, string name, float wait, CoroutineHandle other)
+    {
+        log.Add(name + "0");
+        yield return new WaitTimer(wait);
+        log.Add(name + "1");
+        if (other != null) yield return other;
+        log.Add(name + "2");
+        yield return null;
+        log.Add(name + "3");
+    }
+
+    [Fact]
+    public void UpdateMgrWaitsTimersAndHandlesPausesInactiveTargetsAndStops()
+    {
+        Host.Reset();
+        new GameObject("mgr").AddComponent<UpdateMgr>();
+        var log = new List<string>();
+        var target = new GameObject("t");
+        var a = UpdateMgr.inst.StartSequence(target, Steps(log, "a", 0.5f, null));
+        UpdateMgr.inst.StartSequence(target, Steps(log, "b", 0.1f, a), SequenceType.RealTime);
+        Host.Step(1);
+        Assert.Equal(new[] { "a0", "b0" }, log);
+        Host.Step(10);
+        Assert.Equal("a0,b0,b1", string.Join(",", log));
+        target.SetActive(false);
+        Host.Step(60);
+        Assert.Equal("a0,b0,b1", string.Join(",", log));
+        target.SetActive(true);
+        Host.Step(40);
+        Assert.Equal("a0,b0,b1,a1,a2,a3,b2,b3", string.Join(",", log));
+        var c = UpdateMgr.inst.StartSequence(target, Steps(log, "c", 0.5f, null));
+        Host.Step(1);
+        UpdateMgr.inst.StopSequence(c);
+        Host.Step(60);
+        Assert.DoesNotContain("c1", log);
+    }
 }
