@@ -144,6 +144,10 @@ public class Cordy : CharacterBody {
 		body.velocity += velocity;
 	}
 
+	public (bool exists, int levelIndex, Vector3 position) GetHeatMapStat() {
+		return (World.current != null, World.current != null ? World.current.levelIndex : 0, transform.position);
+	}
+
 	public void FaceMovementDirection(Vector3 direction) {
 		direction.y = 0f;
 		if (direction.sqrMagnitude > 0f) {
