@@ -342,6 +342,7 @@ public class BillingMgr : MonoBehaviour
                         HandleRestoreResponse(result.mCode.ToString());
                         break;
                     case ResultType.PURCHASE_STATE_CHANGED:
+                        mRestoreCount++;
                         AddPSC(result);
                         break;
                 }
