@@ -341,8 +341,8 @@ public partial class ControlUI : MonoBehaviour
                         btn.mPressed = false;
                         btn.mPressAnimationState = PressAnimationState.Released;
                     }
-                    mButtons[i] = btn;
                 }
+                mButtons[i] = btn;
             }
 
             if (btn.mInputPressable || !btn.mDisallowPressOnAppearance)

@@ -192,7 +192,11 @@ public class MenuTests
     {
         var go = new GameObject("Cordy");
         go.SetActive(false);
+        go.AddComponent<Rigidbody>();
+        go.AddComponent<CapsuleCollider>();
         go.AddComponent<CordyStatus>();
+        go.AddComponent<CordyInput>();
+        go.AddComponent<CordyJump>(); go.AddComponent<CordyHang>(); go.AddComponent<CordyPull>(); go.AddComponent<CordySwing>();
         var cordy = go.AddComponent<Cordy>();
         go.SetActive(true);
         return cordy;
@@ -206,6 +210,7 @@ public class MenuTests
         int symbol = 0;
         foreach (char c in "0123456789 ") Spr(digits.transform, "hud:n_" + c).symbol = ++symbol;
         var gears = Child<TextField>(Layer(prefab.transform, "GearNumbers").transform, "Gears");
+        gears.enabled = false;
         for (int i = 0; i < 5; i++) Spr(gears.transform, "n_?");
         foreach (var n in new[] { "GearIcon", "TimeElement", "MapButton", "JumpIcon" })
         {
@@ -284,5 +289,113 @@ public class MenuTests
         Host.Step(60);
         Game.VisibleLayers = Game.Layers.Everything;
         Assert.Equal(0f, ui.GetLayer("GearIcon").alpha);
+    }
+
+    // Touch controls: WalkR at x 100, JumpJ at 300, DropA at 500, pull-up buttons with Press/Release tracks.
+    static ControlUI Controls(System.Collections.Generic.List<(ControlUI.ButtonName, bool)> events)
+    {
+        new GameObject("gom").AddComponent<GameObjectManager>();
+        new GameObject("mgr").AddComponent<UpdateMgr>();
+        var prefab = NewAnim("arrows", null, "-");
+        int x = 100;
+        foreach (var n in new[] { "WalkR", "JumpJ", "DropA", "PullUpLJ", "PullUpRJ" })
+        {
+            var layer = Layer(prefab.transform, n, new AnimNode { sprite = 1, position = new Vector3(x, 100, 0) }, new AnimNode { sprite = 2, position = new Vector3(x, 100, 0) });
+            layer.tracks = layer.tracks.Concat(new[] { "Press", "Release" }.Select(t => new AnimTrack { name = t, length = 1f, nodes = layer.tracks[0].nodes })).ToArray();
+            Spr(layer.transform, n + "_a", 80, 80).alpha = 1f; Spr(layer.transform, n + "_b", 80, 80).alpha = 1f;
+            x += 200;
+        }
+        prefab.gameObject.AddComponent<SpriteBatch>();
+        var go = new GameObject("controls");
+        go.SetActive(false);
+        var ui = go.AddComponent<ControlUI>();
+        ui.arrowsPrefab = prefab;
+        go.SetActive(true);
+        ui.onButton += (n, pressed) => events.Add((n, pressed));
+        return ui;
+    }
+
+    static void Touch(int finger, float x, TouchPhase phase)
+    {
+        Input.SetTouches(new Touch { fingerId = finger, position = new Vector2(x, 100), phase = phase });
+        Host.Step(1);
+        Input.SetTouches();
+    }
+
+    static bool Pressed(System.Collections.Generic.List<(ControlUI.ButtonName, bool)> events, ControlUI.ButtonName name) => events.Last(e => e.Item1 == name).Item2;
+
+    [Fact]
+    public void ControlsPressReleaseAndHide()
+    {
+        Host.Reset();
+        Game.Instance.WindowActive = true; // in play the game keeps its touch controls hidden unless a window is up
+        var events = new System.Collections.Generic.List<(ControlUI.ButtonName, bool)>();
+        Robot();
+        var ui = Controls(events);
+        Host.Step(2);
+
+        // Every frame the buttons report in the written order.
+        events.Clear();
+        Host.Step(1);
+        Assert.Equal("PullUpLJ PullUpRJ WalkL WalkR GrabA PushL PushR JumpJ PullL PullR DropA HighlightL HighlightR HighlightA HighlightJ HintL HintR HintA HintJ EnterDoorA ShootCordA ThrowA",
+            string.Join(" ", events.Select(e => e.Item1)));
+
+        // A touch ending on WalkR presses it; the same finger moving off releases it.
+        Touch(1, 110, TouchPhase.Ended);
+        Assert.True(Pressed(events, ControlUI.ButtonName.WalkR));
+        Assert.False(Pressed(events, ControlUI.ButtonName.JumpJ));
+        Touch(1, 1000, TouchPhase.Moved);
+        Assert.False(Pressed(events, ControlUI.ButtonName.WalkR));
+
+        // A canceled touch is settled before the frame's button pass: it presses DropA at once.
+        Touch(2, 500, TouchPhase.Canceled);
+        Assert.True(Pressed(events, ControlUI.ButtonName.DropA));
+
+        // Hidden controls take no press, and a flash hides them too.
+        ui.SetControlsHiddenState(true);
+        Assert.False(Input.multiTouchEnabled);
+        Touch(3, 300, TouchPhase.Ended);
+        Assert.False(Pressed(events, ControlUI.ButtonName.JumpJ));
+        ui.SetControlsHiddenState(false);
+        ui.DoFlash(null);
+        Host.Step(1);
+        Touch(4, 300, TouchPhase.Ended);
+        Assert.False(Pressed(events, ControlUI.ButtonName.JumpJ));
+        Assert.False(Shown(ui.arrowsPrefab).visible);
+        Game.Instance.WindowActive = false;
+    }
+
+    [Fact]
+    public void ControlStatesClearPressesAndMovementPulsesPickASide()
+    {
+        Host.Reset();
+        Game.Instance.WindowActive = true;
+        var events = new System.Collections.Generic.List<(ControlUI.ButtonName, bool)>();
+        Robot();
+        var ui = Controls(events);
+        Host.Step(2);
+
+        // From Standard a hang keeps the presses; from a can-grab state it resets them first.
+        ui.SetState(ControlUI.State.Standard);
+        Touch(1, 300, TouchPhase.Ended);
+        ui.SetState(ControlUI.State.HangL);
+        Host.Step(1);
+        Assert.True(Pressed(events, ControlUI.ButtonName.JumpJ));
+        ui.SetState(ControlUI.State.CanGrabR);
+        ui.SetState(ControlUI.State.HangR);
+        Host.Step(1);
+        Assert.False(Pressed(events, ControlUI.ButtonName.JumpJ));
+
+        // A movement pulse to the right plays Release on PullUpRJ only; to the left on both.
+        var arrows = Shown(ui.arrowsPrefab);
+        ui.EnablePulse(ControlUI.PulseType.Movement);
+        Input.SetAxis("Horizontal", 1f);
+        Host.Step(1);
+        Assert.Equal(2, arrows.GetLayer("PullUpRJ").trackOverride.Value);
+        Assert.False(arrows.GetLayer("PullUpLJ").trackOverride.HasValue);
+        Input.SetAxis("Horizontal", -1f);
+        Host.Step(2);
+        Assert.Equal(2, arrows.GetLayer("PullUpLJ").trackOverride.Value);
+        Game.Instance.WindowActive = false;
     }
 }
