@@ -95,6 +95,10 @@ public partial class Title : MonoBehaviour
 
     void Update()
     {
+        // A press before any stop trigger is left pending, so it only plays the prompt feedback.
+        if(!hitStopTrigger && !hitFullStopTrigger && input.PressedStart())
+            pressedStartLeft = true;
+
         // Watches for Start only after a stop trigger is hit or a press is pending, and only until
         // the first accepted press.
         if((hitStopTrigger || hitFullStopTrigger || pressedStartLeft) && !stopWatchingForStart) {

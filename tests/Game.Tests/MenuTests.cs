@@ -398,4 +398,73 @@ public class MenuTests
         Assert.Equal(2, arrows.GetLayer("PullUpLJ").trackOverride.Value);
         Game.Instance.WindowActive = false;
     }
+
+    static Anim States(string name, params string[] tracks)
+    {
+        var anim = NewAnim(name, null, "-");
+        var layer = Layer(anim.transform, "l", Nodes(2));
+        layer.tracks = tracks.Select(t => new AnimTrack { name = t, length = 1f, nodes = Nodes(2) }).ToArray();
+        Spr(layer.transform, "a"); Spr(layer.transform, "b");
+        anim.gameObject.AddComponent<SpriteBatch>();
+        return anim;
+    }
+
+    [Fact]
+    public void TitleStartsItsEndingAfterAStopTrigger()
+    {
+        Host.Reset();
+        var cam = new GameObject("cam") { tag = "MainCamera" };
+        cam.AddComponent<Camera>();
+        cam.AddComponent<CordyCamera>();
+        var cordy = Robot();
+        cordy.gameObject.tag = "Cordy";
+        var planet = new GameObject("Title Planet");
+        Child<SpinFX>(planet.transform, "Map Planet").enabled = true;
+        var music = new GameObject("music");
+        music.AddComponent<AudioSource>();
+        music.AddComponent<MusicPlayer>();
+        var tuto = new GameObject("tuto").AddComponent<TutoDisplay>();
+        tuto.hammerPrompt = States("hammer", "none", "over");
+
+        var go = new GameObject("title");
+        go.SetActive(false);
+        var title = go.AddComponent<Title>();
+        title.stopTrigger = Child<PlayerTrigger>(go.transform, "stop");
+        title.fullStopTrigger = Child<PlayerTrigger>(go.transform, "fullStop");
+        title.platforms = Child<PlatformInterpolator>(go.transform, "platforms").transform;
+        var lift = title.platforms.GetComponent<PlatformInterpolator>();
+        lift.playOnStart = false; lift.offset = new Vector3(0, 4, 0); lift.duration = 0.5f;
+        title.antigravSpin = Child<SpinFX>(go.transform, "antigrav");
+        title.endingMusic = new AudioClip("ending", 10f);
+        AudioSource Sfx(string n) { var a = Child<AudioSource>(go.transform, n); a.clip = new AudioClip(n, 1f); return a; }
+        title.pressStartSfx = Sfx("press"); title.pressedStartSfx = Sfx("pressed");
+        title.tapUI = States("tap", "default", "pressed");
+        go.SetActive(true);
+        Host.Step(2);
+
+        // Before a stop trigger, Start only plays the prompt feedback.
+        Input.SetKey(KeyCode.Return, true);
+        Host.Step(1);
+        Input.SetKey(KeyCode.Return, false);
+        Host.Step(1);
+        Assert.True(title.pressStartSfx.isPlaying);
+        Assert.Equal(0, title.tapUI.currentTrackIndex);
+        Assert.False(music.GetComponent<AudioSource>().isPlaying);
+        Assert.Equal(Vector3.zero, title.platforms.localPosition);
+
+        title.stopTrigger.SendMessage("OnTriggerEnter", cordy.GetComponent<Collider>());
+        Input.SetKey(KeyCode.Return, true);
+        Host.Step(1);
+        Assert.True(title.pressedStartSfx.isPlaying);
+        Assert.Equal(1, title.tapUI.currentTrackIndex);
+        Assert.Equal(1, tuto.hammerPrompt.currentTrackIndex);
+        var source = music.GetComponent<AudioSource>();
+        Assert.True(source.isPlaying && source.clip == title.endingMusic && source.volume == 1f);
+        Assert.False(planet.GetComponentInChildren<SpinFX>().enabled);
+        Assert.NotNull(title.antigravSpin.GetComponent<CamDirSpinFX>());
+        Assert.Equal(title.platforms.position, cordy.motion.targetPosition);
+        Host.Step(40);
+        Assert.Equal(new Vector3(0, 4, 0), title.platforms.localPosition);
+        Assert.Same(cordy.transform, Cameras.main.attribs.target);
+    }
 }
