@@ -158,6 +158,21 @@ public class Anim : MonoBehaviour, IDisposable, IAnimCommandReceiver {
 	/// </summary>
 	public void SwitchState(string state, int layerIndex) {
 		mLayers[layerIndex].Play(state);
+		CurrentState = state;
+	}
+
+	/// <summary>
+	/// The track that SwitchState last played.
+	/// </summary>
+	public string CurrentState { get; private set; }
+
+	/// <summary>
+	/// Plays the context's track on its layer; unless restart, a track already playing goes on.
+	/// </summary>
+	public void Apply(AnimContext context, bool restart) {
+		if (restart || CurrentState != context.state) {
+			SwitchState(context.state, context.layerIndex);
+		}
 	}
 
 	public void EnableRendering(bool enable) {

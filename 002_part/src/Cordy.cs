@@ -18,7 +18,16 @@ public class Cordy : CharacterBody {
     }
 
 	public enum State {
-		Walk
+		Walk,
+		Physics,
+		FreefallShot
+	}
+
+	[Serializable]
+	public class ClampParams {
+		public float Fast;
+		public float Top;
+		public float Bonus;
 	}
 
 	public enum InputDirection {
@@ -28,6 +37,7 @@ public class Cordy : CharacterBody {
     }
 
 	public InertParams inert;
+	public ClampParams clamp = new ClampParams();
 
 	public delegate void ControllerEvent(ICordyController prev, ICordyController next);
     public event ControllerEvent onControllerDidChange;
@@ -55,6 +65,8 @@ public class Cordy : CharacterBody {
 	public PlaneBody pickup;
 	[HideInInspector]
 	public Vector3 lookRequest;
+	[HideInInspector]
+	public GameObject clampingObject;
 
 	/// <summary>
 	/// Single static reference to the active instance; a second instance would replace it.
@@ -113,6 +125,7 @@ public class Cordy : CharacterBody {
 	public static Cordy instance { get { return cInst; } }
 	public static Cordy current { get { return cInst; } }
 	public static CordyInput input { get { return cInst.cordyInput; } }
+	public static ClampParams Clamp { get { return cInst.clamp; } }
 
 	public Rigidbody body { get; private set; }
 	public new CapsuleCollider collider { get { return mCollider; } }
@@ -122,6 +135,9 @@ public class Cordy : CharacterBody {
 	public CordySFX cordySFX { get; private set; }
 	public CordyStunned cordyStunned { get; private set; }
 	public CordyWalk cordyWalk { get; private set; }
+	public CordyFreefall freefall { get; private set; }
+	public State state { get { return stateMachine.state; } }
+	public new CordyCamera camera { get { return Camera.main ? Camera.main.GetComponent<CordyCamera>() : null; } }
 	public ICordyController controller { get { return mCurrentController; } }
 	public CordyStateMachine stateMachine { get; private set; }
 	public Anim anim { get; private set; }
@@ -137,6 +153,14 @@ public class Cordy : CharacterBody {
 
 	public bool CheckFullCharge() {
 		return mStatus.chargeCount >= CordyStatus.kMaxCharge;
+	}
+
+	public void NotifyLightAppDrop(AppDrop drop) {
+		mStatus.Charge(1);
+	}
+
+	public void SetGlobalFloatParam(string name, float value) {
+		Shader.SetGlobalFloat(name, value);
 	}
 
 	public void AccumulateVelocity(Vector3 velocity) {
@@ -240,6 +264,7 @@ public class Cordy : CharacterBody {
 		cordySFX = GetComponent<CordySFX>();
 		cordyStunned = GetComponent<CordyStunned>();
 		cordyWalk = GetComponent<CordyWalk>();
+		freefall = GetComponent<CordyFreefall>();
 		mNextControllers = new Queue<ControllerRequest>();
 		stateMachine = new CordyStateMachine(this);
 		// Only the current controller stays enabled.

@@ -28,18 +28,24 @@ public class CordyEnterDoor : MonoBehaviour, ICordyController {
 	
 	
 	public void Focus(Door door) {
-		
+		mFocus = door;
 	}
 
 	/// <summary>
 	/// Only clears the focus if it matches the given door.
 	/// </summary>
 	public void Unfocus(Door door) {
-
+		if (mFocus == door) {
+			mFocus = null;
+		}
 	}
 
 	public void TryEnterDoor(Dispatcher sender) {
-
+		if (mFocus == null) {
+			return;
+		}
+		enteredDoor = mFocus.gameObject;
+		GetComponent<Cordy>().SetController(this);
 	}
 
 	public void DoLevelChange() {

@@ -23,6 +23,13 @@ public class CordyFreefall : MonoBehaviour, ICordyController, IBreaker {
 
 	[HideInInspector]
 	public float speed;
+	/// <summary>
+	/// Launch direction and the height a launch aims for, set by a launcher.
+	/// </summary>
+	[HideInInspector]
+	public Vector3 moveDir;
+	[HideInInspector]
+	public float launchYThreshold;
 
 
 	Cordy mCordy;

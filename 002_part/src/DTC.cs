@@ -6,6 +6,8 @@ public class DTC : MonoBehaviour
 	public static DTC instance;
 
 	public string beepSfx;
+	public string launchSfx;
+	public string allowGearsSfx;
 
 	void Awake()
 	{

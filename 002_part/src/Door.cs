@@ -218,6 +218,7 @@ public class Door : Dispatcher
 		mCollider = GetComponent<BoxCollider>();
 		// mRoot is the hinge; all rotation is applied to it.
 		mRoot = hinge;
+		SetAmount(open ? 0.0f : 1.0f);
 	}
 
 	void Update()
@@ -337,7 +338,6 @@ public class Door : Dispatcher
 				yield return null;
 			}
 
-			if(!didOverride) break;
 			if(CordyAnchorTransform.instance != null) yield return null;
 		}
 	}

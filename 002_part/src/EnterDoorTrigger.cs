@@ -12,6 +12,7 @@ public class EnterDoorTrigger : MonoBehaviour
     {
         // Resolves the destination hook once at Start; door must be set by then or Start throws.
         mHook = door.AsDestination().GetComponent<CordyEnterDoor>();
+        GetComponent<PlayerTrigger>().onPlayerEnter += OnPlayerEnter;
     }
 
     /// <summary>
@@ -19,6 +20,7 @@ public class EnterDoorTrigger : MonoBehaviour
     /// </summary>
     void OnPlayerEnter(Dispatcher sender)
     {
+        mHook.Focus(door);
         mHook.DoLevelChange();
     }
 

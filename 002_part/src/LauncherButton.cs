@@ -31,7 +31,7 @@ public class LauncherButton : Dispatcher, IPressable
 	{
 		// Find controllers
 		Cordy cordy = Cordy.instance;
-		CordyFreefall freefall = Cordy.freefall;
+		CordyFreefall freefall = cordy.freefall;
 		
 		// Trigger effects
 		var pos = transform.position;
@@ -136,5 +136,26 @@ public class LauncherButton : Dispatcher, IPressable
 	public void Press()
 	{
 		Press(this);
+	}
+
+	/// <summary>
+	/// Places the named effect prefab from Resources (PFX/group/name), if there is one.
+	/// </summary>
+	void Spawn(System.Enum effect, Vector3 position, Quaternion rotation)
+	{
+		var prefab = Resources.Load("PFX/" + effect.GetType().Name + "/" + effect);
+		if (prefab) {
+			Instantiate(prefab, position, rotation);
+		}
+	}
+
+	public bool CanPress(Collision presserCollision)
+	{
+		return enabled && Cordy.instance.state == Cordy.State.Physics;
+	}
+
+	public bool ShouldDisableOnPress()
+	{
+		return false;
 	}
 }

@@ -59,6 +59,14 @@ public class Lever : Dispatcher
 		mCurrentTouch = null;
 	}
 	
+	void Start()
+	{
+		mRotor = transform.GetChildTransform(PrefabProp.Rotor);
+		mEffects = GetComponent<TouchableFX>();
+		mAmount = initialPosition;
+		mEnabled = autoEnableInput;
+	}
+
 	// Update is called once per frame
 	void Update()
 	{

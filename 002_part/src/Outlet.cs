@@ -55,6 +55,18 @@ public partial class Outlet : Dispatcher, ITouchable {
 		priorityBoost = this.priorityBoost;
 	}
 
+	protected override void Awake() {
+		base.Awake();
+		mPlaneBody = GetComponentInParent<PlaneBody>();
+		mThrowable = GetComponentInParent<IThrowable>();
+		var body = GetComponentInParent<Rigidbody>();
+		mParentDynamicRigidbody = body && !body.isKinematic ? body : null;
+	}
+
+	void Start() {
+		mCordyStatus = FindObjectOfType<CordyStatus>();
+	}
+
 	public MonoBehaviour GetMonoBehavior() {
 		return this;
 	}

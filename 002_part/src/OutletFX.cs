@@ -1,5 +1,4 @@
 using UnityEngine;
-using Play;
 
 public partial class OutletFX : MonoBehaviour {
 
@@ -64,6 +63,28 @@ public partial class OutletFX : MonoBehaviour {
 			renderer.material = chargingMat;
 			NiceObject.Sparkle(renderer.bounds.center, renderer.bounds.size, chargeUpDuration);
 		};
+	}
+
+	/// <summary>
+	/// Plays the outlet's own unfolding animation, if it has one, to its end.
+	/// </summary>
+	System.Collections.IEnumerator Unfold() {
+		var anim = GetComponent<Animation>();
+		if (anim && anim.Play()) {
+			while (anim.isPlaying) {
+				yield return null;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Shows the lit-up texture on the outlet's material.
+	/// </summary>
+	System.Collections.IEnumerator Light() {
+		if (litUpTexture) {
+			mMat.mainTexture = litUpTexture;
+		}
+		yield break;
 	}
 
 	private void ShortCircuit() {

@@ -55,10 +55,12 @@ public class Plug : MonoBehaviour {
 			// The plug stays in the orient-to-cord state when the outlet has no spin object.
 			mPlugSpin.parent = outlet.plugSpinObject;
 			mPlugSpin.localRotation = Quaternion.identity;
+			mConnected = true;
 		}
 	}
 
 	public void OnRetract() {
+		mConnected = false;
 		mPlugRotationState = PlugRotationState.OrientToCord;
 		mPlugSpin.parent = mRoot;
 		mPlugSpin.localRotation = Quaternion.identity;
@@ -138,8 +140,6 @@ public class Plug : MonoBehaviour {
 	}
 
 	private void Update() {
-		// Nothing here sets mConnected to true, so a fixed plug returns to orienting along the
-		// cord on the next Update.
 		if (mPlugRotationState != PlugRotationState.OrientToCord) {
 			if (mPlugRotationState == PlugRotationState.FixedWhileConnected && !mConnected) {
 				mPlugRotationState = PlugRotationState.OrientToCord;

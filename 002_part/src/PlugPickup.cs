@@ -1,9 +1,9 @@
 using UnityEngine;
-using Play;
 
 public partial class PlugPickup : MonoBehaviour, IGatherable {
 
 	public float rotorSpeed;
+	public GatherableApp app;
 
 	private Transform mRotor;
 
@@ -14,6 +14,14 @@ public partial class PlugPickup : MonoBehaviour, IGatherable {
 		item = transform;
 	}
 
+	public bool CanGather() {
+		return enabled;
+	}
+
+	public GatherableApp GetApp() {
+		return app;
+	}
+
 	void Start() {
 		// The child named "Rotor" is required; Update spins it every frame.
 		mRotor = transform.FindChild("Rotor");
@@ -21,6 +29,20 @@ public partial class PlugPickup : MonoBehaviour, IGatherable {
 
 	void Update() {
 		mRotor.Rotate(Vector3.up, rotorSpeed * Time.deltaTime);
+	}
+
+	/// <summary>
+	/// Plays the pickup's child particle systems for the spin, then stops them.
+	/// </summary>
+	System.Collections.IEnumerator DaoyunVFXRoutine() {
+		var systems = GetComponentsInChildren<ParticleSystem>();
+		foreach (var ps in systems) {
+			ps.Play();
+		}
+		yield return new WaitForSeconds(0.2f);
+		foreach (var ps in systems) {
+			ps.Stop();
+		}
 	}
 
 	private void OnTriggerEnter(Collider c) {

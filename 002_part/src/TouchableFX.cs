@@ -21,6 +21,15 @@ public class TouchableFX : MonoBehaviour {
 		Locked
 	}
 
+	/// <summary>
+	/// The touch's screen point on the plane through this object facing the main camera, in local space.
+	/// </summary>
+	public Vector3 ConvertTouchToLocalPoint(TouchRef touch) {
+		var cam = Camera.main.transform;
+		float depth = Vector3.Dot(transform.position - cam.position, cam.forward);
+		return transform.InverseTransformPoint(Camera.main.ScreenToWorldPoint(new Vector3(touch.position.x, touch.position.y, depth)));
+	}
+
 	public void StartFlashing(Dispatcher sender) {
     }
 

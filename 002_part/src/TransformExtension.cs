@@ -21,6 +21,11 @@ public static class TransformExtension {
 		return null;
 	}
 
+	/// The descendant named after part (a PrefabProp or PFX name), or null.
+	public static Transform GetChildTransform(this Transform t, System.Enum part) {
+		return t.ExtractChildWithName(part.ToString());
+	}
+
 	/// The direct child named name, or null.
 	public static Transform GetChildByName(this Transform t, string name) {
 		foreach (Transform child in t) {

@@ -29,7 +29,7 @@ public class World : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The named setting as T (an object, or its value text converted), or T's default when absent.
+	/// The named setting as T (an object, a component on it, or its value text converted), or T's default when absent.
 	/// </summary>
 	public T Get<T>(string name)
 	{
@@ -37,6 +37,10 @@ public class World : MonoBehaviour
 		{
 			if (e.name == name)
 			{
+				if (typeof(Component).IsAssignableFrom(typeof(T)))
+				{
+					return e.gameObject ? (T)(object)e.gameObject.GetComponent(typeof(T)) : default(T);
+				}
 				return typeof(T) == typeof(GameObject) ? (T)(object)e.gameObject : (T)Convert.ChangeType(e.value, typeof(T), CultureInfo.InvariantCulture);
 			}
 		}

@@ -17,6 +17,9 @@ namespace UnityEngine
             if (!sShaders.TryGetValue(name, out var s) || !s) sShaders[name] = s = new Shader(name);
             return s;
         }
+        static readonly Dictionary<string, float> sGlobalFloats = new Dictionary<string, float>();
+        public static void SetGlobalFloat(string name, float value) { sGlobalFloats[name] = value; }
+        public static float GetGlobalFloat(string name) => sGlobalFloats.TryGetValue(name, out var v) ? v : 0f;
     }
 
     public class Material : Object
