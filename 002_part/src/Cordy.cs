@@ -137,10 +137,10 @@ public class Cordy : CharacterBody {
 	public CordyWalk cordyWalk { get; private set; }
 	public CordyFreefall freefall { get; private set; }
 	public State state { get { return stateMachine.state; } }
-	public new CordyCamera camera { get { return Camera.main ? Camera.main.GetComponent<CordyCamera>() : null; } }
 	public ICordyController controller { get { return mCurrentController; } }
 	public CordyStateMachine stateMachine { get; private set; }
 	public Anim anim { get; private set; }
+	public new CordyCamera camera { get { return Cameras.main; } }
 	public Rigidbody groundBelow { get { return mGroundBody; } }
 	public float mass { get { return body.mass; } }
 
