@@ -81,7 +81,7 @@ public class ArrowSign : MonoBehaviour, IDynamicActor
             // Wraps angles of 180 and above to negatives, for example 270 becomes -90.
             if (rotor.localEulerAngles.z >= 180.0f)
             {
-                rotor.localEulerAngles = new Vector3(0.0f, 0.0f, 180.0f - (360.0f - rotor.localEulerAngles.z));
+                rotor.localEulerAngles = new Vector3(0.0f, 0.0f, -(360.0f - rotor.localEulerAngles.z));
             }
         }));
     }

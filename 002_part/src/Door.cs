@@ -338,6 +338,9 @@ public class Door : Dispatcher
 				yield return null;
 			}
 
+			// The time for a full swing is up, so the hinge lands on the target and the next
+			// pass finishes.
+			SetAmount(1.0f - targetAmount);
 			if(CordyAnchorTransform.instance != null) yield return null;
 		}
 	}
