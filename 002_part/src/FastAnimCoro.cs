@@ -8,6 +8,10 @@ public static class FastAnimCoro
 	public static float easeOutCubic(float u) { u -= 1f; return u * u * u + 1f; }
 	public static float easeInOutCubic(float u) { return u < 0.5f ? 4f * u * u * u : 1f + 4f * (u - 1f) * (u - 1f) * (u - 1f); }
 	public static float easeInOutSine(float u) { return 0.5f - 0.5f * Mathf.Cos(Mathf.PI * u); }
+	public static float easeInOutCirc(float t)
+	{
+		return t < 0.5f ? (1f - Mathf.Sqrt(1f - 4f * t * t)) * 0.5f : (Mathf.Sqrt(1f - (2f - 2f * t) * (2f - 2f * t)) + 1f) * 0.5f;
+	}
 
 	/// <summary>
 	/// Turns t's local z angle to degrees over the given number of frames; onStep gets u after each step.
