@@ -45,7 +45,7 @@ public class CollectibleGear : MonoBehaviour
 	
 	/// <summary>
 	/// Emits the collect particles, hides the geometry and plays the gear sound. Setting mCollected
-	/// makes later triggers and Update return at once.
+	/// makes later triggers return at once.
 	/// </summary>
 	void GetCollected()
 	{
@@ -77,8 +77,6 @@ public class CollectibleGear : MonoBehaviour
 
 	void Update()
 	{
-		if(mCollected) { return; } // we're done here
-
 		//Move towards collector
 		float beat = (Mathf.Cos((Time.time - mAngle) * 1.5f)+1.0f) * 0.4f;
 

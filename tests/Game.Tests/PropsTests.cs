@@ -409,6 +409,38 @@ public class PropsTests
     }
 
     [Fact]
+    public void CollectibleGearHidesEmitsSoundsWhenCollectedThenFollowsItsCollector()
+    {
+        foreach (var mode in new[] { RenderMode.Lite, RenderMode.HD })
+        {
+            Host.Reset();
+            QualitySettingsManager.qualitySettings.renderMode = mode;
+            Level();
+            DTC.instance.allowGearsSfx = "gears";
+            var sound = Child(sfxManager.instance.gameObject, "gears").gameObject.AddComponent<SharedSoundFX>();
+            var cordy = Robot();
+            var go = new GameObject("gear");
+            go.transform.position = new Vector3(0f, 3f, 0f);
+            var emitter = Child(go, "Collect").gameObject.AddComponent<ParticleEmitter>();
+            var geom = Child(go, "Geom").gameObject.AddComponent<MeshRenderer>();
+            go.AddComponent<CollectibleGear>().rotationSpeed = 60f;
+            Host.Step(1);
+            Assert.Equal(1f, go.transform.localEulerAngles.y, 3);
+
+            go.SendMessage("OnTriggerEnter", cordy.collider);
+            go.SendMessage("OnTriggerEnter", cordy.collider);
+            Assert.Equal(50, emitter.particleCount);
+            Assert.False(geom.enabled);
+            Assert.Equal(go.transform.position, sound.transform.position);
+            cordy.transform.position = new Vector3(5f, 0f, 0f);
+            Host.Step(40);
+            Assert.InRange(go.transform.position.x, 5f, mode == RenderMode.HD ? 5.001f : 5.8f);
+            Assert.InRange(go.transform.position.y, 1.2f, 2f);
+        }
+        QualitySettingsManager.qualitySettings.renderMode = RenderMode.Lite;
+    }
+
+    [Fact]
     public void CollectibleOutfitUnlocksOnceEquipsTheFirstAndPlaysItsEffects()
     {
         Host.Reset();
