@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.IO;
 using UnityEngine;
 
 // The start: plays the host's part (Unity) for one level scene. It creates the level's objects with
@@ -11,11 +13,27 @@ public static class Program
         public Cordy robot;
         public CordyStatus status;
         public GUIText fpsText;
+        public PlugPickup pickup;
+        public Analytics analytics;
     }
+
+    // Objects are built inactive and switched on, so their fields are in place before Awake, as in a scene.
+    static T Make<T>(string name, Action<T> set = null) where T : Component
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        var c = go.AddComponent<T>();
+        set?.Invoke(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    class SaveRunner : MonoBehaviour { }
 
     public static Level Build()
     {
         var level = new Level();
+        Make<World>("World", w => { w.songTitle = "Farm"; w.levelIndex = 1; });
         var go = new GameObject("Cordy");
         go.tag = "Cordy";
         go.SetActive(false);
@@ -40,6 +58,13 @@ public static class Program
         hud.AddComponent<FPS>().updateInterval = 0.5f;
 
         new GameObject("Glow").AddComponent<OscillationGenerator>().oscillationsPerSecond = 0.5f;
+
+        level.pickup = Make<PlugPickup>("GearPickup", p => p.rotorSpeed = 90f);
+        new GameObject("Rotor").transform.parent = level.pickup.transform;
+
+        Make<ListingMgr>("Store", l => l.records = new[] { new ListingMgr.Record { id = "full" } });
+        level.analytics = Make<Analytics>("Analytics", a => a.heapMapIntervalInSec = 1);
+        Make<BillingMgr>("Billing").RequestReceived += result => Console.WriteLine($"store: {result.mType} {result.mCode}");
         return level;
     }
 
@@ -60,9 +85,22 @@ public static class Program
         Input.SetKey(KeyCode.RightArrow, false);
         Host.Step(60);
         Report(level, "coasting");
+        level.analytics.LevelStarted();
+        level.pickup.SendMessage("OnTriggerEnter", level.robot.collider);
         level.status.Charge(3);
-        level.status.EarnGears(5);
         Host.Step(1);
-        Report(level, "charged");
+        Report(level, "touched the gear pickup and charged");
+        level.analytics.LevelFinished(true);
+
+        // A save at the end: the game's encrypted storage writes the status into the data folder.
+        Application.dataPath = Path.Combine(Path.GetTempPath(), "example-save");
+        var save = new GameDataTest.Test { a = level.status.gearCount, b = level.status.playSeconds, d = "Cordy" };
+        var io = new EncryptedIO<GameDataTest.Test>();
+        var handle = new StorageHandle();
+        io.SetParams(handle, null);
+        handle._SetIOProcess(io.WriteCoroutine("save/slot0", save));
+        new GameObject("Saver").AddComponent<SaveRunner>().StartCoroutine(handle);
+        Host.Step(3);
+        Console.WriteLine($"save: {handle.result}, {new FileInfo(Path.Combine(Application.dataPath, "save/slot0-Data")).Length} bytes");
     }
 }
