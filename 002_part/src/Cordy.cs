@@ -18,7 +18,16 @@ public class Cordy : CharacterBody {
     }
 
 	public enum State {
-		Walk
+		Walk,
+		Physics,
+		FreefallShot
+	}
+
+	[Serializable]
+	public class ClampParams {
+		public float Fast;
+		public float Top;
+		public float Bonus;
 	}
 
 	public enum InputDirection {
@@ -44,6 +53,7 @@ public class Cordy : CharacterBody {
 	}
 
 	public InertParams inert;
+	public ClampParams clamp = new ClampParams();
 
 	public delegate void ControllerEvent(ICordyController prev, ICordyController next);
     public event ControllerEvent onControllerDidChange;
@@ -75,6 +85,8 @@ public class Cordy : CharacterBody {
 	public Mode mMode;
 	[HideInInspector]
 	public Motion motion = new Motion();
+	[HideInInspector]
+	public GameObject clampingObject;
 
 	/// <summary>
 	/// Single static reference to the active instance; a second instance would replace it.
@@ -134,6 +146,7 @@ public class Cordy : CharacterBody {
 	public static Cordy instance { get { return cInst; } }
 	public static Cordy current { get { return cInst; } }
 	public static CordyInput input { get { return cInst.cordyInput; } }
+	public static ClampParams Clamp { get { return cInst.clamp; } }
 
 	public Rigidbody body { get; private set; }
 	public new CapsuleCollider collider { get { return mCollider; } }
@@ -144,6 +157,8 @@ public class Cordy : CharacterBody {
 	public CordyStunned cordyStunned { get; private set; }
 	public CordyWalk cordyWalk { get; private set; }
 	public CordyFX cordyFX { get; private set; }
+	public CordyFreefall freefall { get; private set; }
+	public State state { get { return stateMachine.state; } }
 	public ICordyController controller { get { return mCurrentController; } }
 	public CordyStateMachine stateMachine { get; private set; }
 	public Anim anim { get; private set; }
@@ -181,6 +196,14 @@ public class Cordy : CharacterBody {
 		bool changed = couplings != mCachedCouplings;
 		mCachedCouplings = couplings;
 		return changed;
+	}
+
+	public void NotifyLightAppDrop(AppDrop drop) {
+		mStatus.Charge(1);
+	}
+
+	public void SetGlobalFloatParam(string name, float value) {
+		Shader.SetGlobalFloat(name, value);
 	}
 
 	public void AccumulateVelocity(Vector3 velocity) {
@@ -289,6 +312,7 @@ public class Cordy : CharacterBody {
 		cordyStunned = GetComponent<CordyStunned>();
 		cordyWalk = GetComponent<CordyWalk>();
 		cordyFX = GetComponentInChildren<CordyFX>();
+		freefall = GetComponent<CordyFreefall>();
 		mNextControllers = new Queue<ControllerRequest>();
 		stateMachine = new CordyStateMachine(this);
 		// Only the current controller stays enabled.
