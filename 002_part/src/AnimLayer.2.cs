@@ -54,7 +54,7 @@ public partial class AnimLayer
     public bool visible
     {
         get { return gameObject.activeSelf; }
-        set { gameObject.SetActive(value); }
+        set { if (gameObject != null) gameObject.SetActive(value); } // SelectionFX's cursor layer is made with new, without an object
     }
 
     /// <summary>

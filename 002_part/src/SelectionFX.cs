@@ -32,6 +32,7 @@ public partial class SelectionFX : MonoBehaviour
 
 	int mTempDisableCount;
 	bool mWasVisible;
+	bool mSwitching;
 
 	public void Initialize(Transform mover, Anim anim)
 	{
@@ -363,18 +364,20 @@ public partial class SelectionFX : MonoBehaviour
 
 	public void TempEnableRendering(bool enable)
 	{
+		if (mSwitching) return; // SelectionUI forwards the switch back to this effect
 		bool changeState = false;
-		if (enable && ++mTempDisableCount == 1)
+		if (enable && --mTempDisableCount == 0)
 		{
 			changeState = true;
 		}
-		else if (!enable && --mTempDisableCount == 0)
+		else if (!enable && ++mTempDisableCount == 1)
 		{
 			changeState = true;
 		}
 		
 		if (changeState)
 		{
+			mSwitching = true;
 			if (enable)
 			{
 				MiscExtension.GetCachedComponent<SelectionUI>("SelectionUI").TempEnableRendering(true);
@@ -393,6 +396,7 @@ public partial class SelectionFX : MonoBehaviour
 				gameObject.SetActiveRecursively(false);
 				mAnim.visible = visible;
 			}
+			mSwitching = false;
 		}
 	}
 }

@@ -21,6 +21,9 @@ public class SelectionUI : MonoBehaviour
 	{
 		fx = new Dictionary<Index, SelectionFX>();
 		Inst = this;
+		var menu = new GameObject("SelectionFX", typeof(CacheExtension)).AddComponent<SelectionFX>();
+		menu.Initialize(menu.transform, (Anim)Instantiate(prefab));
+		fx[Index.Menu] = menu;
 	}
 	
 	void OnDestroy()

@@ -467,4 +467,80 @@ public class MenuTests
         Assert.Equal(new Vector3(0, 4, 0), title.platforms.localPosition);
         Assert.Same(cordy.transform, Cameras.main.attribs.target);
     }
+
+    static void Press(KeyCode key) { Input.SetKey(key, true); Host.Step(1); Input.SetKey(key, false); Host.Step(30); }
+
+    [Fact]
+    public void SelectionCursorFollowsTargetsRunsMenusAndNestsRenderingSwitches()
+    {
+        Host.Reset();
+        new GameObject("mgr").AddComponent<UpdateMgr>();
+        var prefab = NewAnim("cursor", null, "-", "#downleft", "#downright", "#upright", "#upleft");
+        for (int i = 1; i <= 4; i++) Sym(prefab, "bracket" + i, i);
+        foreach (var n in new[] { "#sprite", "#frame" })
+        {
+            var atlas = Child<Atlas>(prefab.transform, n);
+            atlas.symbols = new Symbol[0];
+            atlas.gameObject.AddComponent<SpriteBatch>();
+        }
+        prefab.gameObject.AddComponent<Animation>().AddClip(new AnimationClip("BracketLoop", 1f), "BracketLoop");
+        prefab.gameObject.AddComponent<SpriteBatch>();
+        var go = new GameObject("SelectionUI");
+        go.SetActive(false);
+        go.AddComponent<SelectionUI>().prefab = prefab;
+        go.SetActive(true);
+        var fx = SelectionUI.Inst[SelectionUI.Index.Menu];
+        var mover = fx.transform;
+
+        // A sprite target: the cursor takes its size and pops out by a quarter.
+        var target = Spr(null, "target", 40, 20);
+        fx.MoveTo(target);
+        Host.Step(30);
+        Assert.Equal(new Vector3(50, 25, 1.25f), mover.localScale);
+        Assert.True(target.visible);
+        // A rectangle: the cursor glides there and takes its size.
+        fx.MoveTo(new Vector3(300, 200, 0), new Vector3(80, 60, 1));
+        Host.Step(30);
+        Assert.Equal(new Vector3(300, 200, 0), mover.localPosition);
+        Assert.Equal(new Vector3(80, 60, 1), mover.localScale);
+        fx.Hide();
+        Host.Step(20);
+        Assert.Equal(new Vector3(160, 120, 2), mover.localScale);
+        fx.Show();
+        Assert.Equal(Vector3.one * 0.001f, mover.localScale);
+        Host.Step(20);
+        Assert.Equal(new Vector3(160, 120, 2), mover.localScale);
+
+        // Menu selection: the first button is selected, arrows follow the links, Return clicks.
+        var menu = NewAnim("menu", null, "-");
+        AnimLayer Button(string n, float w, float h) { var l = Layer(menu.transform, n, Nodes(2)); Spr(l.transform, n, w, h); Spr(l.transform, n + "2", w, h); return l; }
+        var a = Button("A", 100, 40);
+        var b = Button("B", 60, 30);
+        menu.gameObject.AddComponent<SpriteBatch>();
+        int clicks = 0;
+        var ia = new SelectableButtonInfo { layer = a };
+        var ib = new SelectableButtonInfo { layer = b, left = ia, onClicked = () => clicks++ };
+        ia.right = ib;
+        fx.ActivateMenuSelection(new[] { ia, ib });
+        Host.Step(30);
+        Assert.True(ia.selected);
+        Assert.Equal(a.sprite.Width * 1.25f, mover.localScale.x);
+        Press(KeyCode.RightArrow);
+        Assert.True(ib.selected && !ia.selected);
+        Assert.Equal(b.sprite.Height * 1.25f, mover.localScale.y);
+        Press(KeyCode.Return);
+        Assert.Equal(1, clicks);
+        fx.DeactivateMenuSelection();
+        Host.Step(1);
+        Assert.False(ib.selected);
+
+        // Rendering switches nest, whether made on the effect or through SelectionUI.
+        SelectionUI.Inst.TempEnableRendering(false);
+        fx.TempEnableRendering(false);
+        Assert.False(fx.gameObject.activeSelf);
+        SelectionUI.Inst.TempEnableRendering(true);
+        Assert.False(fx.gameObject.activeSelf);
+        fx.TempEnableRendering(true);
+        Assert.True(fx.gameObject.activeSelf);
+    }
 }
