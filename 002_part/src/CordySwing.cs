@@ -1,4 +1,5 @@
 using UnityEngine;
+using Play;
 
 /// <summary>
 /// Controller that pulls the robot toward an outlet and keeps the swing going until it slows down.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using Play;
 using System;
 
 public partial class CordyThrow : MonoBehaviour {

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Play;
 
 public partial class OutletFX : MonoBehaviour {
 

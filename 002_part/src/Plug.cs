@@ -1,4 +1,5 @@
 using UnityEngine;
+using Play;
 
 /// <summary>
 /// Plug at the end of the cord: it points along the cord while flying, and when it connects, its
