@@ -21,7 +21,7 @@ public partial class Delay : Dispatcher
 	}
 
 	/// <summary>
-	/// Removes every onDelayed subscriber, not only those still waiting.
+	/// Removes the delayed signals still waiting on onDelayed (this Delay's own entries); subscribers stay.
 	/// </summary>
 	public void CancelPendingEvents(Dispatcher other)
 	{
@@ -30,7 +30,7 @@ public partial class Delay : Dispatcher
 		{
 			System.Delegate[] delegates = onDelayed.GetInvocationList();
 			foreach(var d in delegates) {
-				if(d != null) {
+				if(d != null && d.Target == (object)this) {
 					onDelayed -= (Callback)d;
 				}
 			}

@@ -29,12 +29,11 @@ public class PlayerTrigger : TagTrigger
     protected override void OnTagExit(Collider c)
     {
         Pop();
+        Fire(onPlayerExit, this);
 
-        // mNext is not cleared by Pop, so this is null only if the stack was empty when this
-        // trigger was pushed.
-        if (mNext == null)
+        // The stack is empty once the player has left the last trigger.
+        if (cHead == null)
         {
-            Fire(onPlayerExit, this);
             Fire(onPlayerActuallyExit, this);
         }
     }

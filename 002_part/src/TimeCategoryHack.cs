@@ -19,11 +19,11 @@ public static class TimeCategoryHack
     }
 
     /// <summary>
-    /// For UpdateMgr sequences: waits the given seconds of the category.
+    /// For coroutines: waits the given seconds of the category.
     /// </summary>
-    public static WaitTimer Wait(TimeCategory category, float seconds)
+    public static WaitForSeconds Wait(TimeCategory category, float seconds)
     {
-        return new WaitTimer(seconds * Scale(category));
+        return new WaitForSeconds(seconds * Scale(category));
     }
 
     public static Timer Cache(TimeCategory category)

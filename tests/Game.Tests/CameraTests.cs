@@ -33,20 +33,26 @@ public class CameraTests
     }
 
     [Fact]
-    public void CameraTriggerPushesItsAttribsOnEnterAndPopsThemOnExit()
+    public void NestedCameraTriggersPushTheirAttribsOnEnterAndPopThemOnExit()
     {
         Host.Reset();
         var normal = new CordyCamera.Attribs();
         var cam = MainCordyCamera(normal);
+        var wide = new CordyCamera.Attribs();
         var close = new CordyCamera.Attribs { predictionRate = 2 };
-        var trigger = Trigger(close, true);
+        var outer = Trigger(wide, true);
+        var inner = Trigger(close, true);
         var player = Player();
         Host.Step(1);
 
-        trigger.SendMessage("OnTriggerEnter", player);
+        outer.SendMessage("OnTriggerEnter", player);
+        inner.SendMessage("OnTriggerEnter", player);
         Assert.Same(close, cam.attribs);
-        trigger.SendMessage("OnTriggerExit", player);
+        inner.SendMessage("OnTriggerExit", player);
+        Assert.Same(wide, cam.attribs);
+        outer.SendMessage("OnTriggerExit", player);
         Assert.Same(normal, cam.attribs);
+        Assert.Throws<System.ArgumentOutOfRangeException>(() => cam.PopProperties());
     }
 
     [Fact]

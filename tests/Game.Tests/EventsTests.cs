@@ -73,6 +73,60 @@ public class EventsTests
     }
 
     [Fact]
+    public void DefaultEventsOnEventsThatDispatchersRaiseDirectlyReachTheActor()
+    {
+        Host.Reset();
+        var gen = Make<LinearGenerator>(g => g.durations = new[] { 0f, 1f, 2f, 3f, 4f });
+        Dispatcher.Event[] To(string name, int i) => new[] { new Dispatcher.Event { name = name, target = gen.gameObject, actionName = "SetDurationTo" + i } };
+
+        Make<Heartbeat>(h => { h.periodSeconds = 0.1f; h.defaultEvents = To("onHearbeat", 1); });
+        Host.Step(8);
+        Assert.Equal(1f, gen.duration);
+        Make<KeystrokeEvent>(k => { k.key = KeyCode.Space; k.defaultEvents = To("onKeyDown", 2); });
+        Input.SetKey(KeyCode.Space, true);
+        Host.Step();
+        Assert.Equal(2f, gen.duration);
+        Make<PlayerTrigger>(t => t.defaultEvents = To("onPlayerEnter", 3)).SendMessage("OnTriggerEnter", Body("Cordy"));
+        Assert.Equal(3f, gen.duration);
+
+        var counter = Make<EventCounter>(c => { c.count = 1; c.defaultEvents = To("onCounted", 4); });
+        int counted = 0;
+        Dispatcher.Callback count = s => counted++;
+        counter.Subscribe("onCounted", count);
+        counter.Increment(null);
+        Assert.Equal((4f, 1), (gen.duration, counted));
+        counter.Unsubscribe("onCounted", count);
+        counter.Reset(null);
+        counter.Increment(null);
+        Assert.Equal(1, counted);
+    }
+
+    [Fact]
+    public void EventSequenceSendsItsStepsAtTheirTimesPausingTheGameUntilItsEndOrItsLastStep()
+    {
+        foreach (var unpauseBeforeLastStep in new[] { false, true })
+        {
+            Host.Reset();
+            var log = new List<string>();
+            var seq = Make<EventSequence>(s =>
+            {
+                s.timeType = TimeCategory.Real;
+                s.pauseGame = true;
+                s.unpauseBeforeLastStep = unpauseBeforeLastStep;
+                s.sequence = new[] { ("a", 0.2f), ("b", 0.3f), ("c", 0.1f) }
+                    .Select(e => new EventSequence.EventData { eventName = e.Item1, duration = e.Item2 }).ToArray();
+            });
+            foreach (var name in new[] { "a", "b", "c", "didComplete" })
+                seq.Subscribe(name, s => log.Add(name + "@" + Time.time.ToString("F1") + (float.IsInfinity(TimeCategoryHack.Scale(TimeCategory.Game)) ? " paused" : "")));
+
+            seq.StartSequence(null);
+            Host.Step(40);
+            var last = unpauseBeforeLastStep ? "c@0.5" : "c@0.5 paused";
+            Assert.Equal(new[] { "a@0.0 paused", "b@0.2 paused", last, "didComplete@0.6" }, log);
+        }
+    }
+
+    [Fact]
     public void SignalSendsChangedSourceValuesScaledToItsSinks()
     {
         Host.Reset();
@@ -210,16 +264,18 @@ public class EventsTests
     }
 
     [Fact]
-    public void PlayerTriggerFiltersByTagAndExitsOnlyWhenLeavingEveryNestedTrigger()
+    public void PlayerTriggerFiltersByTagExitsEachAndActuallyExitsOnlyWhenLeavingEveryNestedTrigger()
     {
         Host.Reset();
         var outer = Make<PlayerTrigger>();
         var inner = Make<PlayerTrigger>();
         var log = new List<string>();
-        outer.onPlayerEnter += s => log.Add("enter outer");
-        inner.onPlayerEnter += s => log.Add("enter inner");
-        outer.onPlayerExit += s => log.Add("exit outer");
-        inner.onPlayerExit += s => log.Add("exit inner");
+        foreach (var (t, n) in new[] { (outer, " outer"), (inner, " inner") })
+        {
+            t.onPlayerEnter += s => log.Add("enter" + n);
+            t.onPlayerExit += s => log.Add("exit" + n);
+            t.onPlayerActuallyExit += s => log.Add("left" + n);
+        }
         var crate = Body("Untagged");
         var cordy = Body("Cordy");
 
@@ -228,10 +284,9 @@ public class EventsTests
         outer.SendMessage("OnTriggerEnter", cordy);
         inner.SendMessage("OnTriggerEnter", cordy);
         inner.SendMessage("OnTriggerExit", cordy);
-        Assert.Equal(new[] { "enter outer", "enter inner" }, log);
+        Assert.Equal(new[] { "enter outer", "enter inner", "exit inner" }, log);
         outer.SendMessage("OnTriggerExit", cordy);
-        Assert.Equal("exit outer", log.Last());
-        Assert.Equal(3, log.Count);
+        Assert.Equal(new[] { "exit outer", "left outer" }, log.Skip(3));
     }
 
     [Fact]
@@ -269,7 +324,7 @@ public class EventsTests
     }
 
     [Fact]
-    public void GameTimeScaleStretchesHeartbeatsAndDebugTimeControlSetsTheClock()
+    public void GameTimeScaleStretchesHeartbeatsAndDebugTimeControlSetsTheClockThatRealTimeReads()
     {
         Host.Reset();
         TimeCategoryHack.SetScale(TimeCategory.Game, 0.5f);
@@ -288,6 +343,9 @@ public class EventsTests
         Make<DebugTimeControl>(t => t.timeScale = 0.25f);
         Assert.Equal(0.25f, Time.timeScale);
         Assert.Equal(0.005f, Time.fixedDeltaTime, 5);
+        Make<RealTime>();
+        Host.Step(2);
+        Assert.Equal(4f, RealTime.playbackRate, 3);
     }
 
     [Fact]
