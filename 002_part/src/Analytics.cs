@@ -160,6 +160,7 @@ public partial class Analytics : MonoBehaviour
     {
         if (Environment.platformType == Environment.PlatformType.WEB)
         {
+            TrackEvent("global", action, "", 0);
         }
     }
 
@@ -174,6 +175,7 @@ public partial class Analytics : MonoBehaviour
     {
         if (Environment.platformType == Environment.PlatformType.WEB)
         {
+            TrackEvent("purchase", item, "", 0);
         }
     }
 

@@ -68,7 +68,7 @@ public partial class AnimLayer
         if (track != mPrevTrack || time < mPrevTime) mPrevTime = 0f;
         foreach (Sprite s in mSprites) s.visible = false;
         UpdateNode(track);
-        foreach (Sprite s in mSprites) s.alpha *= alpha;
+        foreach (Sprite s in mSprites) { s.alpha *= alpha; s.visible &= !s.mToggledOff; }
         if (mMarkerHooks != null && tracks[track].commands != null)
         {
             AnimCommand[] passed = tracks[track].commands.GetValues(mPrevTime, time);

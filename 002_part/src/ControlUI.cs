@@ -386,7 +386,7 @@ public partial class ControlUI : MonoBehaviour
             ControlUI gameControls = ControlUI.Instance;
             if (gameControls != null)
             {
-                bool shouldOpenPhoneHUDButtons = true;
+                bool shouldOpenPhoneHUDButtons = JavaHelper.IsSlideOpen;
                 {
                     mOpenPhoneHiddenButtons = shouldOpenPhoneHUDButtons;
 

@@ -37,4 +37,19 @@ public class PauseUI : MonoBehaviour
 	/// Single shared instance reference; a second PauseUI would share it.
 	/// </summary>
 	static PauseUI sInst = null;
+
+	void Awake()
+	{
+		sInst = this;
+	}
+
+	void Start()
+	{
+		mView = new LevelSelectView((Anim)Instantiate(levelChooserPrefab));
+	}
+
+	void Update()
+	{
+		mView.Update();
+	}
 }

@@ -21,6 +21,10 @@ public class Sprite : FlashElement
     private SpriteBatch mBatch;
 
     internal Transform mRoot;
+    /// <summary>
+    /// Set by Toggle(false): the layer's track shows the sprite again only after Toggle(true).
+    /// </summary>
+    internal bool mToggledOff;
 
     /// <summary>
     /// Activates the object only when a batch is already stored. The batch argument itself is never
@@ -67,6 +71,7 @@ public class Sprite : FlashElement
 
     public void Toggle(bool show)
     {
+        mToggledOff = !show;
         visible = show;
     }
 

@@ -27,7 +27,7 @@ public class CordyTests
     }
 
     // The robot as a level holds it, facing +x; one Step is one physics step.
-    static Cordy Robot(bool sounds = false)
+    internal static Cordy Robot(bool sounds = false)
     {
         Host.frameDeltaTime = Time.fixedDeltaTime;
         var go = new GameObject("cordy");

@@ -76,6 +76,21 @@ public class FlashLayerTests
     }
 
     [Fact]
+    public void SpriteToggledOffStaysHiddenUntilToggledOn()
+    {
+        Host.Reset();
+        var (anim, layer, s) = Scene(OtherTrack());
+        anim.PlayTrack(0, 1f, LoopType.Loop);
+        Host.Step(2);
+        s[0].Toggle(false);
+        Host.Step(5);
+        Assert.False(s[0].visible);
+        s[0].Toggle(true);
+        Host.Step(1);
+        Assert.True(s[0].visible);
+    }
+
+    [Fact]
     public void OverlaysFoldIntoTheRootAndAlpha()
     {
         Host.Reset();

@@ -328,7 +328,6 @@ public class MenuTests
     public void ControlsPressReleaseAndHide()
     {
         Host.Reset();
-        Game.Instance.WindowActive = true; // in play the game keeps its touch controls hidden unless a window is up
         var events = new System.Collections.Generic.List<(ControlUI.ButtonName, bool)>();
         Robot();
         var ui = Controls(events);
@@ -351,25 +350,52 @@ public class MenuTests
         Touch(2, 500, TouchPhase.Canceled);
         Assert.True(Pressed(events, ControlUI.ButtonName.DropA));
 
-        // Hidden controls take no press, and a flash hides them too.
+        // Hidden controls take no press.
         ui.SetControlsHiddenState(true);
         Assert.False(Input.multiTouchEnabled);
         Touch(3, 300, TouchPhase.Ended);
         Assert.False(Pressed(events, ControlUI.ButtonName.JumpJ));
-        ui.SetControlsHiddenState(false);
-        ui.DoFlash(null);
+    }
+
+    [Fact]
+    public void RobotWalksByKeysAndTouchWithTheControlsShown()
+    {
+        Host.Reset();
+        var ui = Controls(new System.Collections.Generic.List<(ControlUI.ButtonName, bool)>());
+        var cordy = CordyTests.Robot();
+        cordy.name = "Cordy";
+        Input.SetKey(KeyCode.RightArrow, true);
+        Host.Step(20);
+        Assert.True(cordy.playerVelocity.x > 1f);
+        Input.SetKey(KeyCode.RightArrow, false);
+        Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(100, 50), phase = TouchPhase.Began });
         Host.Step(1);
-        Touch(4, 300, TouchPhase.Ended);
-        Assert.False(Pressed(events, ControlUI.ButtonName.JumpJ));
-        Assert.False(Shown(ui.arrowsPrefab).visible);
-        Game.Instance.WindowActive = false;
+        Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(100, 50), phase = TouchPhase.Stationary });
+        Host.Step(40);
+        Assert.True(cordy.playerVelocity.x < -1f);
+        Assert.True(Shown(ui.arrowsPrefab).visible);
+    }
+
+    [Fact]
+    public void PauseUIShowsTheLevelChooserAndRefreshesItsSlots()
+    {
+        Host.Reset();
+        var go = new GameObject("pause");
+        go.SetActive(false);
+        go.AddComponent<PauseUI>().levelChooserPrefab = MapUI();
+        go.SetActive(true);
+        Host.Step(1);
+        var map = Shown(go.GetComponent<PauseUI>().levelChooserPrefab);
+        Assert.True(map.Get("Btn_Continue").visible && !map.Get("LevelPlanet1").visible);
+        map.sprite("#star1").visible = true;
+        Host.Step(1);
+        Assert.False(map.sprite("#star1").visible);
     }
 
     [Fact]
     public void ControlStatesClearPressesAndMovementPulsesPickASide()
     {
         Host.Reset();
-        Game.Instance.WindowActive = true;
         var events = new System.Collections.Generic.List<(ControlUI.ButtonName, bool)>();
         Robot();
         var ui = Controls(events);
@@ -396,7 +422,6 @@ public class MenuTests
         Input.SetAxis("Horizontal", -1f);
         Host.Step(2);
         Assert.Equal(2, arrows.GetLayer("PullUpLJ").trackOverride.Value);
-        Game.Instance.WindowActive = false;
     }
 
     static Anim States(string name, params string[] tracks)

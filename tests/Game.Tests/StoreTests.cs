@@ -163,6 +163,20 @@ public class StoreTests
 	}
 
 	[Fact]
+	public void FailedPurchaseAndRestoreReachTheTrackerOnWebOnly()
+	{
+		Store();
+		string[] failures = { "PURCHASE_REQUEST_RECEIVED:full:RESULT_USER_CANCELED:r1:t1", "RESTORE_REQUEST_RECEIVED::RESULT_SERVICE_UNAVAILABLE:r2:t2" };
+		Push(failures);
+		Host.Step(2);
+		Assert.Equal("", GA_Test_Log());
+		Application.platform = RuntimePlatform.WebGLPlayer;
+		Push(failures);
+		Host.Step(2);
+		Assert.Equal("event purchase/canceled//0\nevent purchase/restore_error//0\n", GA_Test_Log());
+	}
+
+	[Fact]
 	public void TrackerIsLeftAloneOffWebAndWithoutALevel()
 	{
 		var analytics = Make<Analytics>(a => a.heapMapIntervalInSec = 1);
