@@ -141,6 +141,10 @@ public class Cordy : CharacterBody {
     /// </summary>
     private bool mIsStarted;
     private bool mCachedCouplings;
+    /// <summary>
+    /// The velocity handed to the body at the end of the last step.
+    /// </summary>
+    private Vector3 mHandedVelocity;
 
 	public static Cordy inst { get { return cInst; } }
 	public static Cordy instance { get { return cInst; } }
@@ -332,17 +336,22 @@ public class Cordy : CharacterBody {
 	}
 	
 	void LateUpdate() {
-
+		bool wasLeft = transform.forward.x < 0f;
+		FaceMovementDirection(body.velocity);
+		if (wasLeft != transform.forward.x < 0f) {
+			(wasLeft ? onRightTurn : onLeftTurn)?.Invoke();
+		}
 	}
 
 	protected override void FixedUpdate() {
 		HandleControllerChange();
 		UpdateGrounded();
-		playerVelocity = body.velocity;
+		// What changed on the body since the last step (physics, a kick) joins what others set on playerVelocity.
+		playerVelocity += body.velocity - mHandedVelocity;
 		if (mCurrentController != null) {
 			mCurrentController.FixedUpdateController();
 		}
-		body.velocity = playerVelocity;
+		body.velocity = mHandedVelocity = playerVelocity;
 		base.FixedUpdate();
 	}
 	

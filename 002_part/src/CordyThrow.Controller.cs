@@ -22,6 +22,9 @@ public partial class CordyThrow : ICordyController {
 	}
 
 	public void LeaveController(ICordyController nextController) {
+		mIsRetracting = false;
+		mIsSwinging = false;
+		mIsPulling = false;
 	}
 
 	/// <summary>

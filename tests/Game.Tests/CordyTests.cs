@@ -205,7 +205,7 @@ public class CordyTests
         cordy.cordyInput.DisableInput(null);
         Host.Step(1);
         Assert.Equal(5f, cordy.rigidbody.drag);
-        Assert.InRange(cordy.playerVelocity.x, 1.5f, 2f);
+        Assert.InRange(cordy.playerVelocity.x, -2f, -1.5f);
 
         cordy.gameModel.mode = GameModel.GameMode.Pause;
         Host.Step(1);
@@ -269,13 +269,33 @@ public class CordyTests
         Assert.Same(cordy.cordyWalk, cordy.controller);
 
         MainCamera(0f);
+        int left = 0;
+        cordy.onLeftTurn += () => left++;
+        Input.SetKey(KeyCode.LeftArrow, true);
+        Host.Step(2);
+        Input.SetKey(KeyCode.LeftArrow, false);
         var crate = new GameObject("crate").AddComponent<Crate>();
         crate.isHeld = true;
         cordy.pickup = crate;
         cordy.cordyThrow.ThrowHeldObject();
         Host.Step(2);
-        Assert.True(crate.thrown == Vector3.right && !crate.isHeld);
+        Assert.True(crate.thrown == Vector3.left && !crate.isHeld && left == 1);
         Assert.Null(cordy.pickup);
+    }
+
+    [Fact]
+    public void ThrowAfterASwingRunsToItsEnd()
+    {
+        Host.Reset();
+        var cordy = Robot();
+        Host.Step(1);
+        int swings = 0;
+        cordy.cordyThrow.onBeginSwing += () => swings++;
+        cordy.cordyThrow.ThrowTo(Socket(new Vector3(0f, 3f, 0f), Outlet.MoveType.PullCordyToThis));
+        Host.Step(3);
+        cordy.cordyThrow.ThrowTo(Socket(new Vector3(3f, 3f, 0f)));
+        Host.Step(4);
+        Assert.Equal((1, 1, cordy.cordyWalk), (swings, cordy.cordyStatus.chargeCount, cordy.controller));
     }
 
     [Fact]

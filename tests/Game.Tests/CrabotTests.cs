@@ -99,7 +99,8 @@ public class CrabotTests
         Touch(crab, robot);
         Assert.Equal(Crabot.Status.FlippedOver, crab.status);
         Assert.Equal(1, flipped);
-        Assert.Equal(new Vector3(10f, 0f, 0f), robot.playerVelocity);
+        Host.Step();
+        Assert.Equal(new Vector3(10f, 0f, 0f), robot.body.velocity);
         // A flipped crab is not stunned again by a grounded robot.
         robot.ground = true;
         Host.Step();
