@@ -23,13 +23,15 @@ public class BreakablePiece : MonoBehaviour
 	float mTimer = 0.0f;
 	Material mMaterial;
 	int mOldLayer = 0;
+	Vector3 mStartPosition;
+	Quaternion mStartRotation;
 
 	public void Rewind()
 	{
 		// Rewind from Hidden state back to initial position
 		mState = State.Rewinded;
-	    mTransform.position = transform.position;
-	    mTransform.rotation = transform.rotation;
+	    mTransform.position = mStartPosition;
+	    mTransform.rotation = mStartRotation;
 	    mBody.isKinematic = true;
 	    mRenderer.enabled = true;
 	}
@@ -96,6 +98,8 @@ public class BreakablePiece : MonoBehaviour
 		mTransform = transform;
 		mTransform.position = transform.position;
 		mTransform.rotation = transform.rotation;
+		mStartPosition = mTransform.position;
+		mStartRotation = mTransform.rotation;
 		mBody.isKinematic = true;
 	}
 

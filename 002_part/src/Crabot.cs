@@ -315,8 +315,6 @@ public partial class Crabot : CharacterBody, IThrowable, IGravitySocketPullee
 			}
 			return;
 		}
-		// Non-static bots can advance the stun timer twice per frame: here and again below when
-		// not moving.
 		UpdateStunTimer();
 		RaycastHit hitInfo;
 		if (!mThrown && base.isGrounded && Physics.Raycast(base.transform.position, Vector3.down, out hitInfo, 1f, Layers.ToggleableColliders))
@@ -350,7 +348,6 @@ public partial class Crabot : CharacterBody, IThrowable, IGravitySocketPullee
 			}
 			if (status != Status.Moving)
 			{
-				UpdateStunTimer();
 				if (status == Status.Stunned && FindNearbyCordy(out var cordy) && mStunTimer >= 1f && cordy.cordyWalk.enabled)
 				{
 					mFX.groundRotor.Rotate(Vector3.up, Mathf.Sign(base.transform.rotation.y) * Full360Turn(-5f * Time.deltaTime * 60f));

@@ -64,6 +64,7 @@ public class Lever : Dispatcher
 		mRotor = transform.GetChildTransform(PrefabProp.Rotor);
 		mEffects = GetComponent<TouchableFX>();
 		mAmount = initialPosition;
+		mTarget = initialPosition;
 		mEnabled = autoEnableInput;
 	}
 

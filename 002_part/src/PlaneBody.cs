@@ -31,8 +31,8 @@ public class PlaneBody : MonoBehaviour {
 	}
 
 	protected virtual void Awake() {
-		// The play plane is the xy plane through the start position.
-		plane = new Plane(Vector3.forward, transform.position);
+		// The level's play plane: the xy plane through the world origin, whatever the body's depth.
+		plane = new Plane(Vector3.forward, Vector3.zero);
 		mStartPlane = plane;
 	}
 

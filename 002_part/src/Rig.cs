@@ -15,6 +15,8 @@ public class Rig : MonoBehaviour {
 	/// </summary>
 	int mEasePauseCount;
 	Action<Rig> mOnEasedRotor;
+	// The split state put last, until its tail plays.
+	IAnimationState mSplit;
 
 	/// <summary>
 	/// Subscribing and unsubscribing lock on this instance, so handlers can be added and removed
@@ -67,6 +69,20 @@ public class Rig : MonoBehaviour {
 		var anim = GetComponent<Animation>();
 		state.Initialize(anim);
 		PutSync(anim[state.GetName()]);
+		if (state.GetNextState() != null) {
+			mSplit = state;
+		}
+	}
+
+	/// <summary>
+	/// A split state goes on with its tail once its head has ended.
+	/// </summary>
+	void Update() {
+		var next = mSplit != null ? mSplit.UpdateState(TimeCategory.Game) : null;
+		if (next != mSplit) {
+			mSplit = null;
+			PutSync(next);
+		}
 	}
 
 	public void PutSync(AnimationState state) {

@@ -104,8 +104,13 @@ public class BodiesTests
         Host.Step(120 + 15);
         Assert.False(piece.GetComponent<MeshRenderer>().enabled);
 
+        // Where the fall left it.
+        piece.transform.position = new Vector3(2f, -3f, 0f);
+        piece.transform.rotation = Quaternion.Euler(0f, 0f, 90f);
         crate.Rewind((Dispatcher)null);
         Assert.Equal("Idle", Field(crate, "mState").ToString());
+        Assert.Equal(Vector3.up, piece.transform.position);
+        Assert.Equal(Quaternion.identity, piece.transform.rotation);
         Assert.True(piece.GetComponent<MeshRenderer>().enabled);
         Assert.True(body.isKinematic);
     }
@@ -312,6 +317,8 @@ public class BodiesTests
         var go = new GameObject("barrel");
         go.SetActive(false);
         go.transform.forward = Vector3.right;
+        // Two units behind the level's play plane (z = 0).
+        go.transform.position = new Vector3(0f, 0f, 2f);
         go.AddComponent<Rigidbody>();
         go.AddComponent<CapsuleCollider>().radius = 0.5f;
         var inner = Child(go, "inner", Vector3.zero);
@@ -333,14 +340,17 @@ public class BodiesTests
         Host.frameDeltaTime = Time.fixedDeltaTime;
         var floor = new GameObject("floor");
         floor.transform.position = new Vector3(0f, -2f, 0f);
-        Level(("barrelMovingPlane", null, floor), ("barrelRotationAngleStep", "10", null), ("barrelOffsetSign", "0", null));
+        Level(("barrelMovingPlane", null, floor), ("barrelRotationAngleStep", "10", null), ("barrelOffsetSign", "1", null));
         var barrel = MakeBarrel();
         var body = barrel.rigidbody;
         Host.Step(3);
         Assert.Equal(2.0f, barrel.GetComponent<CapsuleCollider>().height, 2);
         Near(Vector3.up, barrel.plane.normal);
-        Near(new Vector3(3f, -5f, 0f), body.velocity);
-        Assert.Equal(new Vector3(0f, 1000f, 0f), barrel.cuttingCollider.transform.position);
+        // Along its track at speed, nudged toward the play plane by the tilt for radius 0.5 at
+        // distance 2: 2·atan(0.0625) = 7.15°, × 0.9 a step.
+        Near(new Vector3(3f, -5f, 0f), body.velocity.WithZ(0f));
+        Assert.Equal(-7.1527f * 0.81f, body.velocity.z, 3);
+        Near(new Vector3(0f, 1000f, 0f), barrel.cuttingCollider.transform.position);
         var inner = barrel.transform.Find("inner");
         Assert.Equal(Quaternion.AngleAxis(30f, new Vector3(0, 0, -1f)), inner.localRotation);
 
@@ -352,7 +362,9 @@ public class BodiesTests
         Assert.Equal(Vector3.zero, body.velocity);
         Host.Step(3);
         Near(floor.transform.up, barrel.plane.normal);
-        Near(Vector3.right * 3f + floor.transform.up * -5f, body.velocity);
+        Near(Vector3.right * 3f + floor.transform.up * -5f, body.velocity.WithZ(0f));
+        // On the ramp the nudge starts again from 0.8.
+        Assert.InRange(body.velocity.z, -0.8f, -0.5f);
     }
 
     [Fact]

@@ -86,8 +86,8 @@ public class CrabotTests
         crab.GetComponentInChildren<Sensor>().SendMessage("OnTriggerEnter", robot.collider);
         Assert.Equal(Crabot.Status.Stunned, crab.status);
         Assert.Equal(1, stunned);
-        // The timer runs twice a frame while the crab is down: 0.5 s of stun lasts 13 frames.
-        Host.Step(12);
+        // 0.5 s of stun lasts 25 frames.
+        Host.Step(24);
         Assert.Equal(Crabot.Status.Stunned, crab.status);
         Host.Step(1);
         Assert.Equal(Crabot.Status.Moving, crab.status);
@@ -236,11 +236,12 @@ public class CrabotTests
     }
 
     [Fact]
-    public void FxPicksFallingLandingIdleAndMovingAndLoopsTheStunSound()
+    public void FxPicksFallingLandingHeadThenTailIdleAndMovingAndLoopsTheStunSound()
     {
         Host.Reset();
         var crab = MakeCrab(canBeStunned: false);
         var anim = crab.GetComponent<Animation>();
+        anim["roll"].wrapMode = WrapMode.Once;
         Host.Step(55);
         Assert.False(anim.isPlaying);
         crab.Flip(null);
@@ -255,8 +256,11 @@ public class CrabotTests
         Assert.True(anim.IsPlaying("roll"));
         Assert.True(anim.IsPlaying("idle_upsidedown"));
         Assert.False(anim.IsPlaying("falling"));
+        // The landing's head (1 s) ends and its tail follows.
+        Host.Step(51);
+        Assert.False(anim.IsPlaying("roll"));
+        Assert.True(anim.IsPlaying("landing_end"));
 
-        Host.Step(55);
         crab.Flip(null);
         Host.Step();
         Assert.True(anim.IsPlaying("move"));

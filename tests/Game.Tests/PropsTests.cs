@@ -159,7 +159,7 @@ public class PropsTests
     }
 
     [Fact]
-    public void LeverEasesTowardItsTargetAndReturnsToItsInitialPosition()
+    public void LeverStaysWhereItIsPlacedAndEasesOrSnapsToItsInitialPosition()
     {
         Host.Reset();
         var go = new GameObject("lever");
@@ -168,18 +168,18 @@ public class PropsTests
         var lever = go.AddComponent<Lever>();
         lever.initialPosition = 0f;
         lever.fovDegrees = 30f;
-        Host.Step(1);
-        Assert.Equal(27f, rotor.localEulerAngles.x, 3);
-        Host.Step(1);
-        Assert.Equal(24.3f, rotor.localEulerAngles.x, 3);
+        // Placed forward, it starts there and stays.
         Host.Step(120);
-        Assert.Equal(0f, Mathf.DeltaAngle(0f, rotor.localEulerAngles.x), 2);
+        Assert.Equal(30f, rotor.localEulerAngles.x, 3);
 
+        lever.initialPosition = 1f;
         lever.doEasing = true;
         lever.ReturnToInitialPosition(null);
         Host.Step(1);
-        Assert.Equal(3f, rotor.localEulerAngles.x, 2);
+        Assert.Equal(24f, rotor.localEulerAngles.x, 3);
         Host.Step(1);
+        Assert.Equal(18.6f, rotor.localEulerAngles.x, 3);
+        lever.initialPosition = 0f;
         lever.doEasing = false;
         lever.ReturnToInitialPosition(null);
         Host.Step(1);
