@@ -34,8 +34,13 @@ public static class Program
     {
         var level = new Level();
         Make<World>("World", w => { w.songTitle = "Farm"; w.levelIndex = 1; });
+        // The floor the robot stands on; the robot is on a layer of its own, which its ground cast leaves out.
+        var floor = new GameObject("Floor");
+        floor.transform.position = new Vector3(0f, -1.5f, 0f);
+        floor.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 4f);
         var go = new GameObject("Cordy");
         go.tag = "Cordy";
+        go.layer = 8;
         go.SetActive(false);
         go.transform.forward = Vector3.right;
         go.AddComponent<Rigidbody>();
@@ -46,6 +51,7 @@ public static class Program
         walk.forceXAccelerate = 20f; walk.forceXDecelerateSlow = 5f; walk.forceXDecelerateFast = 10f;
         walk.forceXDecelerateTurning = 40f; walk.naturalMaxSpeed = 5f; walk.maxPushBoostSpeed = 8f;
         walk.unhinderedDrag = 0.1f; walk.liftingDrag = 2f; walk.inputDisabledIdleDrag = 5f;
+        walk.slopeBoostUp = walk.slopeBoostDown = new CordyWalk.SlopeBoostParams { maxSpeed = 5f, multifier = 1f, liftingMultifier = 1f };
         go.AddComponent<CordyStunned>().stunDuration = 0.5f;
         go.AddComponent<CordySwing>();
         go.AddComponent<CordyThrow>().plugSpeed = 100f;
@@ -70,7 +76,7 @@ public static class Program
 
     static void Report(Level level, string what)
     {
-        Console.WriteLine($"t={Time.time:F2}s {what}: speed {level.robot.playerVelocity.x:F2}, controller {level.robot.controller?.GetType().Name}, " +
+        Console.WriteLine($"t={Time.time:F2}s {what}: speed {level.robot.playerVelocity.x:F2}, grounded {level.robot.isGrounded}, controller {level.robot.controller?.GetType().Name}, " +
             $"charge {level.status.chargeCount}, gears {level.status.gearCount}, play time {level.status.playSeconds:F2}s, {level.fpsText.text}");
     }
 

@@ -14,6 +14,7 @@ public class CharacterBody : PlaneBody
 	public const float kGroundCastDistance = 1.8000001f;
 	public const float kWhiskerCastDistance = 0.79999995f;
 	public const float kSnapDistance = 0.4f;
+	public const float kGroundedTimeWindow = 0.1f;
 	
 	/// <summary>
 	/// This field is static, so every CharacterBody shares one value.
@@ -48,7 +49,26 @@ public class CharacterBody : PlaneBody
 		base.Awake();
 	}
 
+	// Ground is a surface below within kGroundCastDistance whose normal lies within the shallow ground cone;
+	// after losing it, the body still counts as grounded for kGroundedTimeWindow.
 	public virtual void UpdateGrounded()
 	{
+		RaycastHit hit;
+		if (Physics.Raycast(transform.position, Vector3.down, out hit, kGroundCastDistance, mLayerMask) && hit.normal.y >= kShallowGroundFovCos)
+		{
+			mGrounded = true;
+			mGroundBody = hit.rigidbody;
+			mGroundDistance = hit.distance;
+			mTimeSinceGrounded = 0;
+		}
+		else
+		{
+			mTimeSinceGrounded += Time.fixedDeltaTime;
+			if (mTimeSinceGrounded > kGroundedTimeWindow)
+			{
+				mGrounded = false;
+				mGroundBody = null;
+			}
+		}
 	}
 }

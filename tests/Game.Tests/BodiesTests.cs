@@ -15,7 +15,7 @@ public class BodiesTests
     class SeenBlock : Block
     {
         public int pushers => mPusherCount;
-        public bool grounded { get => mGrounded; set => mGrounded = value; }
+        public bool grounded => mGrounded;
     }
 
     class Pullable : MonoBehaviour, IPullable
@@ -155,7 +155,6 @@ public class BodiesTests
         go.AddComponent<BoxCollider>();
         var sound = go.AddComponent<AudioSource>();
         var block = go.AddComponent<SeenBlock>();
-        block.grounded = true;
         block.AddPusher(); block.AddPusher(); block.RemovePusher();
         Host.Step(2);
         Assert.Equal(1, block.pushers);
@@ -195,15 +194,25 @@ public class BodiesTests
         Host.Reset();
         Closet.planeModificationHistory.Clear();
         var hitter = new GameObject("hitter").AddComponent<SeenBlock>();
+        hitter.gameObject.AddComponent<BoxCollider>();
+        hitter.transform.position = new Vector3(5f, 0f, 0f);
+        var below = new GameObject("below");
+        below.AddComponent<BoxCollider>();
+        below.AddComponent<Block>();
         var go = new GameObject("grounded");
+        go.transform.position = Vector3.up;
         var body = go.AddComponent<Rigidbody>();
         var col = go.AddComponent<BoxCollider>();
         var grounded = go.AddComponent<SeenBlock>();
-        grounded.grounded = true;
+        // Resting on another block, it is grounded and stops when hit; with that block gone, it is pushed.
+        Host.Step(2);
+        Assert.True(grounded.grounded);
         body.velocity = Vector3.right;
         hitter.SendMessage("OnCollisionEnter", new Collision(col));
         Assert.Equal(Vector3.zero, body.velocity);
-        grounded.grounded = false;
+        below.SetActive(false);
+        Host.Step(2);
+        Assert.False(grounded.grounded);
         body.velocity = Vector3.right;
         hitter.SendMessage("OnCollisionEnter", new Collision(col));
         Assert.Equal(Vector3.right, body.velocity);

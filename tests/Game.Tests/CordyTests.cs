@@ -241,6 +241,23 @@ public class CordyTests
     }
 
     [Fact]
+    public void BreakingBouncesBackFromAWallWithinAUnitAheadElseForward()
+    {
+        Host.Reset();
+        var cordy = Robot();
+        cordy.cordyWalk.breakObjectExitSpeed = 3f;
+        var wall = new GameObject("wall");
+        wall.AddComponent<BoxCollider>().size = new Vector3(1f, 3f, 2f);
+        Host.Step(1);
+        foreach (var (x, speed) in new[] { (1.4f, -3f), (2.6f, 3f) })
+        {
+            wall.transform.position = new Vector3(x, 0f, 0f);
+            ((IBreaker)cordy.cordyWalk).OnBreak();
+            Assert.Equal(new Vector3(speed, 0f, 0f), cordy.playerVelocity);
+        }
+    }
+
+    [Fact]
     public void ThrowIsBlockedByAMisalignedOutletElseTakesOverAndReturnsToWalking()
     {
         Host.Reset();

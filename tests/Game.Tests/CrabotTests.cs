@@ -3,10 +3,6 @@ using Xunit;
 
 public class CrabotTests
 {
-    // Grounding comes from ground casts, which find nothing on the stand-in: the host says it here.
-    class Crab : Crabot { public bool ground; public override void UpdateGrounded() { mGrounded = ground; } }
-    class Robot : Cordy { public bool ground; public override void UpdateGrounded() { mGrounded = ground; } }
-
     static T Child<T>(GameObject parent, string name) where T : Component
     {
         var go = new GameObject(name);
@@ -15,12 +11,23 @@ public class CrabotTests
         return go.AddComponent<T>();
     }
 
-    // A crab as a level holds it, facing +x on the xy plane; one Step is one physics step.
-    static Crab MakeCrab(bool isStatic = false, bool canBeStunned = true, bool input = false)
+    // A floor whose top (y = -0.5) the crab and the robot stand on, from x - width / 2 to x + width / 2.
+    static GameObject Floor(float x, float width)
+    {
+        var go = new GameObject("floor");
+        go.transform.position = new Vector3(x, -1f, 0f);
+        go.AddComponent<BoxCollider>().size = new Vector3(width, 1f, 2f);
+        return go;
+    }
+
+    // A crab as a level holds it, facing +x on the xy plane, on a layer of its own (its ground cast leaves
+    // that layer out); one Step is one physics step.
+    static Crabot MakeCrab(bool isStatic = false, bool canBeStunned = true, bool input = false)
     {
         Host.frameDeltaTime = Time.fixedDeltaTime;
         var go = new GameObject("crabot");
         go.SetActive(false);
+        go.layer = 8;
         go.transform.forward = Vector3.right;
         go.AddComponent<Rigidbody>().mass = 2f;
         go.AddComponent<BoxCollider>();
@@ -32,7 +39,7 @@ public class CrabotTests
         go.transform.Find("model").gameObject.AddComponent<MeshRenderer>();
         Child<Rotor>(go, "rotor");
         Child<CrabUtilityDevice>(go, "device");
-        var crab = go.AddComponent<Crab>();
+        var crab = go.AddComponent<Crabot>();
         crab.isStatic = isStatic; crab.canBeStunned = canBeStunned; crab.flipOnStun = true;
         crab.stunTimeout = 0.5f; crab.playerTrampolineFactor = 10f; crab.movingForceLimit = 3f;
         crab.frictionModel = 0.5f; crab.coulombFriction = 0.2f;
@@ -52,15 +59,15 @@ public class CrabotTests
         return crab;
     }
 
-    static Robot MakeRobot(Vector3 position, bool grounded)
+    static Cordy MakeRobot(Vector3 position)
     {
         var go = new GameObject("cordy");
         go.SetActive(false);
+        go.layer = 8;
         go.transform.position = position;
         go.AddComponent<Rigidbody>();
         go.AddComponent<CapsuleCollider>();
-        var robot = go.AddComponent<Robot>();
-        robot.ground = grounded;
+        var robot = go.AddComponent<Cordy>();
         go.SetActive(true);
         Host.Step();
         return robot;
@@ -77,8 +84,9 @@ public class CrabotTests
     public void GroundedRobotStunsCrabWhichUnstunsAndAirborneRobotBouncesOffAndFlipsIt()
     {
         Host.Reset();
+        var floor = Floor(0f, 10f);
         var crab = MakeCrab();
-        var robot = MakeRobot(new Vector3(-1f, 0f, 0f), grounded: true);
+        var robot = MakeRobot(new Vector3(-1f, 0f, 0f));
         int stunned = 0, unstunned = 0, flipped = 0;
         crab.onStunned += s => stunned++;
         crab.onUnstunned += s => unstunned++;
@@ -93,15 +101,17 @@ public class CrabotTests
         Assert.Equal(Crabot.Status.Moving, crab.status);
         Assert.Equal(1, unstunned);
 
+        // Grounded, it stuns the crab again; off the floor for longer than the grounded window, it bounces.
         Touch(crab, robot);
-        robot.ground = false;
-        Host.Step();
+        Assert.Equal(Crabot.Status.Stunned, crab.status);
+        floor.SetActive(false);
+        Host.Step(6);
         Touch(crab, robot);
         Assert.Equal(Crabot.Status.FlippedOver, crab.status);
         Assert.Equal(1, flipped);
         Assert.Equal(new Vector3(10f, 0f, 0f), robot.playerVelocity);
         // A flipped crab is not stunned again by a grounded robot.
-        robot.ground = true;
+        floor.SetActive(true);
         Host.Step();
         Touch(crab, robot);
         Assert.Equal(Crabot.Status.FlippedOver, crab.status);
@@ -206,28 +216,27 @@ public class CrabotTests
     }
 
     [Fact]
-    public void InputTurnsTheCrabWhereNothingIsAheadAndKeepsSensorsInFront()
+    public void InputTurnsTheCrabPastTheFloorsEndAndKeepsSensorsInFront()
     {
         Host.Reset();
+        Floor(-5.2f, 10f);
         var crab = MakeCrab(input: true);
         var sensor = crab.GetComponentInChildren<Sensor>();
         var center = crab.GetComponent<Collider>().bounds.center;
-        // Airborne: no turning, the sensor goes out along the facing and casts back.
-        Assert.Equal(0.69f, sensor.radius);
-        Assert.Equal(Vector3.left, sensor.castDirection);
         float reach = 0.69f / 2.4f * 2.6f;
-        Assert.Equal(center.x + reach, sensor.transform.position.x, 4);
-
+        // The floor ends 0.2 behind its centre: heading on, it turns back; the sensor is still out ahead.
         crab.SetSpeed(2f);
-        crab.ground = true;
         crab.GetComponent<Rigidbody>().velocity = new Vector3(0.5f, 0f, 0f);
         Host.Step();
         Assert.Equal(-2f, crab.movingSpeed);
         Assert.True(crab.GetComponent<Rigidbody>().velocity.x < 0f);
-        crab.ground = false;
+        Assert.Equal(0.69f, sensor.radius);
+        Assert.Equal(center.x + reach, sensor.transform.position.x, 4);
+        // Turned round, it keeps heading back; the sensor goes out the other way and casts back.
         Host.Step();
+        Assert.Equal(-2f, crab.movingSpeed);
         Assert.True(Vector3.Dot(crab.forward, Vector3.left) > 0.99f);
-        Assert.Equal(Vector3.right, sensor.castDirection);
+        Assert.Equal(1f, sensor.castDirection.x, 4);
         Assert.Equal(center.x - reach, sensor.transform.position.x, 4);
 
         sensor.isRay = true;
@@ -239,8 +248,11 @@ public class CrabotTests
     public void FxPicksFallingLandingIdleAndMovingAndLoopsTheStunSound()
     {
         Host.Reset();
+        Floor(0f, 10f);
         var crab = MakeCrab(canBeStunned: false);
         var anim = crab.GetComponent<Animation>();
+        // Lifted off the floor, out of its ground cast's reach.
+        crab.transform.position = Vector3.up * 3f;
         Host.Step(55);
         Assert.False(anim.isPlaying);
         crab.Flip(null);
@@ -250,7 +262,8 @@ public class CrabotTests
         Assert.True(sfx.Player.isPlaying);
         Assert.Equal(3f, crab.GetComponentInChildren<Rotor>().cap);
 
-        crab.ground = true;
+        // Back on the floor: the landing starts, and the flipped idle plays.
+        crab.transform.position = Vector3.zero;
         Host.Step();
         Assert.True(anim.IsPlaying("roll"));
         Assert.True(anim.IsPlaying("idle_upsidedown"));
