@@ -20,6 +20,7 @@ public class CordyRig : Rig {
 
 	private Material mScreenMaterial;
 	private Material mOrigBodyMaterial;
+	private Material[] mOrigBodyMaterials;
 	private Texture2D mBaseImage;
 	private Texture2D mModalImage;
 	private Transform mProp;
@@ -30,6 +31,7 @@ public class CordyRig : Rig {
 		// this instance.
 		mScreenMaterial = screen.material;
 		mOrigBodyMaterial = body.material;
+		mOrigBodyMaterials = body.sharedMaterials;
 	}
 
 	/// <summary>
@@ -62,30 +64,31 @@ public class CordyRig : Rig {
 	}
 
 	/// <summary>
-	/// Static, so the counts are shared by every rig and survive scene changes; a prefab name
-	/// already present returns early without spawning another prop.
+	/// Counts the uses of this rig's current prop by prefab name; setting the prop it already shows
+	/// returns early without spawning another.
 	/// </summary>
-	static Dictionary<string, int> sPropUseCounts = new Dictionary<string, int>();
+	Dictionary<string, int> mPropUseCounts = new Dictionary<string, int>();
 
 	public void SetCustomProp(GameObject prefab) {
-		if (sPropUseCounts.ContainsKey(prefab.name)) {
-			sPropUseCounts[prefab.name]++;
+		if (mPropUseCounts.ContainsKey(prefab.name)) {
+			mPropUseCounts[prefab.name]++;
 			return;
 		}
 		if (mProp != null) {
 			Destroy(mProp.gameObject);
 		}
+		mPropUseCounts.Clear();
 		var go = (GameObject)Instantiate(prefab);
 		go.transform.parent = chestJoint;
 		go.transform.localPosition = Vector3.zero;
 		go.transform.localRotation = Quaternion.identity;
 		mProp = go.transform;
-		sPropUseCounts[prefab.name] = 1;
+		mPropUseCounts[prefab.name] = 1;
 	}
 
 	/// <summary>
-	/// Every body slot and the screen get the same material; ClearCustomMaterial restores only the
-	/// first body slot and the saved screen material.
+	/// Every body slot and the screen get the same material; ClearCustomMaterial restores the saved
+	/// body slots and screen material.
 	/// </summary>
 	public void SetCustomMaterial(Material m) {
 		var mats = body.materials;
@@ -100,10 +103,11 @@ public class CordyRig : Rig {
 		if (mProp != null) {
 			Destroy(mProp.gameObject);
 		}
+		mPropUseCounts.Clear();
 	}
 
 	public void ClearCustomMaterial() {
-		body.material = mOrigBodyMaterial;
+		body.sharedMaterials = mOrigBodyMaterials;
 		screen.material = mScreenMaterial;
 	}
 }

@@ -17,6 +17,8 @@ public class CordySFX : MonoBehaviour {
 	public AudioSource chargeBlocked;
 	public AudioSource throwBlocked;
 
+	private System.Action mOnWalk;
+
 	private void OnCordyStarted(Cordy cordy) {
 		CordyStunned cordyStunned = cordy.cordyStunned;
 		CordyThrow cordyThrow = cordy.cordyThrow;
@@ -67,8 +69,8 @@ public class CordySFX : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Each call with a walk controller adds another onWalk handler and never removes one, so
-	/// repeated calls stack handlers.
+	/// Each call with a walk controller replaces the onWalk handler that the last one added, so
+	/// one handler runs each walk step.
 	/// </summary>
 	private void OnControllerDidChange(ICordyController prev, ICordyController next) {
 		if (prev is CordyWalk) {
@@ -83,7 +85,8 @@ public class CordySFX : MonoBehaviour {
 
 		if (next is CordyWalk) {
 			var cordyWalk = (CordyWalk)next;
-			cordyWalk.onWalk += delegate {
+			cordyWalk.onWalk -= mOnWalk;
+			cordyWalk.onWalk += mOnWalk = delegate {
 				var input = cordyWalk.GetComponent<Cordy>().cordyInput;
 				// Only one of the two turn sounds plays at a time; with no direction held, both
 				// stop.

@@ -13,6 +13,7 @@ public class CordyStunned : Dispatcher, ICordyController {
 
 	private Cordy mCordy;
 	private float mTick;
+	private float mExtraDuration;
 
 	public void Stun(Dispatcher dispatcher) {
 		enabled = true;
@@ -31,20 +32,21 @@ public class CordyStunned : Dispatcher, ICordyController {
 	}
 
 	/// <summary>
-	/// A hit while stunned resets the timer and lengthens stunDuration by stunInterval; the longer
-	/// duration is kept for later stuns.
+	/// A hit while stunned resets the timer and lengthens this stun by stunInterval; later stuns
+	/// start from stunDuration again.
 	/// </summary>
 	public void FixedUpdateController() {
 		mTick += Time.deltaTime;
 
-		if (mTick >= stunDuration) {
+		if (mTick >= stunDuration + mExtraDuration) {
 			hitCount = 0;
 			mTick = 0f;
+			mExtraDuration = 0f;
 			mCordy.SetController(mCordy.cordyWalk);
 		} else if (hitCount > 0) {
 			hitCount = 0;
 			mTick = 0f;
-			stunDuration += stunInterval;
+			mExtraDuration += stunInterval;
 		}
 	}
 

@@ -82,7 +82,7 @@ public class CordySwing : MonoBehaviour, ICordyController, IBreaker {
 		float velSq = mCordy.playerVelocity.sqrMagnitude;
 		// Detach only when speed is low or has dropped below 80% of the previous step (velSq <
 		// 0.64 × old), and also either a detach was requested or speed is under breakVelocity.
-		if ((velSq < 1f || velSq < mPrevVelSq * 0.8f) && (mDetachRequested || velSq < breakVelocity * breakVelocity)) {
+		if ((velSq < 1f || velSq < mPrevVelSq * 0.64f) && (mDetachRequested || velSq < breakVelocity * breakVelocity)) {
 			Vector3 normal = mTarget.GetComponentInParent<PlaneBody>().planeNormal;
 			// Only the component off the plane normal is kept, at 20%, as the exit velocity.
 			mCordy.playerVelocity = mCordy.playerVelocity.WithOrthogonal(normal) * 0.2f;

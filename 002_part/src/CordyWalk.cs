@@ -288,8 +288,9 @@ public class CordyWalk : MonoBehaviour, ICordyController, IBreaker {
 					var newVel = currVel;
 					var decel = decelerationForce * Time.deltaTime;
 					if (newVel > naturalMaxSpeed) {
-						newVel -= Mathf.Min(newVel - naturalMaxSpeed, decel);
-						decel -= Mathf.Min(decel, newVel - naturalMaxSpeed);
+						var used = Mathf.Min(newVel - naturalMaxSpeed, decel);
+						newVel -= used;
+						decel -= used;
 					}
 					if (newVel > nmSpeed) {
 						newVel -= Mathf.Min(newVel - nmSpeed, decel * 0.5f);

@@ -109,12 +109,10 @@ public partial class Crabot : CharacterBody, IThrowable, IGravitySocketPullee
 
 	void IThrowable.Throw(Vector3 direction)
 	{
-		// While a helper exists, throwing only runs the helper and skips the thrown-state setup
-		// below.
+		// A helper from a pull runs first; the thrown-state setup below follows either way.
 		if (mThrowHelper != null)
 		{
 			mThrowHelper.OnThrow();
-			return;
 		}
 		mTimeFromLastThrow = 0f;
 		mThrown = true;
@@ -373,7 +371,7 @@ public partial class Crabot : CharacterBody, IThrowable, IGravitySocketPullee
 				mTimeFromLastThrow = -1f;
 				mThrown = false;
 			}
-			float y = base.transform.eulerAngles.y;
+			float y = Mathf.DeltaAngle(0f, base.transform.eulerAngles.y);
 			// Wheel spin follows the distance covered, scaled by the mesh width over about π.
 			mFX.groundRotor.Rotate(new Vector3(GetComponentInChildren<MeshRenderer>().bounds.size.x * Full360Turn(speed * Mathf.Sign(y) * Time.deltaTime) / 3.14f, 0f, 0f), Space.World);
 		}

@@ -59,9 +59,9 @@ public class SimpleCrabotInput : MonoBehaviour
 			if (raycastTrap.CheckHit<RayCastMode>())
 			{
 				Vector3 normal = raycastTrap.Transform.NormalOfSurface();
-				// Facing into a surface that faces the bot means it follows the slope; otherwise
-				// it faces down and stops.
-				if (Vector3.Dot(direction, normal) > 0f)
+				// Heading level with the surface or away from it, the bot follows the slope;
+				// heading into it, it faces down and stops.
+				if (Vector3.Dot(direction, normal) >= 0f)
 				{
 					direction = direction.ProjectOnPlane(normal);
 					mBot.SetSpeed(mBot.movingSpeed);
@@ -133,14 +133,14 @@ public class SimpleCrabotInput : MonoBehaviour
 	private void OnDrawGizmos()
 	{
 		// Drawing gizmos also changes real sensor radii, with rays set to 0.2 here.
-		CommonUtil.Each(mBot.GetComponentsInChildren<Sensor>(), delegate(Sensor sensor)
+		CommonUtil.Each(GetComponentsInChildren<Sensor>(), delegate(Sensor sensor)
 		{
 			sensor.radius = ((!sensor.isRay) ? sensorRadius : 0.2f);
 		});
 		Gizmos.color = Color.red;
 		SpheretraceStep spheretraceStep = new SpheretraceStep
 		{
-			c_trace_pos = mBot.transform.position,
+			c_trace_pos = transform.position,
 			v_direction = Vector3.down,
 			f_distance = 10f,
 			v_spherecast_size = new Vector3(0.3f, 0f, 0f)

@@ -130,6 +130,14 @@ public class CordyTests
         Assert.Equal(new (ICordyController, ICordyController)[] { (null, cordy.cordyWalk), (cordy.cordyWalk, cordy.cordyStunned) }, changes);
         Assert.False(cordy.cordyWalk.enabled);
 
+        // A hit lengthens this stun by stunInterval; the next stun lasts stunDuration again.
+        cordy.cordyStunned.stunInterval = 0.5f;
+        cordy.cordyStunned.hitCount = 1;
+        Host.Step(30);
+        Assert.Same(cordy.cordyStunned, cordy.controller);
+        Host.Step(30);
+        Assert.Same(cordy.cordyWalk, cordy.controller);
+        cordy.RequestController<CordyStunned>();
         Host.Step(30);
         Assert.Same(cordy.cordyWalk, cordy.controller);
         cordy.SetController(cordy.GetComponent<CordySwing>());
@@ -229,7 +237,7 @@ public class CordyTests
         Host.Step(1);
         Assert.Same(swing, cordy.controller);
         cordy.cordyWalk.naturalMaxSpeed = 2f;
-        cordy.body.velocity = new Vector3(17f, 0f, 3f);
+        cordy.body.velocity = new Vector3(12f, 0f, 3f);
         Host.Step(1);
         Assert.Same(cordy.cordyWalk, cordy.controller);
         Assert.Equal(new Vector3(2f, 0f, 0f), cordy.playerVelocity);
@@ -340,6 +348,9 @@ public class CordyTests
         cordy.cordyStunned.Stun(null);
         Assert.False(sfx.charge.isPlaying);
         Assert.Contains(Object.FindObjectsOfType<AudioSource>(), s => s.clip == sfx.jump.clip && s.isPlaying && s.name == "EzSoundFx");
+        // Its own empty handler and one turn-sound handler, however often walking was entered.
+        var onWalk = (System.Delegate)typeof(CordyWalk).GetField("onWalk", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(cordy.cordyWalk);
+        Assert.Equal(2, onWalk.GetInvocationList().Length);
     }
 
     [Fact]
@@ -371,13 +382,17 @@ public class CordyTests
         rig.SetCustomProp(prefab);
         rig.SetCustomProp(prefab);
         Assert.Equal(1, rig.chestJoint.childCount);
+        rig.ClearCustomProp();
+        Host.Step();
+        rig.SetCustomProp(prefab);
+        Assert.Equal(1, rig.chestJoint.childCount);
 
         var custom = new Material(Shader.Find("Diffuse"));
         rig.SetCustomMaterial(custom);
         Assert.All(rig.body.sharedMaterials.Append(rig.screen.sharedMaterial), m => Assert.Same(custom, m));
         rig.ClearCustomMaterial();
         Assert.Same(screenMat, rig.screen.sharedMaterial);
-        Assert.NotSame(custom, rig.body.sharedMaterial);
+        Assert.DoesNotContain(custom, rig.body.sharedMaterials);
     }
 
     [Fact]

@@ -207,6 +207,9 @@ public class CrabotTests
         Assert.Equal(-push, body.velocity.x, 4);
 
         body.velocity = Vector3.zero;
+        // Pulled, then thrown: it stops walking all the same.
+        new GameObject("camera") { tag = "MainCamera" }.AddComponent<CordyCamera>().gameObject.AddComponent<Camera>();
+        ((IThrowable)crab).BeginPull(null);
         ((IThrowable)crab).Throw(Vector3.up);
         Assert.Equal(0f, crab.movingSpeed);
         Host.Step(36);
@@ -239,6 +242,10 @@ public class CrabotTests
         Assert.True(Vector3.Dot(crab.forward, Vector3.left) > 0.99f);
         Assert.Equal(1f, sensor.castDirection.x, 4);
         Assert.Equal(center.x - reach, sensor.transform.position.x, 4);
+        // On level floor it keeps going.
+        crab.transform.position = new Vector3(-3f, 0f, 0f);
+        Host.Step();
+        Assert.Equal(-2f, crab.movingSpeed);
 
         sensor.isRay = true;
         Host.Step();
