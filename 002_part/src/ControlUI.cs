@@ -293,6 +293,12 @@ public partial class ControlUI : MonoBehaviour
                 }
                 mButtons[i] = btn;
             }
+            else if (btn.mTouch == touch)
+            {
+                // The touch that holds this button has ended: the button lets it go.
+                ReleaseButton(ref btn);
+                mButtons[i] = btn;
+            }
 
             // Flags a press that has no owning touch; Update resets all buttons when this is set.
             if (btn.mInputPressable || !btn.mDisallowPressOnAppearance)
@@ -681,6 +687,7 @@ public partial class ControlUI : MonoBehaviour
             mDoingPulse = false;
 
             ReleaseButton(ref mButtons[(int)ButtonName.PullUpLJ]);
+            ReleaseButton(ref mButtons[(int)ButtonName.PullUpRJ]);
         }
         mPulseType = type;
         ++mExternalPulseCount;

@@ -46,8 +46,10 @@ public class EncryptedIO<S> : IStorageIO<S> where S: IStorable
                 generateNewKey = true;
             }
 
+            // Keys that do not parse count as a failed read.
             if(!generateNewKey) {
-                keys = base.Deserialize<Keys>(data_keys);
+                keys = base.Deserialize<Keys>(data_keys) ?? keys;
+                generateNewKey = keys.key == null;
             }
         }
 
@@ -65,6 +67,10 @@ public class EncryptedIO<S> : IStorageIO<S> where S: IStorable
             // Write bytes to local storage,
             var xop = LocalStorage.Write(pathKeys, bytesKeys);
             if(xop != null) yield return xop; else Debug.LogError("");
+            if(xop.result != StorageHandle.Result.OK) {
+                mHandle._SetResult(StorageHandle.Result.ERROR);
+                yield break;
+            }
         } else {
             algo.Key = keys.key;
             algo.IV = keys.iv;
@@ -86,6 +92,10 @@ public class EncryptedIO<S> : IStorageIO<S> where S: IStorable
         // Write bytes to local storage,
         var wer = LocalStorage.Write(pathData, bytesDataEncrypted);
         if(wer != null) yield return wer; else Debug.LogError("");
+        if(wer.result != StorageHandle.Result.OK) {
+            mHandle._SetResult(StorageHandle.Result.ERROR);
+            yield break;
+        }
 
         // Done.
         mHandle._SetResult(StorageHandle.Result.OK);
@@ -128,12 +138,18 @@ public class EncryptedIO<S> : IStorageIO<S> where S: IStorable
         Rijndael algo = Rijndael.Create();
         
         // Decrypt bytes.
-        algo.Key = keys.key;
-        algo.IV = keys.iv;
-        ICryptoTransform transform = algo.CreateDecryptor();
-        // Data written under other keys makes TransformFinalBlock throw a CryptographicException,
-        // which is not caught here.
-        byte[] bytesData = transform.TransformFinalBlock(bytesDataEncrypted, 0, bytesDataEncrypted.Length);
+        // Corrupted keys or data, or data written under other keys, fail here and end with ERROR.
+        byte[] bytesData;
+        try {
+            algo.Key = keys.key;
+            algo.IV = keys.iv;
+            ICryptoTransform transform = algo.CreateDecryptor();
+            bytesData = transform.TransformFinalBlock(bytesDataEncrypted, 0, bytesDataEncrypted.Length);
+        } catch(System.Exception e) {
+            Debug.LogError(e);
+            mHandle._SetResult(StorageHandle.Result.ERROR);
+            yield break;
+        }
         
         // Deserialize bytes to data,
         S data = base.Deserialize<S>(bytesData);

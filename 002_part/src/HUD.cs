@@ -247,13 +247,14 @@ public partial class HUD : Dispatcher
 
     private void OnEarnedGears(int count)
     {
+        IEnumerator pending = mGearAnim;
         // When visible the whole sequence runs synchronously in this call; otherwise it is only
         // stored in mGearAnim.
         IEnumerator go()
         {
-            if (mGearAnim != null)
+            if (pending != null)
             {
-                while (mGearAnim.MoveNext()) ;
+                while (pending.MoveNext()) ;
             }
 
             AnimLayer icon = mLayers["GearIcon"];

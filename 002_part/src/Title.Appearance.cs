@@ -244,6 +244,7 @@ public partial class Title : MonoBehaviour
             // Raises the camera look target from 0 to 2 units up between t = 1 s and t = 3 s.
             Cordy.instance.lookRequest = Vector3.Lerp(Vector3.zero, transform.up*maxCamUp, u);
 
+            timer += Time.deltaTime;
             yield return null;
         }
     }
@@ -280,6 +281,9 @@ public partial class Title : MonoBehaviour
             timer += Time.deltaTime;
             yield return null;
         }
+
+        t.localPosition = p1;
+        t.localRotation = q1;
     }
 
     IEnumerator ReachCameraLookLimit(Transform t)

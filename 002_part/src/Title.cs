@@ -162,7 +162,7 @@ public partial class Title : MonoBehaviour
         
         foreach(var renderer in renderers) {
             // 2001 = Water and Glass. 2010 is what we want.
-            if(3063 <= renderer.material.renderQueue && renderer.material.renderQueue <= 3010)
+            if(3010 <= renderer.material.renderQueue && renderer.material.renderQueue <= 3063)
                 renderer.material.renderQueue = 2010;
             else if(2931 <= renderer.material.renderQueue && renderer.material.renderQueue <= 3010)
                 renderer.material.renderQueue = 2010;

@@ -132,7 +132,7 @@ public class UpdateMgr : MonoBehaviour
                     if (!target.activeInHierarchy)
                         continue;
                 }
-                else if (!handle.mWaiting)
+                else
                 {
                     handle.mZombie = true;
                     mCleanUpZombies = true;

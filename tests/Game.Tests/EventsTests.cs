@@ -449,7 +449,12 @@ public class EventsTests
         var c = UpdateMgr.inst.StartSequence(target, Steps(log, "c", 0.5f, null));
         Host.Step(1);
         UpdateMgr.inst.StopSequence(c);
+        var gone = new GameObject("gone");
+        UpdateMgr.inst.StartSequence(gone, Steps(log, "d", 0.5f, null));
+        Host.Step(1);
+        UnityEngine.Object.Destroy(gone);
         Host.Step(60);
         Assert.DoesNotContain("c1", log);
+        Assert.DoesNotContain("d1", log);
     }
 }

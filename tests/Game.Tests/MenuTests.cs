@@ -350,6 +350,11 @@ public class MenuTests
         Touch(2, 500, TouchPhase.Canceled);
         Assert.True(Pressed(events, ControlUI.ButtonName.DropA));
 
+        // A canceled touch lets go of the button it holds.
+        Touch(4, 300, TouchPhase.Ended);
+        Touch(4, 300, TouchPhase.Canceled);
+        Assert.False(Pressed(events, ControlUI.ButtonName.JumpJ));
+
         // Hidden controls take no press.
         ui.SetControlsHiddenState(true);
         Assert.False(Input.multiTouchEnabled);
@@ -491,6 +496,12 @@ public class MenuTests
         Host.Step(40);
         Assert.Equal(new Vector3(0, 4, 0), title.platforms.localPosition);
         Assert.Same(cordy.transform, Cameras.main.attribs.target);
+
+        // The lift-off raises the camera look target 2 up by its third second.
+        var liftUp = typeof(Title).GetMethod("LiftUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        title.StartCoroutine((System.Collections.IEnumerator)liftUp.Invoke(title, new object[] { title.antigravSpin.transform, 0f, 0f }));
+        Host.Step(200);
+        Assert.Equal(2f, cordy.lookRequest.y, 3);
     }
 
     static void Press(KeyCode key) { Input.SetKey(key, true); Host.Step(1); Input.SetKey(key, false); Host.Step(30); }

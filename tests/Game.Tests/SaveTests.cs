@@ -59,6 +59,12 @@ public class SaveTests
         var read = new EncryptedIO<Test>();
         Assert.Equal(StorageHandle.Result.OK, Run(read, read.ReadCoroutine(path)).result);
         AssertSame(data, (Test)read.UserData);
+
+        // A data or keys file that cannot be written fails the save.
+        Directory.CreateDirectory(Path.Combine(Application.dataPath, "a-Data"));
+        Assert.Equal(StorageHandle.Result.ERROR, Run(io, io.WriteCoroutine("a", data)).result);
+        Directory.CreateDirectory(Path.Combine(Application.dataPath, "b-Keys"));
+        Assert.Equal(StorageHandle.Result.ERROR, Run(io, io.WriteCoroutine("b", data)).result);
     }
 
     [Fact]
@@ -75,6 +81,11 @@ public class SaveTests
         Assert.NotEqual(first, File.ReadAllBytes(keysFile));
         Assert.Equal(StorageHandle.Result.OK, Run(io, io.ReadCoroutine(path)).result);
         AssertSame(Sample(), (Test)io.UserData);
+
+        File.WriteAllText(keysFile, "x");
+        Assert.Equal(StorageHandle.Result.ERROR, Run(io, io.ReadCoroutine(path)).result);
+        Assert.Equal(StorageHandle.Result.OK, Run(io, io.WriteCoroutine(path, Sample())).result);
+        Assert.Equal(StorageHandle.Result.OK, Run(io, io.ReadCoroutine(path)).result);
     }
 
     [Fact]
@@ -91,7 +102,7 @@ public class SaveTests
 
         File.Copy(Path.Combine(Application.dataPath, "other-Data"), Path.Combine(Application.dataPath, path + "-Data"));
         var read = new EncryptedIO<Test>();
-        Assert.NotEqual(StorageHandle.Result.OK, Run(read, read.ReadCoroutine(path)).result);
+        Assert.Equal(StorageHandle.Result.ERROR, Run(read, read.ReadCoroutine(path)).result);
         Assert.Null(read.UserData);
     }
 

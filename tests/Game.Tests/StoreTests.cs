@@ -145,13 +145,14 @@ public class StoreTests
 	public void AnalyticsTracksFpsLevelsAndHeatMapOnWeb()
 	{
 		Application.platform = RuntimePlatform.WebGLPlayer;
-		Host.frameDeltaTime = 0.25f;
+		Host.frameDeltaTime = 1f;
 		var world = Make<World>(w => { w.songTitle = "song"; w.levelIndex = 3; });
 		Make<ChapterManager>(c => c.level = world);
 		Make<Cordy>().transform.position = new Vector3(5, 1, 7);
 		var analytics = Make<Analytics>(a => a.heapMapIntervalInSec = 2);
-		Host.Step(4);
+		Host.Step(1);
 		analytics.LevelStarted();
+		Host.frameDeltaTime = 0.25f;
 		Host.Step(4);
 		Host.frameDeltaTime = 0.5f;
 		Host.Step(2);
