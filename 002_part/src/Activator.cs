@@ -25,8 +25,8 @@ public class Activator : MonoBehaviour
                 {
                     if (tc == transform)
                     {
-                        // The nested Activator's target is dereferenced without a null check.
-                        ac.target.active = active;
+                        if (ac.target != null)
+                            ac.target.active = active;
                         break;
                     }
                     tc = tc.parent;

@@ -66,7 +66,7 @@ public class ArrowSign : MonoBehaviour, IDynamicActor
         var ts = Mathf.Sin(toRad);
         // The dot product of unit vectors gives the shortest angle, 0 to π, ignoring extraSpin
         // turns.
-        var dist = Mathf.Acos((c * tc + s * ts));
+        var dist = Mathf.Acos(Mathf.Clamp(c * tc + s * ts, -1.0f, 1.0f));
         if (dist > 1.8f)
         {
             dist = 1.8f;

@@ -91,7 +91,10 @@ public class Barrel : PlaneBody
     {
         // Advances per rendered frame, so spin speed depends on frame rate.
         mInnerAngle = (mInnerAngle + mAngleStep) % 360.0f;
-        mInner.localRotation = Quaternion.AngleAxis(mInnerAngle, new Vector3(0, 0, -1.0f));
+        if (mInner != null)
+        {
+            mInner.localRotation = Quaternion.AngleAxis(mInnerAngle, new Vector3(0, 0, -1.0f));
+        }
     }
 
     void OnTriggerEnter(Collider c)

@@ -30,6 +30,9 @@ public class BreakablePiece : MonoBehaviour
 	{
 		// Rewind from Hidden state back to initial position
 		mState = State.Rewinded;
+		mFreezeTimer = 0.0f;
+		mTimer = 0.0f;
+		mRenderer.material.color = Color.white;
 	    mTransform.position = mStartPosition;
 	    mTransform.rotation = mStartRotation;
 	    mBody.isKinematic = true;
@@ -173,7 +176,7 @@ public class BreakablePiece : MonoBehaviour
 				// Update alpha
 				float cutOffDuration = 0.2f;
 				// Alpha falls from 1 to 0 over 0.2 s of mTimer; at mTimer 0.1, alpha is 0.5.
-				// mTimer is zeroed only in Initialize.
+				// mTimer is zeroed in Initialize and Rewind.
 				float alpha = 1.0f - (mTimer/cutOffDuration);
 				if(alpha < 0.0f) {
 					// Hide

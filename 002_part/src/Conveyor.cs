@@ -25,7 +25,7 @@ public class Conveyor : MonoBehaviour
 	{
 		// Visualize conveyor direction; we need the addition of this vector since we use only it to compute the
 		// actual motion vector for body push
-		Vector3 combinedReferenceVector = (transform.forward) + transform.up;
+		Vector3 combinedReferenceVector = Vector3.forward + Vector3.up;
 		
 		Vector3 worldDirection = transform.TransformDirection(combinedReferenceVector);
 		

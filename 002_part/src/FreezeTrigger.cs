@@ -6,6 +6,7 @@ public class FreezeTrigger : Trigger<FreezeHook>
     public event Dispatcher.Callback onFreezed;
     public event Dispatcher.Callback onUnfreezed;
     event FreezeDelegate enableFreeze;
+    System.Collections.Generic.List<FreezeHook> mHooks = new System.Collections.Generic.List<FreezeHook>();
 
     /// <summary>
     /// Freeze and Unfreeze set isFrozen; hook enter and exit only fire the events and leave
@@ -41,14 +42,16 @@ public class FreezeTrigger : Trigger<FreezeHook>
         }
 
         enableFreeze += hook.enableFreeze;
+        mHooks.Add(hook);
 
         Fire(onFreezed, this);
     }
 
     protected override void OnExit(FreezeHook hook)
     {
-        // Removing a delegate that was never added leaves the event unchanged, but onUnfreezed
-        // still fires.
+        // Only a hook whose enter was registered unfreezes on its exit.
+        if (!mHooks.Remove(hook))
+            return;
         enableFreeze -= hook.enableFreeze;
 
         Fire(onUnfreezed, this);

@@ -41,12 +41,13 @@ public partial class OutletFX : MonoBehaviour {
 			Color b = new Color(1, 1, 1, 1);
 			FinAnim.Start(chargeUpDuration, 1f - alpha).onUpdate += (val) =>
 				chargingMat.SetColor("_TintColor", Color.Lerp(a, b, val));
-			// After the charge-up, a 0.3 s fade runs. Each update creates a new Material for the
-			// sparkle and never destroys the previous one.
+			// After the charge-up, a 0.3 s fade runs. The sparkle gets one Material, tinted on each
+			// update.
 			this.AfterSeconds(chargeUpDuration, delegate {
 				Vector2 size = renderer.bounds.size;
 				var obj1 = NiceObject.Sparkle(renderer.bounds.center, size, 0.5f);
 				var obj2 = obj1.AddComponent<MeshRenderer>();
+				var mat = new Material(wearoffMat);
 				// The mMat check stops the fade once the original material is gone.
 				FinAnim.Start(0.3f, 1f - alpha).onUpdate += (val) => {
 					if (mMat) {
@@ -54,7 +55,6 @@ public partial class OutletFX : MonoBehaviour {
 						Color c = new Color(1, 1, 1, alpha);
 						Color d = new Color(1, 1, 1, 0);
 						renderer.material.SetColor("_TintColor", Color.Lerp(c, d, val));
-						var mat = new Material(wearoffMat);
 						mat.SetColor("_TintColor", Color.Lerp(c, d, val));
 						obj2.material = mat;
 					}

@@ -40,10 +40,11 @@ public class StandTargetTrigger : MonoBehaviour
         // Overwritten on every enter, so the latest collider decides mwp and floor.
         helper.mwp = c.gameObject.GetInterface<MoveWithPlatforms>();
         helper.floor = floor;
+        helper.colliders++;
 
-        // Only colliders carrying TargetableTrigger become jump targets; others still get a
-        // helper.
-        if (isTargetable)
+        // Only colliders carrying TargetableTrigger become jump targets, once each; others still
+        // get a helper.
+        if (isTargetable && !CordyJump.targets.Contains(helper))
         {
             CordyJump.targets.Add(helper);
         }
@@ -53,10 +54,10 @@ public class StandTargetTrigger : MonoBehaviour
     {
         Transform t = c.transform.root;
 
-        // Exit looks only on the root object and removes the helper on the first exit of any
-        // collider from that root.
+        // Exit looks only on the root object and removes the helper once the last collider from
+        // that root has left.
         StandTargetTriggerHelper helper = t.gameObject.GetComponent<StandTargetTriggerHelper>();
-        if (helper != null)
+        if (helper != null && --helper.colliders <= 0)
         {
             CordyJump.targets.Remove(helper);
             GameObject.Destroy(helper);

@@ -6,6 +6,9 @@ public class StandTargetTriggerHelper : MonoBehaviour
     public MoveWithPlatforms mwp;
     [System.NonSerialized]
     public Transform floor;
+    // Colliders of this root inside stand triggers.
+    [System.NonSerialized]
+    public int colliders;
 
     // Force a check in case this character is changing positions
     void Update()

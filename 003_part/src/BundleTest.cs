@@ -3,11 +3,11 @@ using UnityEngine;
 public class BundleTest : MonoBehaviour {
 
 	// Use this for initialization
-	void Start () 
+	System.Collections.IEnumerator Start () 
 	{
-		// Loaded from the data folder via file URL; the bundle is read before any wait for the
-		// request.
+		// Loaded from the data folder via file URL; the bundle is read once the request is done.
 		WWW www = new WWW("file://" + Application.dataPath + "/test.unity3d");
+		yield return www;
 		Object asset = www.assetBundle.mainAsset;
 		// Unload(false) drops the bundle but keeps the loaded main asset for the instantiate
 		// below.

@@ -28,7 +28,7 @@ public class ScreenCapture : MonoBehaviour
             string str = "/";
             // The date and time stamps become nested subfolders, so each key press creates a new
             // directory.
-            string[] values = new[] { ((System.DateTime.Now).ToString("MMddyyyy")), ((System.DateTime.Now).ToString("HmmssffffffK")) };
+            string[] values = new[] { ((System.DateTime.Now).ToString("MMddyyyy")), ((System.DateTime.Now).ToString("Hmmssffffff")) };
             realFolder = Application.dataPath + str + folder + str + string.Join(str, values);
             UnityEngine.Debug.Log("Created folder " + realFolder);
             Directory.CreateDirectory(realFolder);
@@ -36,12 +36,12 @@ public class ScreenCapture : MonoBehaviour
             // under a plain timestamped name instead.
             if (folder == "")
             {
-                UnityEngine.Application.CaptureScreenshot("Screenshot " + ((System.DateTime.Now).ToString("MMddyyyy  HmmssffffffK")) + ".png", 0);
+                UnityEngine.Application.CaptureScreenshot("Screenshot " + ((System.DateTime.Now).ToString("MMddyyyy  Hmmssffffff")) + ".png", 0);
                 UnityEngine.Debug.Log("Screenshot created");
             }
             else
             {
-                timedOutName = (System.DateTime.Now).ToString("+HmmssffffffK") + ".png";
+                timedOutName = (System.DateTime.Now).ToString("+Hmmssffffff") + ".png";
                 fname = timedOutName;
                 path = (realFolder + ("/" + fname));
                 UnityEngine.Debug.Log(fname);

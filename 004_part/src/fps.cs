@@ -14,6 +14,11 @@ public class FPS : MonoBehaviour
 
     public virtual void Update()
     {
+        // A paused frame (no time passed) has no rate to add.
+        if (Time.deltaTime == 0f)
+        {
+            return;
+        }
         timeleft -= Time.deltaTime;
         // Each frame adds its instantaneous rate scaled by timeScale, so the displayed value is
         // the mean of per-frame rates over the interval.

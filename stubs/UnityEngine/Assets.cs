@@ -33,16 +33,18 @@ namespace UnityEngine
         }
     }
 
-    // Done at once. file:// URLs read the file if it exists (text/bytes); other URLs fail with an error.
+    // Done on the frame after it is made (a coroutine's yield on it waits that frame); the bundle is null
+    // until then. file:// URLs read the file if it exists (text/bytes); other URLs fail with an error.
     public class WWW : IDisposable
     {
         readonly byte[] mBytes = new byte[0];
         AssetBundle mBundle;
         readonly string mFile;
+        readonly int mFrame = Time.frameCount;
         public string url { get; }
         public string error { get; }
-        public bool isDone => true;
-        public float progress => 1f;
+        public bool isDone => Time.frameCount > mFrame;
+        public float progress => isDone ? 1f : 0f;
         public string text => Encoding.UTF8.GetString(mBytes);
         public byte[] bytes => (byte[])mBytes.Clone();
 
@@ -60,6 +62,7 @@ namespace UnityEngine
         {
             get
             {
+                if (!isDone) { Debug.LogError("You are trying to load data from a www stream which has not completed the download yet."); return null; }
                 if (mBundle == null && mFile != null)
                 {
                     var main = Resources.Load(mFile);

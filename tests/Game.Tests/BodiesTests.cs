@@ -113,6 +113,12 @@ public class BodiesTests
         Assert.Equal(Quaternion.identity, piece.transform.rotation);
         Assert.True(piece.GetComponent<MeshRenderer>().enabled);
         Assert.True(body.isKinematic);
+        Assert.Equal(Color.white, piece.GetComponent<MeshRenderer>().sharedMaterial.color);
+
+        // A second break fades it again only after its still time.
+        crate.OnBreak();
+        Host.Step(7 + 60);
+        Assert.True(piece.GetComponent<MeshRenderer>().enabled);
     }
 
     [Fact]
@@ -383,7 +389,10 @@ public class BodiesTests
         var floor = new GameObject("floor");
         Level(("barrelXZPlane", null, floor));
         var barrel = MakeBarrel();
+        // Without an inner mesh the barrel rolls and spins nothing.
+        Object.DestroyImmediate(barrel.transform.Find("inner").gameObject);
         Host.Step(1);
+        Assert.DoesNotContain(Host.Log, l => l.StartsWith("Exception"));
         floor.transform.rotation = Quaternion.AngleAxis(30f, Vector3.forward);
         Game.paused = true;
         barrel.SendMessage("OnTriggerEnter", new GameObject("ramp") { tag = "world_plane_moving" }.AddComponent<BoxCollider>());
@@ -483,7 +492,15 @@ public class BodiesTests
         var helper = crab.GetComponent<StandTargetTriggerHelper>();
         Assert.Equal(new List<MonoBehaviour> { helper }, CordyJump.targets);
         Assert.Same(stand.floor, helper.floor);
+        var backCol2 = back.AddComponent<SphereCollider>();
+        stand.SendMessage("OnTriggerEnter", backCol2);
+        Assert.Equal(new List<MonoBehaviour> { helper }, CordyJump.targets);
         stand.SendMessage("OnTriggerExit", shell);
+        stand.SendMessage("OnTriggerExit", backCol);
+        Host.Step(1);
+        Assert.True(helper);
+        Assert.Equal(new List<MonoBehaviour> { helper }, CordyJump.targets);
+        stand.SendMessage("OnTriggerExit", backCol2);
         Host.Step(1);
         Assert.Empty(CordyJump.targets);
         Assert.False(crab.GetComponent<StandTargetTriggerHelper>());

@@ -43,6 +43,7 @@ public class DebugFxTests
         Host.Step(2);
         string[] shots = Directory.GetFiles(Path.Combine(data, "ScreenShots"), "*.png", SearchOption.AllDirectories);
         Assert.Single(shots);
+        Assert.DoesNotContain(":", shots[0].Substring(data.Length));
         Assert.Equal(System.DateTime.Now.ToString("MMddyyyy"), Path.GetFileName(Path.GetDirectoryName(Path.GetDirectoryName(shots[0]))));
         Assert.Equal(0x89, File.ReadAllBytes(shots[0])[0]);
         Directory.Delete(data, true);
@@ -115,6 +116,8 @@ public class DebugFxTests
         var level = new GameObject("Level");
         Resources.Register("test.unity3d", level);
         new GameObject("Bundle").AddComponent<BundleTest>();
+        Host.Step(1);
+        Assert.Null(GameObject.Find("Level(Clone)"));
         Host.Step(1);
         var copy = GameObject.Find("Level(Clone)");
         Assert.NotNull(copy.GetComponent<AudioListener>());

@@ -244,6 +244,7 @@ public class EventsTests
         var door = new GameObject("door");
         var lamp = new GameObject("lamp");
         var activator = Make<Activator>(a => a.target = door);
+        Make<Activator>().transform.parent = activator.transform;
         var nested = Make<Activator>(a => a.target = lamp);
         nested.transform.parent = activator.transform;
 
@@ -287,6 +288,11 @@ public class EventsTests
         Assert.Equal(new[] { "enter outer", "enter inner", "exit inner" }, log);
         outer.SendMessage("OnTriggerExit", cordy);
         Assert.Equal(new[] { "exit outer", "left outer" }, log.Skip(3));
+        outer.SendMessage("OnTriggerEnter", cordy);
+        inner.SendMessage("OnTriggerEnter", cordy);
+        outer.SendMessage("OnTriggerExit", cordy);
+        inner.SendMessage("OnTriggerExit", cordy);
+        Assert.Equal(new[] { "enter outer", "enter inner", "exit outer", "exit inner", "left inner" }, log.Skip(5));
     }
 
     [Fact]
@@ -318,6 +324,8 @@ public class EventsTests
         freeze.SendMessage("OnTriggerEnter", h1);
         freeze.SendMessage("OnTriggerEnter", h2);
         Assert.Equal(1, frozen);
+        freeze.SendMessage("OnTriggerExit", h2);
+        Assert.Equal(0, unfrozen);
         freeze.SendMessage("OnTriggerExit", h1);
         freeze.SendMessage("OnTriggerEnter", h2);
         Assert.Equal((2, 1), (frozen, unfrozen));
