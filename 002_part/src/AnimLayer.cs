@@ -74,8 +74,6 @@ public partial class AnimLayer : FlashElement
     public void OverrideRewind()
     {
         DeactivateOverrides();
-        // This starts the same routine as OverrideFreeze, so rewind and freeze behave identically
-        // here.
         mActiveOverride = UpdateMgr.inst.StartSequence(gameObject, AnimLayerCoro.LowerRoutine(this, null));
     }
            
@@ -100,7 +98,7 @@ public partial class AnimLayer : FlashElement
     public void OverrideFreeze()
     {
         DeactivateOverrides();
-        mActiveOverride = UpdateMgr.inst.StartSequence(gameObject, AnimLayerCoro.LowerRoutine(this, null));
+        mActiveOverride = UpdateMgr.inst.StartSequence(gameObject, AnimLayerCoro.PlayRoutine(this, 0f, null));
     }
 
     /// <summary>
@@ -113,10 +111,11 @@ public partial class AnimLayer : FlashElement
     }
 
     /// <summary>
-    /// The overlay stays in mOverlays after this. Only its coroutine is stopped.
+    /// The overlay stays in mOverlays, marked done so UpdateNode skips it, and its coroutine is stopped.
     /// </summary>
     public void RemoveOverlay(OverlayInfo info)
     {
+        info.done = true;
         UpdateMgr.inst.StopSequence(info.coroutine);
     }
 
@@ -162,8 +161,7 @@ public partial class AnimLayer : FlashElement
         // Connect objects & fetch Initial values.
         int spriteCount = 0;
         int textCount = 0;
-        // This is an upper bound. Nodes that share a sprite are each counted, so the array is
-        // trimmed afterwards.
+        // Nodes that share a sprite or text are each counted, so the arrays are trimmed afterwards.
         foreach (AnimTrack track in tracks) foreach (AnimNode node in track.nodes)
             {
                 if (node.sprite != 0) spriteCount++;
@@ -180,13 +178,16 @@ public partial class AnimLayer : FlashElement
         {
             root = root.FindChild("alnks").transform;
         }
-        // The first childCountForLoading children are skipped. At least two remaining children are
+        // The first childCountForLoading children are skipped. At least one remaining child is
         // required, otherwise nothing is set up and mRoot stays null.
-        if ((root.childCount - childCountForLoading) <= 1)
+        if ((root.childCount - childCountForLoading) < 1)
         {
             UnityEngine.Debug.LogError("no sprite attached to animation : " + name);
             return;
         }
+        // A child that no node keys, such as a text field filled by SetText, still takes a slot.
+        Array.Resize(ref mSprites, Math.Max(spriteCount, root.childCount));
+        Array.Resize(ref mTextFields, Math.Max(textCount, root.childCount));
         for (int i = childCountForLoading; i < root.childCount; ++i)
         {
             FlashElement element = root.GetChild(i).GetComponent<FlashElement>();
@@ -204,13 +205,16 @@ public partial class AnimLayer : FlashElement
             else if (element is TextField)
             {
                 ((TextField)element).Initialize(null);
-                // The text array is not trimmed, so unused trailing slots stay null.
                 mTextFields[textIndex++] = (TextField)element;
             }
         }
-        if (spriteCount != spriteIndex)
+        if (mSprites.Length != spriteIndex)
         {
             Array.Resize(ref mSprites, spriteIndex);
+        }
+        if (mTextFields.Length != textIndex)
+        {
+            Array.Resize(ref mTextFields, textIndex);
         }
 
         // Others.
@@ -273,6 +277,9 @@ public partial class AnimLayer : FlashElement
                     }
                 }
             }
+            mRoot.localPosition = position;
+            mRoot.localEulerAngles = new Vector3(0f, 0f, rotationAngle);
+            mRoot.localScale = scale;
         }
 
         // Apply sprite index.

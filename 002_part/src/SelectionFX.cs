@@ -40,7 +40,7 @@ public partial class SelectionFX : MonoBehaviour
 		mMover = mover;
 		mSpriteTargetBatch = mAnim.GetBatch("#sprite");
 		
-		if(Application.loadedLevelName != AC.Path["MAP_SCREEN"])
+		if(Application.loadedLevelName == AC.Path["MAP_SCREEN"])
 		{
 			bracketdownright = mAnim.sprite("#downright");
 			bracketdownleft = mAnim.sprite("#downleft");
@@ -242,6 +242,7 @@ public partial class SelectionFX : MonoBehaviour
 		if (posDiff.magnitude < 5.0f) {
 			mMover.localPosition = position;
 			mMover.localScale = size;
+			ChangeState(State.Idle);
 		}else {
 			movingSequence = mAnim.RetweenPosition(
 		    	                                   mMover.localPosition, .25f,

@@ -27,11 +27,11 @@ public class Sprite : FlashElement
     internal bool mToggledOff;
 
     /// <summary>
-    /// Activates the object only when a batch is already stored. The batch argument itself is never
-    /// stored, so from here mBatch stays null.
+    /// Stores the batch; the object is active only while it has one.
     /// </summary>
     internal void Initialize(SpriteBatch batch)
     {
+        mBatch = batch;
         gameObject.SetActive(mBatch != null);
         mRoot = transform;
     }

@@ -55,7 +55,7 @@ public class SpriteBatch : MonoBehaviour
                 if (symbolToSprite.ContainsKey(sprite.symbol)) {
                     Debug.LogWarning("duplicate sprites added.");
                 }
-                sprite.Initialize(null);
+                sprite.Initialize(this);
                 symbolToSprite[sprite.symbol] = sprite;
                 ++i;
             }
@@ -105,7 +105,7 @@ public class SpriteBatch : MonoBehaviour
             foreach (Sprite sprite in mSprites)
             {
                 // Re-initializing after a canvas change re-applies each sprite's active state.
-                sprite.Initialize(null);
+                sprite.Initialize(this);
             }
         }
     }
@@ -160,6 +160,7 @@ public class SpriteBatch : MonoBehaviour
     private void OnDestroy()
     {
         ScreenRotator.OnOrientationSettled.Ignore(OnOrientationChanged);
+        Destroy(mMaterial);
     }
 
     private void OnOrientationChanged(ScreenRotator.Orientation orientation)

@@ -78,6 +78,8 @@ public class TextField : FlashElement
     private void OnDestroy()
     {
         ScreenRotator.OnOrientationSettled.Ignore(OnOrientationChanged);
+        Destroy(mMaterial);
+        Destroy(mMesh);
     }
 
     private void OnOrientationChanged(ScreenRotator.Orientation orientation)
@@ -94,8 +96,8 @@ public class TextField : FlashElement
     }
 
     /// <summary>
-    /// Builds a fresh material and mesh on every call. A null font aborts after Root is set,
-    /// leaving the field undrawn.
+    /// Builds a fresh material and mesh on every call, destroying the previous ones. A null font
+    /// aborts after Root is set, leaving the field undrawn.
     /// </summary>
     internal void Initialize(SpriteBatch spriteBatch)
     {
@@ -107,12 +109,14 @@ public class TextField : FlashElement
         }
 
         // Mesh material-related stuff.
+        Destroy(mMaterial);
         mMaterial = new Material(shader);
         mMaterial.SetTexture("_MainTex", font.image);
         mMaterial.hideFlags = HideFlags.DontSave;
         mRenderer.material = mMaterial;
 
         // Mesh initialization.
+        Destroy(mMesh);
         mMesh = new Mesh();
         mMesh.hideFlags = HideFlags.DontSave;
         mFilter.mesh = mMesh;
@@ -246,9 +250,7 @@ public class TextField : FlashElement
         foreach (string line in lines)
         {
             // Calculate the left start position of line.   
-            var sum = (fixedWidth ? line.Length : line.MeasureWidth(font));
-            // In fixedWidth mode the width is the character count, not count × fontSize, so cells
-            // and centering use different units.
+            var sum = (fixedWidth ? line.Length * font.fontSize : line.MeasureWidth(font));
             float x0 = -sum * 0.5f;
 
             // Boundary-calculation for each letter
@@ -298,7 +300,7 @@ public class TextField : FlashElement
         float x0max = 0.0f;
         foreach (string line in lines)
         {
-            var sum = (fixedWidth ? line.Length : line.MeasureWidth(font));
+            var sum = (fixedWidth ? line.Length * font.fontSize : line.MeasureWidth(font));
             x0max = Mathf.Max(x0max, -sum);
         }
 
@@ -356,7 +358,7 @@ public class TextField : FlashElement
         float y0 = -font.ascent * lines.Length + font.ascent;
         foreach (string line in lines)
         {
-            float x0 = -(fixedWidth ? line.Length : line.MeasureWidth(font));
+            float x0 = -(fixedWidth ? line.Length * font.fontSize : line.MeasureWidth(font));
             for (int j = 0; j < line.Length; ++j)
             {
                 Glyph glyph = font.glyphs.GetValue<Glyph>(line[j]);

@@ -102,6 +102,33 @@ public class FlashLayerTests
         Assert.Equal(new Vector3(11, 0, 0), layer.transform.localPosition);
         Assert.Equal(new Vector3(3, 3, 1), layer.transform.localScale);
         Assert.Equal(0.25f, s[0].alpha);
+        layer.tracks[0].nodes[0].time = 1f; // no base key yet: the overlay alone places the root
+        Host.Step(2);
+        Assert.Equal(new Vector3(10, 0, 0), layer.transform.localPosition);
+        layer.tracks[0].nodes[0].time = 0f;
+        layer.RemoveOverlays();
+        Host.Step(1);
+        Assert.Equal(new Vector3(1, 0, 0), layer.transform.localPosition);
+    }
+
+    [Fact]
+    public void LayersWithOneChildOrFewerTextsThanKeysAreSetUp()
+    {
+        Host.Reset();
+        var root = new GameObject("ui");
+        root.AddComponent<Atlas>().symbols = new Symbol[0];
+        var anim = root.AddComponent<Anim>();
+        var one = Child<AnimLayer>(root.transform, "one");
+        one.tracks = new[] { OtherTrack() };
+        Child<Sprite>(one.transform, "s");
+        var texts = Child<AnimLayer>(root.transform, "texts");
+        texts.tracks = new[] { new AnimTrack { nodes = new[] { new AnimNode { text = "a" }, new AnimNode { text = "b" }, new AnimNode { text = "c" } } } };
+        Child<TextField>(texts.transform, "t1");
+        Child<TextField>(texts.transform, "t2");
+        root.AddComponent<SpriteBatch>();
+        anim.PlayTrack(0, 1f, LoopType.Clamp);
+        Host.Step(1);
+        Assert.Equal(7f, one.transform.localPosition.x);
     }
 
     [Fact]
@@ -118,6 +145,9 @@ public class FlashLayerTests
         Assert.Equal(0f, layer.transform.localPosition.x);
         layer.DeactivateOverrides();
         Host.Step(1);
+        Assert.Equal(5f, layer.transform.localPosition.x);
+        layer.OverrideFreeze();
+        Host.Step(40);
         Assert.Equal(5f, layer.transform.localPosition.x);
         layer.OverrideLoopForever(2f);
         Host.Step(10);
@@ -177,9 +207,10 @@ public class FlashLayerTests
         var batch = go.AddComponent<SpriteBatch>();
         Assert.Equal(new[] { a, dup }, (Sprite[])Field(batch, "mSprites"));
         Assert.Contains("Warning: duplicate sprites added.", Host.Log);
-        Assert.True(far.gameObject.activeSelf);
+        Assert.True(far.gameObject.activeSelf && a.gameObject.activeSelf);
         batch.SetCanvasSize(640, 480);
         Assert.Equal(640f, text.canvasWidth);
+        Assert.True(a.gameObject.activeSelf);
         batch.Activate(false);
         Assert.False(go.GetComponent<MeshRenderer>().enabled);
         batch.Reset();
@@ -237,6 +268,13 @@ public class FlashLayerTests
         field.alignment = TextField.Alignment.Center;
         field.DrawText("ab");
         Assert.Equal(new Vector3(-10, 10, 0), mesh.vertices[0]);
+        field.fixedWidth = true; // each cell is the atlas font's size wide
+        field.DrawText("ab");
+        Assert.Equal(new Vector3(-20, 10, 0), mesh.vertices[0]);
+        field.alignment = TextField.Alignment.Right;
+        field.DrawText("ab");
+        Assert.Equal(new Vector3(0, 0, 0), mesh.vertices[7]);
+        field.fixedWidth = false;
 
         field.alignment = TextField.Alignment.Left;
         field.multilineLimit = 3;

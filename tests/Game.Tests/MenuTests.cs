@@ -58,7 +58,7 @@ public class MenuTests
         }
         foreach (var name in kLayers.Concat(kLayers.Where(n => n.StartsWith("lbl") && n != "lbl_blackjack" && n != "lbl_cards_shadow").Select(n => n + "_shadow")))
         {
-            var layer = name.StartsWith("Btn") ? Layer(ui.transform, name, new AnimNode { sprite = 1 }, new AnimNode { sprite = 2 }) : Layer(ui.transform, name);
+            var layer = name.StartsWith("Btn") ? Layer(ui.transform, name, new AnimNode { sprite = 1 }) : Layer(ui.transform, name);
             if (name.StartsWith("Btn")) Spr(layer.transform, name, 200, 80);
         }
         Spr(ui.GetComponentsInChildren<AnimLayer>().First(l => l.name == "Btn_Quit").transform, "Btn_Quit_Hi", 220, 90);
