@@ -188,8 +188,8 @@ public partial class Crabot : CharacterBody, IThrowable, IGravitySocketPullee
 		mFlipCoolDown = 1f;
 		// -1 marks "not recently thrown".
 		mTimeFromLastThrow = -1f;
-		// Mathf.Sign returns 1 for 0, and euler y is never negative, so this starts at 1.
-		mMovingDirectionSign = Mathf.Sign(base.transform.eulerAngles.y);
+		// The facing read as a signed angle: -1 for a bot turned left, else 1 (Mathf.Sign returns 1 for 0).
+		mMovingDirectionSign = Mathf.Sign(Mathf.DeltaAngle(0f, base.transform.eulerAngles.y));
 		mCollider = GetComponent<Collider>();
 		mSensor = GetComponentInChildren<Sensor>();
 		mSensor.onEnter += OnEnterSensor;
