@@ -10,11 +10,11 @@ public class ScreenCapture : MonoBehaviour
     public virtual void Start()
     {
         realFolder = "";
-        UnityEngine.Debug.Log("Created folder " + Application.dataPath);
+        Debug.Log("Created folder " + Application.dataPath);
         // Zero leaves captureFramerate unchanged; any other value fixes capture time per frame.
-        if (!(frameRate == 0))
+        if (frameRate != 0)
         {
-            UnityEngine.Time.captureFramerate = frameRate;
+            Time.captureFramerate = frameRate;
         }
     }
 
@@ -22,30 +22,25 @@ public class ScreenCapture : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.F9))
         {
-            string timedOutName;
-            string fname;
-            string path;
             string str = "/";
             // The date and time stamps become nested subfolders, so each key press creates a new
             // directory.
-            string[] values = new[] { ((System.DateTime.Now).ToString("MMddyyyy")), ((System.DateTime.Now).ToString("Hmmssffffff")) };
+            string[] values = new[] { DateTime.Now.ToString("MMddyyyy"), DateTime.Now.ToString("Hmmssffffff") };
             realFolder = Application.dataPath + str + folder + str + string.Join(str, values);
-            UnityEngine.Debug.Log("Created folder " + realFolder);
+            Debug.Log("Created folder " + realFolder);
             Directory.CreateDirectory(realFolder);
             // An empty folder still creates the stamped directory above but saves the screenshot
             // under a plain timestamped name instead.
             if (folder == "")
             {
-                UnityEngine.Application.CaptureScreenshot("Screenshot " + ((System.DateTime.Now).ToString("MMddyyyy  Hmmssffffff")) + ".png", 0);
-                UnityEngine.Debug.Log("Screenshot created");
+                Application.CaptureScreenshot("Screenshot " + DateTime.Now.ToString("MMddyyyy  Hmmssffffff") + ".png", 0);
+                Debug.Log("Screenshot created");
             }
             else
             {
-                timedOutName = (System.DateTime.Now).ToString("+Hmmssffffff") + ".png";
-                fname = timedOutName;
-                path = (realFolder + ("/" + fname));
-                UnityEngine.Debug.Log(fname);
-                UnityEngine.Application.CaptureScreenshot(path);
+                string fname = DateTime.Now.ToString("+Hmmssffffff") + ".png";
+                Debug.Log(fname);
+                Application.CaptureScreenshot(realFolder + "/" + fname);
             }
         }
     }

@@ -31,8 +31,7 @@ public class FPS : MonoBehaviour
 
         // frames is at least one here, having just been incremented.
         float fps = accum / frames;
-        string format = $"{fps.ToString("F2")} FPS";
-        GetComponent<GUIText>().text = format;
+        GetComponent<GUIText>().text = $"{fps:F2} FPS";
         // Resetting all three starts a fresh averaging window.
         timeleft = updateInterval;
         accum = 0f;
