@@ -20,31 +20,29 @@ public partial class ControlUI : MonoBehaviour
 
     public void SetControlsHiddenState(bool hideControls)
     {
-        ControlUI control = this;
-
         // Multitouch is off while controls are hidden.
-        control.enableMultitouch = !hideControls;
+        enableMultitouch = !hideControls;
 
         if (hideControls)
         {
             // Disable all buttons
-            for (int index=0; index < control.mButtons.Length; index++)
+            for (int index=0; index < mButtons.Length; index++)
             {
                 // Button is a struct, so the copy must be written back to the array for the change
                 // to stick.
-                ControlUI.Button button = control.mButtons[index];
+                ControlUI.Button button = mButtons[index];
                 button.mInputPressable = false;
-                control.mButtons[index] = button;
+                mButtons[index] = button;
             }
         }
         else
         {
             // Re-enable all buttons
-            for (int index=0; index < control.mButtons.Length; index++)
+            for (int index=0; index < mButtons.Length; index++)
             {
-                ControlUI.Button button = control.mButtons[index];
+                ControlUI.Button button = mButtons[index];
                 button.mInputPressable = true;
-                control.mButtons[index] = button;
+                mButtons[index] = button;
             }
         }
     }
@@ -260,8 +258,7 @@ public partial class ControlUI : MonoBehaviour
         btn.mTouch = null;
     }
     /// <summary>
-    /// A touch inside a button no touch owns can claim it; 0.5f is the same value as
-    /// extraTouchRangeFactor.
+    /// A touch inside a button no touch owns can claim it.
     /// </summary>
     private void OnTouchEnd(TouchRef touch)
     {
@@ -269,7 +266,7 @@ public partial class ControlUI : MonoBehaviour
         {
             Button btn = mButtons[i];
 
-            if ((btn.mInputPressable || !btn.mDisallowPressOnAppearance) && btn.mTouch == null && btn.mSprite != null && btn.mLayer.Contains(touch, 0.5f))
+            if ((btn.mInputPressable || !btn.mDisallowPressOnAppearance) && btn.mTouch == null && btn.mSprite != null && btn.mLayer.Contains(touch, extraTouchRangeFactor))
             {
                 // Only a visible, currently pressable button takes the touch; otherwise the touch
                 // is dropped, and with mDisallowPressOnAppearance the press is cleared too.
@@ -309,7 +306,7 @@ public partial class ControlUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Handles a finger that already owns a button, with the same 0.5f margin as OnTouchEnd.
+    /// Handles a finger that already owns a button, with the same margin as OnTouchEnd.
     /// </summary>
     private void OnTouchMove(TouchRef touch)
     {
@@ -326,7 +323,7 @@ public partial class ControlUI : MonoBehaviour
             if ((btn.mInputPressable || !btn.mDisallowPressOnAppearance) && btn.mTouch == touch && btn.mSprite != null)
             {
                 // drag finger onto button -or- comes back into visible range
-                btn.mPressed = btn.mLayer.Contains(touch, 0.5f);
+                btn.mPressed = btn.mLayer.Contains(touch, extraTouchRangeFactor);
 
                 // Skipped while the press animation runs or the button is fully transparent, so
                 // dragging inside a pressed button does not restart it.
@@ -392,13 +389,10 @@ public partial class ControlUI : MonoBehaviour
             ControlUI gameControls = ControlUI.Instance;
             if (gameControls != null)
             {
-                bool shouldOpenPhoneHUDButtons = JavaHelper.IsSlideOpen;
                 {
-                    mOpenPhoneHiddenButtons = shouldOpenPhoneHUDButtons;
+                    mOpenPhoneHiddenButtons = JavaHelper.IsSlideOpen;
 
-                    bool isSlideOpenForCheck = mOpenPhoneHiddenButtons;
-
-                    DBG_savedIsSlideOpen = isSlideOpenForCheck;
+                    DBG_savedIsSlideOpen = mOpenPhoneHiddenButtons;
                 }
 
                 bool currentShowHUDButtons = (SHOW_UNLESS_OPEN == !(mOpenPhoneHiddenButtons));
@@ -439,7 +433,7 @@ public partial class ControlUI : MonoBehaviour
         if (mCordy != null
             && mCordy.UpdateCache(CachedAffectorUpdateType.coupling_change))
         {
-            if (mCordy.YeahTwoHasCouplings())
+            if (mCordy.IsCoupled())
                 {
                     Fire(ButtonName.JumpJ);
                     Fire(ButtonName.GrabA);
@@ -749,7 +743,7 @@ public partial class ControlUI : MonoBehaviour
                      && mCordyInput != null
                      && mCordyInput.CanInput()
                      && mCordyInput.PlatformInput().Instance().DoJump()
-                     && mCordy != null && mCordy.YeahTwoHasCouplings()
+                     && mCordy != null && mCordy.IsCoupled()
                      && mCordy.CordyIsUnhanging())
             {
                 mDoingPulse = true;

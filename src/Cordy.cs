@@ -184,7 +184,7 @@ public class Cordy : CharacterBody {
 	/// <summary>
 	/// Coupled: the cord holds the robot to an outlet.
 	/// </summary>
-	public bool YeahTwoHasCouplings() {
+	public bool IsCoupled() {
 		return mCurrentController is CordySwing;
 	}
 
@@ -196,7 +196,7 @@ public class Cordy : CharacterBody {
 	/// Re-reads the cached coupling state; true when it changed since the last call.
 	/// </summary>
 	public bool UpdateCache(CachedAffectorUpdateType type) {
-		bool couplings = YeahTwoHasCouplings();
+		bool couplings = IsCoupled();
 		bool changed = couplings != mCachedCouplings;
 		mCachedCouplings = couplings;
 		return changed;
@@ -246,7 +246,7 @@ public class Cordy : CharacterBody {
 
 	}
 
-    public void EnableInert(bool flag) {
+    public void EnableInert(bool enable) {
 
 	}
 

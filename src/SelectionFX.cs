@@ -194,7 +194,7 @@ public partial class SelectionFX : MonoBehaviour
 		}
 		
 		if(mMover.transform.localPosition.x == 0 && mMover.transform.localPosition.y == 0) //The first time the cursor pops up
-			mAnim.GetBatch("#sprite").MatrixTummyTucker(Matrix4x4.TRS(new Vector3(
+			mAnim.GetBatch("#sprite").SetMatrix(Matrix4x4.TRS(new Vector3(
 		    	                                                                    10000, 10000,
 		        	                                                                0
 		            	                                                            ),
@@ -271,10 +271,10 @@ public partial class SelectionFX : MonoBehaviour
 				                                                    (position.y-10000.0f) / Screen.height,
 				                                                    0.0f);
 
-												Transform expectingTruth = mMover.parent;
+												Transform savedParent = mMover.parent;
 												mMover.parent = mAnim.transform;
 												mMover.localPosition = position;
-												mMover.parent = expectingTruth;
+												mMover.parent = savedParent;
 
 												ChangeState(State.Idle);
 
@@ -310,7 +310,7 @@ public partial class SelectionFX : MonoBehaviour
 		Vector3 restoreScale = mMover.localScale;
 		mMover.localScale = Vector3.one * 0.001f;
 		if(mMover.transform.localPosition.x == 0 && mMover.transform.localPosition.y == 0) //The first time the cursor pops up
-			mAnim.GetBatch("#sprite").MatrixTummyTucker(Matrix4x4.TRS(new Vector3(
+			mAnim.GetBatch("#sprite").SetMatrix(Matrix4x4.TRS(new Vector3(
 		    	                                                                    10000, 10000,
 		        	                                                                0
 		            	                                                            ),

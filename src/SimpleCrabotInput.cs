@@ -1,3 +1,4 @@
+using System.Linq;
 using Play;
 using UnityEngine;
 
@@ -55,7 +56,7 @@ public class SimpleCrabotInput : MonoBehaviour
 			{
 				c_trace_pos = mBot.transform.position,
 				v_direction = new Vector3(0f, Mathf.Sign(Physics.gravity.y), 0f)
-			}.MakeRayInfo()).Full_unfiltered() as RaycastTrap;
+			}.MakeRayInfo()).Full_unfiltered();
 			if (raycastTrap.CheckHit<RayCastMode>())
 			{
 				Vector3 normal = raycastTrap.Transform.NormalOfSurface();
@@ -82,7 +83,7 @@ public class SimpleCrabotInput : MonoBehaviour
 			c_trace_pos = mBot.collider.bounds.center + direction * 10f,
 			v_direction = -direction
 		};
-		RaycastTrap sphereTrap = new RaycastTrap(spheretraceStep.MakeSphereInfo()).Full_unfiltered() as RaycastTrap;
+		RaycastTrap sphereTrap = new RaycastTrap(spheretraceStep.MakeSphereInfo()).Full_unfiltered();
 		if (sphereTrap.CheckHit<RayCastMode>())
 		{
 			spheretraceStep.c_trace_pos = sphereTrap.Info.point + 0.2f * direction;
@@ -108,7 +109,7 @@ public class SimpleCrabotInput : MonoBehaviour
 				direction = mBot.forward.WithZ(0f);
 			}
 		}
-		foreach (Sensor item in Enumerables.OfType<Sensor>(Play.PubliclyExtension.GetComponentsInChildren<Sensor>(mBot, true)))
+		foreach (Sensor item in Enumerable.OfType<Sensor>(Play.PubliclyExtension.GetComponentsInChildren<Sensor>(mBot, true)))
 		{
 			item.radius = ((!item.isRay) ? sensorRadius : 0.4f);
 			// Sensor height: sensorRadius / 2.4 × 2.6, e.g. 0.69 gives about 0.75.
@@ -145,7 +146,7 @@ public class SimpleCrabotInput : MonoBehaviour
 			f_distance = 10f,
 			v_spherecast_size = new Vector3(0.3f, 0f, 0f)
 		};
-		RaycastTrap raycastTrap = new RaycastTrap(spheretraceStep.MakeSphereInfo()).Full_unfiltered() as RaycastTrap;
+		RaycastTrap raycastTrap = new RaycastTrap(spheretraceStep.MakeSphereInfo()).Full_unfiltered();
 		if (raycastTrap)
 		{
 			Gizmos.DrawLine(raycastTrap.Info.point + spheretraceStep.v_direction * 10f, raycastTrap.Info.point);

@@ -76,15 +76,15 @@ public class SpriteBatch : MonoBehaviour
         }
     }
 
-    public void Activate(bool flag)
+    public void Activate(bool active)
     {
         // In the editor, batches with autoUpdate ignore activation requests.
         if (Application.isEditor && autoUpdate)
         {
             return;
         }
-        isActive = flag;
-        mRenderer.enabled = flag;
+        isActive = active;
+        mRenderer.enabled = active;
     }
 
     public void SetCanvasSize(int w, int h)
@@ -240,7 +240,7 @@ public class SpriteBatch : MonoBehaviour
         }
     }
 
-    public void MatrixTummyTucker(Matrix4x4 matrix)
+    public void SetMatrix(Matrix4x4 matrix)
     {
         mMatrix = matrix;
     }
