@@ -251,7 +251,7 @@ public partial class Analytics : MonoBehaviour
             {
                 Analytics.CustomEvent("HeatMap", new Dictionary<string, object>
                 {
-                    { "LevelIndex", (int)stat.levelIndex },
+                    { "LevelIndex", stat.levelIndex },
                     { "X", (int)stat.position.x },
                     { "Z", (int)stat.position.z },
                 });

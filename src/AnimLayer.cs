@@ -260,16 +260,13 @@ public partial class AnimLayer : FlashElement
         {
             // Overlays are folded into the local copies through ref. Marked-done entries are
             // skipped but not removed.
-            int tracksIndex;            
-            for (tracksIndex = 0; tracksIndex < mOverlays.Count ; ++tracksIndex )
+            int overlayIndex;            
+            for (overlayIndex = 0; overlayIndex < mOverlays.Count ; ++overlayIndex )
             {
-                if (mOverlays[tracksIndex].done == false)
+                if (mOverlays[overlayIndex].done == false)
                 {
-                    ApplyAdditiveOverlay(mOverlays[tracksIndex], ref position, ref rotationAngle, ref scale, ref color);
-                    int overlayTrack = mOverlays[tracksIndex].track;
-                    AnimTrack overLayTrack = tracks[overlayTrack];
-                    float localOverLayTime = mOverlays[tracksIndex].time;
-                    AnimNode overlayNode = overLayTrack.nodes.GetValue(localOverLayTime);
+                    ApplyAdditiveOverlay(mOverlays[overlayIndex], ref position, ref rotationAngle, ref scale, ref color);
+                    AnimNode overlayNode = tracks[mOverlays[overlayIndex].track].nodes.GetValue(mOverlays[overlayIndex].time);
                     if (overlayNode != null)
                     {
                         overlayNode.Set(mRoot, mSprites);
@@ -327,10 +324,7 @@ public partial class AnimLayer : FlashElement
     /// </summary>
     void ApplyAdditiveOverlay(OverlayInfo info, ref Vector3 position, ref float rotationAngle, ref Vector3 scale, ref Color color)
     {
-        int track = info.track;
-        AnimTrack ot = tracks[track];
-        float localTime = info.time;
-        AnimNode node = ot.nodes.GetValue(localTime);
+        AnimNode node = tracks[info.track].nodes.GetValue(info.time);
         if (node != null)
         {
             position += node.position;

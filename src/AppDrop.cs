@@ -52,8 +52,7 @@ public class AppDrop : Dispatcher
 
     void Start()
     {
-        var audioSrc1 = GetComponent<AudioSource>();
-        if (audioSrc1 != null)
+        if (GetComponent<AudioSource>() != null)
         {
             if (World.current != null)
             {
@@ -134,12 +133,11 @@ public class AppDrop : Dispatcher
         }
     }
 
-    private void EnableFX(bool flag)
+    private void EnableFX(bool enable)
     {
-        var psList = GetComponentsInChildren<ParticleSystem>();
-        foreach (var ps in psList)
+        foreach (var ps in GetComponentsInChildren<ParticleSystem>())
         {
-            if (flag)
+            if (enable)
             {
                 ps.Play();
             }

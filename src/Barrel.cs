@@ -34,10 +34,10 @@ public class Barrel : PlaneBody
 
             mRenderer = GetComponentInChildren<MeshRenderer>();
 
-            var coef = (transform.position - plane.ClosestPointOnPlane(transform.position)).magnitude;
+            var planeDistance = (transform.position - plane.ClosestPointOnPlane(transform.position)).magnitude;
             // The small-angle tilt from the radius and the distance to the plane. For example,
             // radius 1 and distance 2 gives 2·atan(0.125), about 14.25°.
-            var angleOffsetRad = 2.0f * Mathf.Atan(0.5f * (0.5f * mCollider.radius) / coef);
+            var angleOffsetRad = 2.0f * Mathf.Atan(0.5f * (0.5f * mCollider.radius) / planeDistance);
             mAngleOffset = angleOffsetRad / Mathf.PI * 180.0f;
         }
 
@@ -126,10 +126,10 @@ public class Barrel : PlaneBody
         {
             return;
         }
-        var currentPlaneTransform = this.plane;
+        var oldPlane = this.plane;
         this.plane = plane;
         var normal = plane.normal;
-        var localBasedUp = currentPlaneTransform.normal;
+        var localBasedUp = oldPlane.normal;
         // The new forward is perpendicular to both the old and the new plane normals.
         var localBasedForward = Vector3.Cross(normal, localBasedUp);
         transform.rotation = Quaternion.LookRotation(localBasedForward, localBasedUp);

@@ -57,14 +57,12 @@ public class Block : PlaneBody {
 
         // Closet action.
         var p = c.GetComponent<Closet.PlanarContainer>();
-        // Every PlanarContainer is assumed to implement the deactivatable interface, or this
-        // throws.
-        if (p == null || ((p as Closet.IDeactivatablePlanarContainer)).deactivated) {
+        if (p == null || p.deactivated) {
             return;
         }
         var planarObjectsList = p.planarObjects;
         // A block is added to a container's plane only once.
-        if (planarObjectsList. Contains(gameObject)) {
+        if (planarObjectsList.Contains(gameObject)) {
             return;
         }
         // The history and the applied change use different arguments, 4 and 3, for the same plane.

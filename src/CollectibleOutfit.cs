@@ -29,9 +29,7 @@ public class CollectibleOutfit : Dispatcher
 	// Use this for initialization
 	void Start()
 	{
-		Transform t = transform.GetChildTransform(PrefabProp.Rotor);
-
-		mRotor = t;
+		mRotor = transform.GetChildTransform(PrefabProp.Rotor);
 		mEmitter = mRotor.particleEmitter;
 
 		activator = GetComponent<AutoActivatorOnVisibility>();
@@ -82,19 +80,19 @@ public class CollectibleOutfit : Dispatcher
 		SendDispatcherMessage(gameObject, "Open");
 	}
 
-	void EnableFX(bool flag)
+	void EnableFX(bool explode)
 	{
 		// Plays the pickup sound and particle effects, and whether
 		// or not to 'Explode' is based on the input toggle.
-		StartCoroutineWithAutoActivator(DoEnableFX(flag));
+		StartCoroutineWithAutoActivator(DoEnableFX(explode));
 	}
 
 	/// <summary>
-	/// A true flag fades the tint up to 0.6 and back over 0.5 s each, with the geometry scaled to
-	/// 1.025, then restores everything. A false flag removes the emitter, plays the sound and
+	/// Exploding fades the tint up to 0.6 and back over 0.5 s each, with the geometry scaled to
+	/// 1.025, then restores everything. Otherwise it removes the emitter, plays the sound and
 	/// waits.
 	/// </summary>
-	IEnumerator DoEnableFX(bool flag)
+	IEnumerator DoEnableFX(bool explode)
 	{
 		const string soundFX = "firstpickup";
 		const float targetU = 0.6f;
@@ -111,7 +109,7 @@ public class CollectibleOutfit : Dispatcher
 		}
 		GameObject outerParent = parent.transform.parent.gameObject;
 
-		if(flag) {
+		if(explode) {
 			mEmitter.renderer.enabled = true;
 			scaleCoroActive = true;
 			outerParent.transform.GetChildTransform(PrefabProp.Geom).transform.localScale =  new Vector3(1.025f, 1.025f, 1.025f);

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// ControlUI's other half: builds one button per ButtonName from the arrows anim's layers of the same
+// ControlUI's buttons: builds one button per ButtonName from the arrows anim's layers of the same
 // name, reads the touches, applies queued show/hide requests and reports each button's press.
 public partial class ControlUI
 {

@@ -78,7 +78,7 @@ public class CordyRig : Rig {
 			Destroy(mProp.gameObject);
 		}
 		mPropUseCounts.Clear();
-		var go = (GameObject)Instantiate(prefab);
+		var go = Instantiate(prefab);
 		go.transform.parent = chestJoint;
 		go.transform.localPosition = Vector3.zero;
 		go.transform.localRotation = Quaternion.identity;

@@ -133,15 +133,15 @@ public class CordySwing : MonoBehaviour, ICordyController, IBreaker {
 	}
 
 	private void AirControl() {
-		float val1 = mCordy.playerVelocity.x;
-		float val2 = mCordy.cordyInput.moveDirection * airControlHorizontalAcceleration * Time.deltaTime;
+		float velX = mCordy.playerVelocity.x;
+		float steer = mCordy.cordyInput.moveDirection * airControlHorizontalAcceleration * Time.deltaTime;
 		// Keeps whichever is larger in the current direction of travel, so steering can add speed
 		// but never takes it away.
-		if(val1 > 0.0f) {
-			val1 = Mathf.Max(val1, val2);
+		if(velX > 0.0f) {
+			velX = Mathf.Max(velX, steer);
 		} else {
-			val1 = Mathf.Min(val1, val2);
+			velX = Mathf.Min(velX, steer);
 		}
-		mCordy.playerVelocity.x = val1;
+		mCordy.playerVelocity.x = velX;
 	}
 }

@@ -107,8 +107,6 @@ public partial class CordyThrow : MonoBehaviour {
 	}
 
 	private void FrameCordyAndOutlet(CordyCamera cam) {
-		float wt = 0.5f;
-		float cht = 1f;
-		cam.Frame(wt, new Transform[] { mCordy.transform, mTarget.transform }, cht);
+		cam.Frame(0.5f, new Transform[] { mCordy.transform, mTarget.transform }, 1f);
 	}
 }

@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-// The timing half of Delay: each signal leaves a pending entry on onDelayed that fires after the delay.
+// Delay's timing: each signal leaves a pending entry on onDelayed that fires after the delay.
 public partial class Delay
 {
 	IEnumerator DoSignal(Dispatcher other)

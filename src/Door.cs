@@ -244,10 +244,10 @@ public class Door : Dispatcher
 	}
 
 	/// <summary>
-	/// flag true opens and flag false closes. rate is amount per second; the inner loop lasts
+	/// opening true opens the door, false closes it. rate is amount per second; the inner loop lasts
 	/// Scale/rate seconds, 0.1 s at rate 10 and scale 1.
 	/// </summary>
-	IEnumerator ChangeState(bool flag)
+	IEnumerator ChangeState(bool opening)
 	{
 		var timeType = TimeCategory.Game;
 		var rate = this.rate;
@@ -258,7 +258,7 @@ public class Door : Dispatcher
 			float currentAmount;
 			float targetAmount;
 			Callback eventCallback;
-			if(flag) {
+			if(opening) {
 				currentAmount = 1.0f - mAmount;
 				targetAmount = 1.0f;
 				eventCallback = onOpening;
@@ -285,7 +285,7 @@ public class Door : Dispatcher
 			if(Mathf.Abs(currentAmount - targetAmount) < Mathf.Epsilon) {
 				// The target is reached. If this is the start door, Cordy is placed and input is
 				// disabled once.
-				open = flag;
+				open = opening;
 				if(defaultStartDoor) {
 					Cordy cordy = Cordy.instance;
 					CordyInput input = Cordy.input;

@@ -15,7 +15,7 @@ public abstract class DynamicDispatcher : Dispatcher
         mRegistry = new Dictionary<string, Callback>();
     }
 
-    public void Subscribe(string key, Callback val)
+    public void Subscribe(string key, Callback callback)
     {
         if(this == null) {
             Debug.LogError("Dynamic dispatcher is null -- whatever asked you to subscribe");
@@ -23,29 +23,28 @@ public abstract class DynamicDispatcher : Dispatcher
         else {
             // Dictionary.Add throws on a duplicate key, so each key can be subscribed only once
             // here.
-            mRegistry.Add(key, val);
-            base.Subscribe(key, val);
+            mRegistry.Add(key, callback);
+            base.Subscribe(key, callback);
         }
     }
 
-    public void Unsubscribe(string key, Callback val)
+    public void Unsubscribe(string key, Callback callback)
     {
         mRegistry.Remove(key);
-        base.Unsubscribe(key, val);
+        base.Unsubscribe(key, callback);
     }
 
     public void UnsubscribeAll(string key)
     {
         // The indexer throws KeyNotFoundException for a key that was never subscribed.
-        var val = mRegistry[key];
-        if (val != null) Unsubscribe(key, val);
+        var callback = mRegistry[key];
+        if (callback != null) Unsubscribe(key, callback);
     }
 
     public void Raise(string key)
     {
         // Throws for an unknown key, just like UnsubscribeAll.
-        var val = mRegistry[key];
-        val(this);
+        mRegistry[key](this);
     }
 
     protected override void Awake()

@@ -37,11 +37,11 @@ public class EncryptedIO<S> : IStorageIO<S> where S: IStorable
             byte[] data_keys = null;
 
             // Read keys.
-            var yab = LocalStorage.Read(pathKeys);
-            if(yab != null) yield return yab; else Debug.LogError("");
+            var keysRead = LocalStorage.Read(pathKeys);
+            if(keysRead != null) yield return keysRead; else Debug.LogError("");
             // A null handle has already been logged, but this line still reads it and would throw.
-            if(yab.result == StorageHandle.Result.OK) {
-                data_keys = (byte[])yab.data;
+            if(keysRead.result == StorageHandle.Result.OK) {
+                data_keys = (byte[])keysRead.data;
             } else {
                 generateNewKey = true;
             }
@@ -65,9 +65,9 @@ public class EncryptedIO<S> : IStorageIO<S> where S: IStorable
             byte[] bytesKeys = base.Serialize<Keys>(keys);
 
             // Write bytes to local storage,
-            var xop = LocalStorage.Write(pathKeys, bytesKeys);
-            if(xop != null) yield return xop; else Debug.LogError("");
-            if(xop.result != StorageHandle.Result.OK) {
+            var keysWrite = LocalStorage.Write(pathKeys, bytesKeys);
+            if(keysWrite != null) yield return keysWrite; else Debug.LogError("");
+            if(keysWrite.result != StorageHandle.Result.OK) {
                 mHandle._SetResult(StorageHandle.Result.ERROR);
                 yield break;
             }
@@ -90,9 +90,9 @@ public class EncryptedIO<S> : IStorageIO<S> where S: IStorable
         byte[] bytesDataEncrypted = transform.TransformFinalBlock(bytesData, 0, bytesData.Length);
         
         // Write bytes to local storage,
-        var wer = LocalStorage.Write(pathData, bytesDataEncrypted);
-        if(wer != null) yield return wer; else Debug.LogError("");
-        if(wer.result != StorageHandle.Result.OK) {
+        var dataWrite = LocalStorage.Write(pathData, bytesDataEncrypted);
+        if(dataWrite != null) yield return dataWrite; else Debug.LogError("");
+        if(dataWrite.result != StorageHandle.Result.OK) {
             mHandle._SetResult(StorageHandle.Result.ERROR);
             yield break;
         }
@@ -109,11 +109,11 @@ public class EncryptedIO<S> : IStorageIO<S> where S: IStorable
 
         // Read keys.
         byte[] bytesKeys;
-        var xri = LocalStorage.Read(pathKeys);
-        if(xri != null) yield return xri; else Debug.LogError("");
+        var keysRead = LocalStorage.Read(pathKeys);
+        if(keysRead != null) yield return keysRead; else Debug.LogError("");
         // Any failed key read ends with ERROR before the data file is read.
-        if(xri.result == StorageHandle.Result.OK) {
-            bytesKeys = (byte[])xri.data;
+        if(keysRead.result == StorageHandle.Result.OK) {
+            bytesKeys = (byte[])keysRead.data;
         } else {
             // Either we have no keys, or they are out-of-date.
             mHandle._SetResult(StorageHandle.Result.ERROR);
@@ -123,10 +123,10 @@ public class EncryptedIO<S> : IStorageIO<S> where S: IStorable
         
         // Read data.
         byte[] bytesDataEncrypted;
-        var xrq = LocalStorage.Read(pathData);
-        if(xrq != null) yield return xrq; else Debug.LogError("");
-        if(xrq.result == StorageHandle.Result.OK) {
-            bytesDataEncrypted = (byte[])xrq.data;
+        var dataRead = LocalStorage.Read(pathData);
+        if(dataRead != null) yield return dataRead; else Debug.LogError("");
+        if(dataRead.result == StorageHandle.Result.OK) {
+            bytesDataEncrypted = (byte[])dataRead.data;
         } else {
             // Either we have no data, or it was corrupted.
             mHandle._SetResult(StorageHandle.Result.ERROR);

@@ -61,7 +61,7 @@ public class EventSequence : DynamicDispatcher
         while(sequenceEnumerator.MoveNext())
         {
             // Pass along the enumerated data
-            yield return sequenceEnumerator.Current as System.Object;
+            yield return sequenceEnumerator.Current;
         }
 
         if(restoreCamera) {

@@ -8,7 +8,7 @@ public static class FXActor {
 	/// </summary>
 	public static GameObject Create(string path, Vector3 localPosition, Quaternion localRotation, float delay, float lifetime, Transform parent) {
 		var prefab = Resources.Load(path) as GameObject;
-		var go = prefab ? (GameObject)Object.Instantiate(prefab) : new GameObject(path);
+		var go = prefab ? Object.Instantiate(prefab) : new GameObject(path);
 		go.transform.parent = parent;
 		go.transform.localPosition = localPosition;
 		go.transform.localRotation = localRotation;

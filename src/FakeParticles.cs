@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Stands in for particle emitters on the lite platform; enabled in their place.
+// Replaces particle emitters on the lite platform; enabled in their place.
 public class FakeParticles : MonoBehaviour
 {
 }

@@ -71,10 +71,10 @@ public class GameDataTest : MonoBehaviour
         var bytes = data.ToXML();
         Debug.Log(StringUtil.BytesToString(bytes));
 
-        var data2 = new Test();
+        var copy = new Test();
         // Fills a second object from those bytes, then prints it for comparison with the first.
-        data2.InitializeFromXML(bytes);
-        data2.Print();
+        copy.InitializeFromXML(bytes);
+        copy.Print();
     }
     
     void Start()

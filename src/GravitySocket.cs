@@ -44,10 +44,10 @@ public class GravitySocket : Trigger<GravitySocketHook>
 		if(mPullees.Count > 0)
 		{
 			// Sorting by the negated dot puts the hook with the largest forward projection first.
-			var closestHook = mPullees.OrderBy(
+			var frontHook = mPullees.OrderBy(
 				item => -Vector3.Dot(item.transform.position - transform.position, transform.forward)
 			).First();
-			var weightVector = closestHook.transform.position - transform.position;
+			var weightVector = frontHook.transform.position - transform.position;
 
 			// Compute movement dot product
 			var weight = Vector3.Dot(transform.forward, weightVector.normalized);
@@ -58,24 +58,24 @@ public class GravitySocket : Trigger<GravitySocketHook>
 			{
 				// Dividing by weight raises the force off-axis. With a 30-degree cone, weight is
 				// above 0.866, so the factor is at most about 1.155.
-				closestHook.AccumulateForce((-weightVector.normalized*power) / weight);
+				frontHook.AccumulateForce((-weightVector.normalized*power) / weight);
 				
 				if(isFreezing)
 				{
-					closestHook.DoFreeze();
+					frontHook.DoFreeze();
 				}
 
 				//We snap
-				if(closestHook != mCurrent &&  
+				if(frontHook != mCurrent &&  
 				   ((allowFreezeOffPlane) || (transform.parent.GetComponent<PlaneBody>().planeNormal == transform.root.GetComponent<CordyGameObject>().activePhysicsPlane.normal)))
                 {
-                    mCurrent = closestHook;
+                    mCurrent = frontHook;
                     if (onSnapped != null) onSnapped(this);
                 }
 			}
 			else
 			{
-				if(closestHook == mCurrent)
+				if(frontHook == mCurrent)
 				{
 					if(onUnsnapped != null) onUnsnapped(this);
 					mCurrent = null;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// HUD's other half: builds the HUD from its prefab and opens the parts it shows.
+// HUD setup: builds the HUD from its prefab and opens the parts it shows.
 public partial class HUD
 {
     public static HUD Instance
@@ -18,7 +18,7 @@ public partial class HUD
     {
         base.Awake();
         mInst = this;
-        mHUD = (Anim)Instantiate(hudPrefab);
+        mHUD = Instantiate(hudPrefab);
 
         mTexts = new Dictionary<string, TextField>();
         foreach (TextField text in mHUD.GetComponentsInChildren<TextField>(true))

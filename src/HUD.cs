@@ -250,7 +250,7 @@ public partial class HUD : Dispatcher
         IEnumerator pending = mGearAnim;
         // When visible the whole sequence runs synchronously in this call; otherwise it is only
         // stored in mGearAnim.
-        IEnumerator go()
+        IEnumerator Animate()
         {
             if (pending != null)
             {
@@ -276,7 +276,7 @@ public partial class HUD : Dispatcher
             mGearAnim = null;
         }
 
-        mGearAnim = go();
+        mGearAnim = Animate();
         if (mVisible)
         {
             while (mGearAnim.MoveNext()) ;

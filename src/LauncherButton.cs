@@ -55,10 +55,10 @@ public class LauncherButton : Dispatcher, IPressable
 		float velocityBonus = ((speed > Cordy.Clamp.Fast) ? ((speed - Cordy.Clamp.Fast) / Cordy.Clamp.Top * Cordy.Clamp.Bonus) : 0.0f);
 		
 		// Launch in the same direction that be currently face when starting, minus a bit of inclination as we will be going up
-		Vector3 tempVector = cordy.transform.forward;
+		Vector3 facing = cordy.transform.forward;
 
 		// Horizontal facing only; y is zeroed before normalising.
-		cordy.freefall.moveDir = new Vector3(tempVector.x, 0f, tempVector.z);
+		cordy.freefall.moveDir = new Vector3(facing.x, 0f, facing.z);
 		cordy.freefall.moveDir.y = 0.0f;
 		cordy.freefall.moveDir.Normalize();
 		cordy.freefall.launchYThreshold = launchHeight;

@@ -45,21 +45,21 @@ public partial class OutletFX : MonoBehaviour {
 			// update.
 			this.AfterSeconds(chargeUpDuration, delegate {
 				Vector2 size = renderer.bounds.size;
-				var obj1 = NiceObject.Sparkle(renderer.bounds.center, size, 0.5f);
-				var obj2 = obj1.AddComponent<MeshRenderer>();
+				var sparkle = NiceObject.Sparkle(renderer.bounds.center, size, 0.5f);
+				var sparkleRenderer = sparkle.AddComponent<MeshRenderer>();
 				var mat = new Material(wearoffMat);
 				// The mMat check stops the fade once the original material is gone.
-				FinAnim.Start(0.3f, 1f - alpha).onUpdate += (val) => {
+				FinAnim.Start(chargeDownDuration, 1f - alpha).onUpdate += (val) => {
 					if (mMat) {
 						chargingMat.SetColor("_TintColor", Color.Lerp(a, b, val));
 						Color c = new Color(1, 1, 1, alpha);
 						Color d = new Color(1, 1, 1, 0);
 						renderer.material.SetColor("_TintColor", Color.Lerp(c, d, val));
 						mat.SetColor("_TintColor", Color.Lerp(c, d, val));
-						obj2.material = mat;
+						sparkleRenderer.material = mat;
 					}
 				};
-				FinAnim.Start(0.3f, 1f - alpha, obj1);
+				FinAnim.Start(chargeDownDuration, 1f - alpha, sparkle);
 			});
 			renderer.material = chargingMat;
 			NiceObject.Sparkle(renderer.bounds.center, renderer.bounds.size, chargeUpDuration);

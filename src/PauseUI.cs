@@ -45,7 +45,7 @@ public class PauseUI : MonoBehaviour
 
 	void Start()
 	{
-		mView = new LevelSelectView((Anim)Instantiate(levelChooserPrefab));
+		mView = new LevelSelectView(Instantiate(levelChooserPrefab));
 	}
 
 	void Update()

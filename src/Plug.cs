@@ -34,7 +34,7 @@ public class Plug : MonoBehaviour {
 		if (mPlugRotationState != PlugRotationState.FixedWhileConnected && vec.sqrMagnitude > 0.01f) {
 			Vector3 eulerAngles = Quaternion.LookRotation(vec).eulerAngles;
 			eulerAngles.z = mRoot.rotation.eulerAngles.z;
-			Vector3 eulerAngles2 = mRoot.rotation.eulerAngles;
+			Vector3 currentAngles = mRoot.rotation.eulerAngles;
 			// t is the vertical share of the cord. A steeper cord keeps more of the current pitch;
 			// t² softens the blend.
 			float t = Mathf.Abs(vec.y / vec.magnitude);
@@ -43,7 +43,7 @@ public class Plug : MonoBehaviour {
 			if (mPlugSpin.forward.z <= 0.0f) {
 				eulerAngles.y = 180f;
 			}
-			mRoot.rotation = Quaternion.Euler(Mathf.Lerp(eulerAngles.x, eulerAngles2.x, Mathf.Pow(t, 2f)), eulerAngles.y, eulerAngles.z);
+			mRoot.rotation = Quaternion.Euler(Mathf.Lerp(eulerAngles.x, currentAngles.x, Mathf.Pow(t, 2f)), eulerAngles.y, eulerAngles.z);
 		}
 		wireMaterial.SetVector("_Origin", origin);
 		// The wire shader draws the cord from this origin and a difference scaled by 20.
@@ -82,33 +82,30 @@ public class Plug : MonoBehaviour {
 		var plugGround = gameObject.ExtractChildWithName("Ground");
 		// Textures are read before reparenting and assigned again afterwards, so each renderer
 		// keeps its image under the new Model node.
-		var tex0 = plugGround.GetComponent<Renderer>().material.mainTexture;
+		var groundTex = plugGround.GetComponent<Renderer>().material.mainTexture;
 		var plugAir = gameObject.ExtractChildWithName("Air");
-		var tex1 = plugAir.GetComponent<Renderer>().material.mainTexture;
-		var tex2 = plugHead.GetComponent<Renderer>().material.mainTexture;
+		var airTex = plugAir.GetComponent<Renderer>().material.mainTexture;
+		var headTex = plugHead.GetComponent<Renderer>().material.mainTexture;
 		var model = new GameObject("Model");
 		model.transform.parent = transform;
 		model.transform.localPosition = Vector3.zero;
 		model.transform.localRotation = Quaternion.identity;
 		model.transform.localScale = Vector3.one;
-		var g1 = plugGround;
-		g1.transform.parent = model.transform;
-		g1.transform.localPosition = Vector3.zero;
-		g1.transform.localRotation = Quaternion.identity;
-		g1.transform.localScale = Vector3.one;
-		g1.GetComponent<Renderer>().material.mainTexture = tex0;
-		var g2 = plugAir;
-		g2.transform.parent = model.transform;
-		g2.transform.localPosition = Vector3.zero;
-		g2.transform.localRotation = Quaternion.identity;
-		g2.transform.localScale = Vector3.one;
-		g2.GetComponent<Renderer>().material.mainTexture = tex1;
-		var g3 = plugHead;
-		g3.transform.parent = model.transform;
-		g3.transform.localPosition = Vector3.zero;
-		g3.transform.localRotation = Quaternion.identity;
-		g3.transform.localScale = Vector3.one;
-		g3.GetComponent<Renderer>().material.mainTexture = tex2;
+		plugGround.transform.parent = model.transform;
+		plugGround.transform.localPosition = Vector3.zero;
+		plugGround.transform.localRotation = Quaternion.identity;
+		plugGround.transform.localScale = Vector3.one;
+		plugGround.GetComponent<Renderer>().material.mainTexture = groundTex;
+		plugAir.transform.parent = model.transform;
+		plugAir.transform.localPosition = Vector3.zero;
+		plugAir.transform.localRotation = Quaternion.identity;
+		plugAir.transform.localScale = Vector3.one;
+		plugAir.GetComponent<Renderer>().material.mainTexture = airTex;
+		plugHead.transform.parent = model.transform;
+		plugHead.transform.localPosition = Vector3.zero;
+		plugHead.transform.localRotation = Quaternion.identity;
+		plugHead.transform.localScale = Vector3.one;
+		plugHead.GetComponent<Renderer>().material.mainTexture = headTex;
 		transform.ExtractChildWithName("Cord").gameObject.AddComponent<CordyCord>();
 	}
 
@@ -120,20 +117,20 @@ public class Plug : MonoBehaviour {
 				// Edit-time preview: when the parent camera has a throwing field of view, it is
 				// overridden with a perspective view whose distance follows that field of view;
 				// otherwise the override is cleared.
-				var val = cam.GetNear("ThrowingFieldOfView", "Normal");
-				var val2 = cam.GetNear("PositionOffset", "ThrowingNormal") as Vector3?;
-				if (val is float?) {
-					var val3 = (float?)val;
-					if (val3 != null) {
-						float valueOrDefault = val3.GetValueOrDefault();
+				var fovSetting = cam.GetNear("ThrowingFieldOfView", "Normal");
+				var offsetSetting = cam.GetNear("PositionOffset", "ThrowingNormal") as Vector3?;
+				if (fovSetting is float?) {
+					var fov = (float?)fovSetting;
+					if (fov != null) {
+						float fieldOfView = fov.GetValueOrDefault();
 						CordyCamera.Attribs attribs = CordyCamera.Attribs.Create(
 							0f,
-							new Vector3(0f, 0f, -2f - 3f * (valueOrDefault - 24f) / 2f),
+							new Vector3(0f, 0f, -2f - 3f * (fieldOfView - 24f) / 2f),
 							new Vector3(10f, 0f, 0f),
-							valueOrDefault,
+							fieldOfView,
 							CameraMode.Perspective);
-						if (val2 != null) {
-							attribs.positionOffset = val2.GetValueOrDefault();
+						if (offsetSetting != null) {
+							attribs.positionOffset = offsetSetting.GetValueOrDefault();
 						}
 						cam.SetOverrideAttribs(attribs);
 						return;

@@ -1,4 +1,4 @@
-// The rate half of RealTime.
+// RealTime's playback rate.
 public partial class RealTime
 {
     /// <summary>

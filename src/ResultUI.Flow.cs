@@ -29,7 +29,7 @@ public partial class ResultUI
 			PlayerPrefs.SetInt(key, res.currentStars);
 		PlayerPrefs.SetString(kLastLevelKey, level.levelName);
 
-		mResultMenu = (Anim)Instantiate(resultPrefab);
+		mResultMenu = Instantiate(resultPrefab);
 		yield return null;
 		HideUnneeded(res, Earned(AC.Path["RESULT_GEARS_STAR"], res.gearStars), Earned(AC.Path["RESULT_TIME_STAR"], res.timeStars));
 		transitionIn.Play();

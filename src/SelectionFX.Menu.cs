@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-// SelectionFX's menu half: the arrow keys move the cursor between linked buttons, Return clicks the selected one.
+// SelectionFX's menu selection: the arrow keys move the cursor between linked buttons, Return clicks the selected one.
 public partial class SelectionFX
 {
 	IEnumerator menuSelectionWork(bool activate, SelectableButtonInfo[] infos = null, SelectableButtonInfo initial = null, CacheExtension.Cache host = null)

@@ -22,7 +22,7 @@ public class SelectionUI : MonoBehaviour
 		fx = new Dictionary<Index, SelectionFX>();
 		Inst = this;
 		var menu = new GameObject("SelectionFX", typeof(CacheExtension)).AddComponent<SelectionFX>();
-		menu.Initialize(menu.transform, (Anim)Instantiate(prefab));
+		menu.Initialize(menu.transform, Instantiate(prefab));
 		fx[Index.Menu] = menu;
 	}
 	

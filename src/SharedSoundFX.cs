@@ -29,7 +29,7 @@ public class SharedSoundFX : MonoBehaviour {
 	private void Start() {
 		if (soundDataMap == null) soundDataMap = new Dictionary<GameObject, SharedSoundFX.SoundsData>();
 		if (!soundDataMap.TryGetValue(soundsPrefab, out mSoundData)) {
-			var sounds = (GameObject)Instantiate(soundsPrefab);
+			var sounds = Instantiate(soundsPrefab);
 			mSoundData = new SoundsData { sharedSounds = new List<AudioSource>(sounds.GetComponentsInChildren<AudioSource>(true)) };
 			soundDataMap[soundsPrefab] = mSoundData;
 		}

@@ -78,13 +78,13 @@ public class Signal : MonoBehaviour
         if(!isActive)
             return;
 
-        float currentGetTemp = getSource();
+        float sourceValue = getSource();
         // Values within float tolerance of the last one are skipped unless forceUpdateEveryFrame
         // is set.
-        if(!forceUpdateEveryFrame && Mathf.Approximately(currentGetTemp, mPrevValue))
+        if(!forceUpdateEveryFrame && Mathf.Approximately(sourceValue, mPrevValue))
             return;
 
-        mPrevValue = currentGetTemp;
+        mPrevValue = sourceValue;
         
         // The raw value is stored before scaling, so scale and offset do not affect the change
         // check.
@@ -101,44 +101,42 @@ public class Signal : MonoBehaviour
         if(callback.target == null)
             return;
 
-        float th;
+        float sinkY;
         try {
-            System.Type thType = DynamicActor.Type(callback.target);
-            Signal.Setter th2 = (Signal.Setter)Delegate.CreateDelegate(typeof(Signal.Setter), callback.target.GetComponent(thType), callback.methodName);
-            Signal sg = th2.Target as Signal;
+            Signal.Setter sinkSetter = (Signal.Setter)Delegate.CreateDelegate(typeof(Signal.Setter), callback.target.GetComponent(DynamicActor.Type(callback.target)), callback.methodName);
+            Signal sinkSignal = sinkSetter.Target as Signal;
 
-            if(sg != null) {
+            if(sinkSignal != null) {
                 return;
             } else {
-                th = th2.Target is MonoBehaviour? ((MonoBehaviour)th2.Target).transform.position.y : 0.0f;
+                sinkY = sinkSetter.Target is MonoBehaviour? ((MonoBehaviour)sinkSetter.Target).transform.position.y : 0.0f;
             }
         } catch(System.ArgumentException) {
             return;
         }
 
-        const int th1 = 10;
+        const int wrapSize = 10;
 
-        float td = transform.position.y;
+        float sourceY = transform.position.y;
 
         // WrapDiff result selects the path: 0 draws a straight line, any other value draws a
         // parabola.
-        int tx = MathUtil.WrapDiff(th, td, th1);
+        int wrapDiff = MathUtil.WrapDiff(sinkY, sourceY, wrapSize);
 
-        int ty = 10;
-        float tz = tx == 0? MathUtil.Linear(th, td, ty) : MathUtil.Parabola(th, td, MathUtil.Signum((float)tx)*(float)ty/Mathf.Abs(tx));
+        int segments = 10;
+        float height = wrapDiff == 0? MathUtil.Linear(sinkY, sourceY, segments) : MathUtil.Parabola(sinkY, sourceY, MathUtil.Signum((float)wrapDiff)*(float)segments/Mathf.Abs(wrapDiff));
 
-        // Draws the curve as ty = 10 line segments.
-        for(int taq = 0; taq < ty; ++taq) {
-            float current  = MathUtil.WrappedAdd(th1,   th, (float)(taq+0)/ty);
-            float destTemp = MathUtil.WrappedAdd(th1,   th, (float)(taq+1)/ty);
+        // Draws the curve as 10 line segments.
+        for(int i = 0; i < segments; ++i) {
+            float current = MathUtil.WrappedAdd(wrapSize,   sinkY, (float)(i+0)/segments);
+            float next    = MathUtil.WrappedAdd(wrapSize,   sinkY, (float)(i+1)/segments);
 
-            float scrToTemp = tx == 0? MathUtil.Linear   (current, td, tz) :
-                                       MathUtil.Parabola (current, td, tz);
-            float tempToDest = tx == 0? MathUtil.Linear   (destTemp, th, td) :
-                                        MathUtil.Parabola (destTemp, th, td, tz);
+            float startOffset = wrapDiff == 0? MathUtil.Linear   (current, sourceY, height) :
+                                         MathUtil.Parabola (current, sourceY, height);
+            float endOffset = wrapDiff == 0? MathUtil.Linear   (next, sinkY, sourceY) :
+                                       MathUtil.Parabola (next, sinkY, sourceY, height);
 
-            Vector3 tup = Vector3.up;
-            Gizmos.DrawLine(transform.position + tup*scrToTemp, callback.target.transform.position + tup*tempToDest);
+            Gizmos.DrawLine(transform.position + Vector3.up*startOffset, callback.target.transform.position + Vector3.up*endOffset);
         }
     }
 
@@ -160,8 +158,8 @@ public class Signal : MonoBehaviour
 
     public void RegisterSink(SerializedCallback sink)
     {
-        Setter sinkTemp = (Setter)Delegate.CreateDelegate(typeof(Setter), sink.target.GetComponent(DynamicActor.Type(sink.target)), sink.methodName);
-        setSink += sinkTemp;
+        Setter sinkSetter = (Setter)Delegate.CreateDelegate(typeof(Setter), sink.target.GetComponent(DynamicActor.Type(sink.target)), sink.methodName);
+        setSink += sinkSetter;
     }
 
     /// <summary>
@@ -170,15 +168,15 @@ public class Signal : MonoBehaviour
     /// </summary>
     public void UnregisterSink(SerializedCallback sink)
     {
-        Setter sinkTemp = (Setter)Delegate.CreateDelegate(typeof(Setter), sink.target.GetComponent(DynamicActor.Type(sink.target)), sink.methodName);
-        setSink -= sinkTemp;
+        Setter sinkSetter = (Setter)Delegate.CreateDelegate(typeof(Setter), sink.target.GetComponent(DynamicActor.Type(sink.target)), sink.methodName);
+        setSink -= sinkSetter;
     }
 
     public void UnregisterSink(int index)
     {
-        var v = sinks[index];
-        Setter sinkTemp = (Setter)Delegate.CreateDelegate(typeof(Setter), v.target.GetComponent(DynamicActor.Type(v.target)), v.methodName);
-        setSink -= sinkTemp;
+        var sink = sinks[index];
+        Setter sinkSetter = (Setter)Delegate.CreateDelegate(typeof(Setter), sink.target.GetComponent(DynamicActor.Type(sink.target)), sink.methodName);
+        setSink -= sinkSetter;
     }
 
 #endregion    

@@ -161,7 +161,7 @@ public class TextField : FlashElement
         if (multilineLimit > 0)
         {
             // A positive multilineLimit wraps lines as well as splitting them on '\n'.
-            lines = text.SplitWidthLimit('\n', LanguagePack.MULTILINE_BREAK, (int)multilineLimit);
+            lines = text.SplitWidthLimit('\n', LanguagePack.MULTILINE_BREAK, multilineLimit);
         }
         else
         {

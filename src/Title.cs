@@ -116,9 +116,9 @@ public partial class Title : MonoBehaviour
                 pressedStart = true;
                 stopWatchingForStart = true;
 
-                var anantigravSpin = antigravSpin.gameObject.AddComponent<CamDirSpinFX>();
-                anantigravSpin.revolutionsPerSecond = 4.0f;
-                anantigravSpin.enabled = true;
+                var antigravCamSpin = antigravSpin.gameObject.AddComponent<CamDirSpinFX>();
+                antigravCamSpin.revolutionsPerSecond = 4.0f;
+                antigravCamSpin.enabled = true;
 
                 MySceneTitle.endIfNotYetStarted();
                 // Keeps two thirds of the current speed as the title sequence hands over.

@@ -229,7 +229,7 @@ public class UpdateMgr : MonoBehaviour
             {
                 if (UnityEngine.Input.GetKeyDown(KeyCode.Space)) return;
                 LDebug.Log("# anykeydown, cleared from mouse button");
-                Cordy.inst.anim.SwitchState("clied", 2);
+                Cordy.inst.anim.SwitchState("clied", Anim.kTopClearLayerIndex);
             }
 #if DBG_TAP_EMUL
             if (Input.GetKey(KeyCode.E)) Cordy.inst.anim.SwitchState("emul", 4);
